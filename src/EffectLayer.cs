@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class EffectLayer : MonoBehaviour {
+	// Use this for initialization
+	private void Start () {
+		// Queue 6500 makes every child mesh draw after the icon layer at 6000 and particles at
+		// 3500.
+		foreach (MeshFilter shadow in transform.GetComponentsInChildren<MeshFilter>()) {
+			shadow.renderer.material.renderQueue = 6500;
+		}
+	}
+}
