@@ -18,7 +18,7 @@ public class SplashScreen : MonoBehaviour
 		publisherLogo = GameObject.Find("PublisherLogo").GetComponent<exSprite>();
 		StartCoroutine(LoadSplashScreen(nameToShow));
 
-        if (GlobalDefines.Instance.GameStatus == GameStatusNames.GameStatus.Starting)
+        if (GlobalDefines.Instance.GameStatus == GameStatus.Starting)
 		{
 			StartCoroutine(LoadSurveyData());
 		}

@@ -53,7 +53,7 @@ public class TextManager : MonoBehaviour {
 		return true;
 	}
 	
-	public static string GetText(string key, bool whiteSpace)
+	public static string GetText(string key, bool whiteSpace = false)
 	{
 		// Keys are upper-cased before lookup; a null key throws here before the null check below.
 		key = key.ToUpper();

@@ -1,0 +1,82 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// Starts the game at its first scene and carries out the start's commands.
+/// </summary>
+public static class Player
+{
+	public const string FirstScene = "ASplashScreen";
+
+	/// <summary>Registers every scene and prefab, points the data folders, loads the first scene.</summary>
+	public static void Start()
+	{
+		Engine.Reset();
+		string data = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+		if (!string.IsNullOrEmpty(data))
+			Engine.PersistentDataPath = data;
+		Scenes.Register();
+		Engine.LoadFirstScene(FirstScene);
+	}
+
+	/// <summary>Carries out one command; false on quit.</summary>
+	public static bool Execute(string line)
+	{
+		line = line.Trim();
+		if (line.Length == 0 || line.StartsWith("#"))
+			return true;
+		int space = line.IndexOf(' ');
+		string verb = space < 0 ? line : line.Substring(0, space);
+		string arg = space < 0 ? "" : line.Substring(space + 1).Trim();
+		switch (verb)
+		{
+		case "wait":
+			Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+			break;
+		case "click":
+			UIManager.instance.Tap(arg);
+			Engine.Step();
+			break;
+		case "type":
+			UIManager.instance.Type(arg);
+			Engine.Step();
+			break;
+		case "key":
+			Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
+			Engine.Step();
+			Engine.Step();
+			break;
+		case "mouse":
+			Input.ClickMouse(0);
+			Engine.Step();
+			Engine.Step();
+			break;
+		case "screen":
+			Engine.Output(Screen());
+			break;
+		case "quit":
+			return false;
+		default:
+			Engine.Output("[host] unknown command: " + line);
+			break;
+		}
+		return true;
+	}
+
+	/// <summary>The active objects of the scene with their visible texts.</summary>
+	static string Screen()
+	{
+		var text = new StringBuilder("[host] scene " + Application.loadedLevelName + ":");
+		foreach (GameObject go in Engine.SceneObjects().Where(g => g.activeInHierarchy))
+		{
+			text.Append("\n  ").Append(go.name);
+			SpriteText label = go.GetComponent<SpriteText>();
+			if (label != null && !label.IsHidden() && !string.IsNullOrEmpty(label.Text))
+				text.Append(" \"").Append(label.Text).Append('"');
+		}
+		return text.ToString();
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Who speaks a dialog line.
+/// </summary>
+public enum CharacterTalk
+{
+	Giselle,
+	Dwarf,
+	Wizard
+}

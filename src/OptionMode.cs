@@ -1,0 +1,9 @@
+/// <summary>
+/// Where the options panel was opened from.
+/// </summary>
+public enum OptionMode
+{
+	Menu,
+	MainMenu,
+	Game
+}
