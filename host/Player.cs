@@ -74,7 +74,7 @@ public static class Player
 		{
 			text.Append("\n  ").Append(go.name);
 			SpriteText label = go.GetComponent<SpriteText>();
-			if (label != null && !label.IsHidden() && !string.IsNullOrEmpty(label.Text))
+			if (label != null && !label.IsHidden() && label.color.a > 0f && !string.IsNullOrEmpty(label.Text))
 				text.Append(" \"").Append(label.Text).Append('"');
 		}
 		return text.ToString();

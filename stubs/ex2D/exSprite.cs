@@ -8,6 +8,13 @@ using UnityEngine;
 public class exSprite : MonoBehaviour
 {
 	Color tint = new Color(1f, 1f, 1f, 1f);
+	// What a scene sets up before it is shown is not logged.
+	bool awake;
+
+	void Awake()
+	{
+		awake = true;
+	}
 
 	public Color color
 	{
@@ -16,6 +23,7 @@ public class exSprite : MonoBehaviour
 		{
 			float before = tint.a;
 			tint = value;
+			if (!awake) return;
 			if (value.a >= 1f && before < 1f) Engine.Output("[render] " + name + " fully shown");
 			else if (value.a > 0f && before <= 0f) Engine.Output("[render] " + name + " visible");
 			else if (value.a <= 0f && before > 0f) Engine.Output("[render] " + name + " hidden");
