@@ -8,7 +8,7 @@ public class SplashTests
 		string output = HostRun.Run("wait 12\n");
 		int publisherOut = output.IndexOf("[render] PublisherLogo hidden", output.IndexOf("shows Publisher"));
 		int developer = output.IndexOf("developer_logo");
-		int movie = output.IndexOf("LoadLevel(\"Movie\")");
+		int movie = output.IndexOf("[unity] scene Movie loaded");
 		Assert.True(publisherOut >= 0 && developer > publisherOut && movie > developer, output);
 	}
 
