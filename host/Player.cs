@@ -18,6 +18,14 @@ public static class Player
 		string data = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
 		if (!string.IsNullOrEmpty(data))
 			Engine.PersistentDataPath = data;
+		string display = Environment.GetEnvironmentVariable("GAME_DISPLAY");
+		if (!string.IsNullOrEmpty(display))
+		{
+			string[] size = display.Split('x');
+			Engine.DisplayWidth = int.Parse(size[0]);
+			Engine.DisplayHeight = int.Parse(size[1]);
+		}
+		Engine.HasAudioDevice = Environment.GetEnvironmentVariable("GAME_AUDIO") != "none";
 		Scenes.Register();
 		Engine.LoadFirstScene(FirstScene);
 	}
