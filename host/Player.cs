@@ -48,6 +48,11 @@ public static class Player
 			UIManager.instance.Tap(arg);
 			Engine.Step();
 			break;
+		case "drag":
+			int cut = arg.LastIndexOf(' ');
+			UIManager.instance.Drag(arg.Substring(0, cut), float.Parse(arg.Substring(cut + 1), CultureInfo.InvariantCulture));
+			Engine.Step();
+			break;
 		case "type":
 			UIManager.instance.Type(arg);
 			Engine.Step();
@@ -74,7 +79,7 @@ public static class Player
 		return true;
 	}
 
-	/// <summary>The active objects of the scene with their visible texts.</summary>
+	/// <summary>The active objects of the scene with their visible texts, toggle states and slider values.</summary>
 	static string Screen()
 	{
 		var text = new StringBuilder("[host] scene " + Application.loadedLevelName + ":");
@@ -84,6 +89,12 @@ public static class Player
 			SpriteText label = go.GetComponent<SpriteText>();
 			if (label != null && !label.IsHidden() && label.color.a > 0f && !string.IsNullOrEmpty(label.Text))
 				text.Append(" \"").Append(label.Text).Append('"');
+			UIStateToggleBtn toggle = go.GetComponent<UIStateToggleBtn>();
+			if (toggle != null)
+				text.Append(" [").Append(toggle.StateName).Append(']');
+			UISlider slider = go.GetComponent<UISlider>();
+			if (slider != null)
+				text.Append(" [").Append(slider.Value.ToString(CultureInfo.InvariantCulture)).Append(']');
 		}
 		return text.ToString();
 	}

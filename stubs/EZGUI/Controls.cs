@@ -1,7 +1,8 @@
 // Stand-in for EZ GUI's controls: the control interfaces, POINTER_INFO, the delegates, and
 // AutoSpriteControlBase with UIButton, UIStateToggleBtn, UITextField, UISlider and UIProgressBar.
 // Controls keep their text, state, hidden flag, colour and delegates; a tap comes from
-// UIManager.Tap, which checks visibility, input locks and the enabled flag first.
+// UIManager.Tap, a slider's drag from UIManager.Drag, which check visibility, input locks and
+// the enabled flag first.
 using System;
 using UnityEngine;
 
@@ -99,12 +100,17 @@ public abstract class AutoSpriteControlBase : SpriteBase, IControl, IUIObject
 	// The input delegate sees the tap first and may rewrite ptr.evt; true while it is still a tap.
 	protected bool DeliverTap()
 	{
+		return Deliver(POINTER_INFO.INPUT_EVENT.TAP);
+	}
+
+	protected bool Deliver(POINTER_INFO.INPUT_EVENT evt)
+	{
 		POINTER_INFO ptr = new POINTER_INFO();
-		ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
+		ptr.evt = evt;
 		ptr.targetObj = this;
 		if (inputDelegate != null)
 			inputDelegate(ref ptr);
-		return ptr.evt == POINTER_INFO.INPUT_EVENT.TAP;
+		return ptr.evt == evt;
 	}
 }
 
@@ -236,6 +242,15 @@ public class UISlider : AutoSpriteControlBase
 	void Start()
 	{
 		Value = defaultValue;
+	}
+
+	// The knob moved to v: the value-changed delegate hears the move, the input delegate the release.
+	internal void DragTo(float v)
+	{
+		Value = v;
+		if (changeDelegate != null)
+			changeDelegate(this);
+		Deliver(POINTER_INFO.INPUT_EVENT.RELEASE);
 	}
 }
 

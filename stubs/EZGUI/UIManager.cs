@@ -1,6 +1,7 @@
 // Stand-in for EZ GUI's UIManager: the singleton that owns input (a lock counter behind
-// blockInput, the keyboard focus). Its own host-facing members Tap(name) and Type(text) play a
-// player's tap on a control and typing into the focused field, logging "[ezgui] ..." lines.
+// blockInput, the keyboard focus). Its own host-facing members Tap(name), Drag(name, value) and
+// Type(text) play a player's tap on a control, drag of a slider and typing into the focused
+// field, logging "[ezgui] ..." lines.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -47,6 +48,26 @@ public class UIManager : MonoBehaviour
 	// a pointer ray, it needs the control's collider, if it has one, to be enabled.
 	public bool Tap(string name)
 	{
+		AutoSpriteControlBase control = Reach("tap " + name, name);
+		if (control == null)
+			return false;
+		control.OnTap();
+		return true;
+	}
+
+	// Drags the knob of the slider named so to value (0 to 1) and lets go there, like Tap's checks.
+	public bool Drag(string name, float value)
+	{
+		UISlider slider = Reach("drag " + name + " to " + value.ToString(System.Globalization.CultureInfo.InvariantCulture), name) as UISlider;
+		if (slider == null)
+			return false;
+		slider.DragTo(value);
+		return true;
+	}
+
+	// The control a pointer reaches, or null after logging why it is refused.
+	AutoSpriteControlBase Reach(string action, string name)
+	{
 		AutoSpriteControlBase control = null;
 		List<GameObject> objects = new List<GameObject>(Engine.SceneObjects());
 		for (int i = objects.Count - 1; i >= 0 && control == null; i--)
@@ -63,11 +84,8 @@ public class UIManager : MonoBehaviour
 			: control.Disabled ? "control disabled"
 			: hitBox != null && !hitBox.enabled ? "collider disabled"
 			: null;
-		Engine.Output("[ezgui] tap " + name + (refusal != null ? " refused: " + refusal : ""));
-		if (refusal != null)
-			return false;
-		control.OnTap();
-		return true;
+		Engine.Output("[ezgui] " + action + (refusal != null ? " refused: " + refusal : ""));
+		return refusal != null ? null : control;
 	}
 
 	// Puts the text into the focused field and commits it, as typing and Enter would.
