@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using PathologicalGames;
 
 /// <summary>
 /// The player profiles, persisted through Easy Save: the names in the order they were created and
@@ -24,7 +25,7 @@ public class ProfileStructure
 	
 	/// <summary>
 	/// Replaces the in-memory profiles with those on disk; with no file there are none. A file that
-	/// cannot be read is deleted.
+	/// cannot be read is deleted and the player is told (ShowCorrupted).
 	/// </summary>
 	public static void Load ()
 	{
@@ -42,6 +43,20 @@ public class ProfileStructure
 			ES2.Delete (path);
 			playerName.Clear();
 			numLastId = -1;
+			ShowCorrupted();
+		}
+	}
+	
+	/// <summary>
+	/// Marks the file as corrupted and shows the corrupted notice from the scene's "PoolObject"
+	/// pool, where the notice's dismissal returns it.
+	/// </summary>
+	public static void ShowCorrupted ()
+	{
+		GlobalDefines.Instance.FileCorrupted = true;
+		if(PoolManager.Pools.ContainsKey("PoolObject")) {
+			Transform notice = Resources.Load("System/Corrupted", typeof(Transform)) as Transform;
+			PoolManager.Pools["PoolObject"].Spawn(notice, new Vector3(0f, 0f, -55f), Quaternion.identity);
 		}
 	}
 }

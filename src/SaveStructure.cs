@@ -49,7 +49,7 @@ public class SaveStructure
 	
 	/// <summary>
 	/// Reads the current profile's save. Without one every field keeps its value, so callers set
-	/// new-game values first. A save that cannot be read is deleted.
+	/// new-game values first. A save that cannot be read is deleted and the player is told.
 	/// </summary>
 	public static void Load () {
 		if(ProfileStructure.numLastId < 0)
@@ -70,6 +70,7 @@ public class SaveStructure
 		} catch(Exception err) {
 			Debug.LogWarning(err.ToString());
 			ES2.Delete (path);
+			ProfileStructure.ShowCorrupted();
 		}
 	}
 	
