@@ -14,7 +14,9 @@ public static class Scenes
 		Engine.RegisterScene("MainMenu", MainMenuScene);
 		Build.Prefab("SettingStructure", SettingStructurePrefab);
 		Build.Prefab("System/SkipAll", () => Build.Button("SkipAll", null, "Skip").gameObject);
-		MenuPopUps.Register();
+		ProfilePopUps.Register();
+		OptionPopUps.Register();
+		PlayPopUps.Register();
 	}
 
 	static void SplashScreenScene()
@@ -88,7 +90,9 @@ public static class Scenes
 		Build.Button("Exit_Button_MainMenu", menu.interfaceHolder, "Exit");
 		Build.Button("Achievement_Button_MainMenu", menu.interfaceHolder, "Extra");
 		Build.Button("ChangePlayer_Button", menu.interfaceHolder, "Change player");
-		MenuPopUps.Wire(menu);
+		ProfilePopUps.Wire(menu);
+		OptionPopUps.Wire(menu);
+		PlayPopUps.Wire(menu);
 		Overlays(root);
 	}
 }
