@@ -26,6 +26,7 @@ public static class Player
 			Engine.DisplayHeight = int.Parse(size[1]);
 		}
 		Engine.HasAudioDevice = Environment.GetEnvironmentVariable("GAME_AUDIO") != "none";
+		Input.SetMousePosition(new Vector3(Engine.DisplayWidth / 2, Engine.DisplayHeight / 2, 0f));
 		Scenes.Register();
 		Engine.LoadFirstScene(FirstScene);
 	}
@@ -46,6 +47,19 @@ public static class Player
 			break;
 		case "click":
 			UIManager.instance.Tap(arg);
+			Engine.Step();
+			break;
+		case "pointer":
+			string[] at = arg.Split(' ');
+			Input.SetMousePosition(new Vector3(float.Parse(at[0], CultureInfo.InvariantCulture), float.Parse(at[1], CultureInfo.InvariantCulture), 0f));
+			Engine.Step();
+			break;
+		case "over":
+			UIManager.instance.Hover(arg);
+			Engine.Step();
+			break;
+		case "off":
+			UIManager.instance.Hover(null);
 			Engine.Step();
 			break;
 		case "drag":
@@ -92,6 +106,8 @@ public static class Player
 			UIStateToggleBtn toggle = go.GetComponent<UIStateToggleBtn>();
 			if (toggle != null)
 				text.Append(" [").Append(toggle.StateName).Append(']');
+			if (go.GetComponent<Camera>() != null)
+				text.Append(" at ").Append(go.transform.localPosition);
 			UISlider slider = go.GetComponent<UISlider>();
 			if (slider != null)
 				text.Append(" [").Append(slider.Value.ToString(CultureInfo.InvariantCulture)).Append(']');

@@ -17,6 +17,7 @@ public static class Scenes
 		ProfilePopUps.Register();
 		OptionPopUps.Register();
 		PlayPopUps.Register();
+		WorldMapScene.Register();
 	}
 
 	static void SplashScreenScene()
@@ -41,7 +42,7 @@ public static class Scenes
 	}
 
 	/// <summary>The fade overlays that scenes cover themselves with before a scene change.</summary>
-	static void Overlays(GameObject parent)
+	public static void Overlays(GameObject parent)
 	{
 		Build.Sprite("LoadingPicture", parent, "Respawn", 0f);
 		Build.Sprite("BlackTexture", parent, "Finish", 0f).gameObject.AddComponent<BoxCollider>().enabled = false;

@@ -48,6 +48,7 @@ public class SettingStructure : MonoBehaviour {
 	IEnumerator WaitFPSChecked() {
 		yield return new WaitForSeconds(1f);
 			Resolution res = Screen.currentResolution;
+		currentRes = res;
 		// A portrait screen is forced into a 4:3 window no wider than the display, for example a
 		// 900-wide display gets 800x600.
 		if(res.height > res.width) {
@@ -66,9 +67,6 @@ public class SettingStructure : MonoBehaviour {
 		}
 		// Records the fullscreen state that LateUpdate compares against to detect a user toggle.
 		GlobalDefines.Instance.WasFullScreen =  Screen.fullScreen;
-		// SetAspectRatio above reads currentRes before this assignment, so on startup it still
-		// sees the default value.
-		currentRes = Screen.currentResolution;
 				
 		TextManager.LoadLanguage(@"EN");
 		StartCoroutine(LoadPowerUpData ());

@@ -22,7 +22,7 @@ public class PlayJobTests
 		string data = Data();
 		string output = HostRun.Run(ToMenu + "click Play_Button_MainMenu\nwait 1\nclick RelaxMode\nclick ModeOK\nwait 3\nclick SkipAll\nwait 5\n", data);
 		int story = output.IndexOf("[video] Opening2 plays");
-		Assert.True(story > output.IndexOf("[ezgui] tap ModeOK") && output.IndexOf("LoadLevel(\"WorldMap\")") > story, output);
+		Assert.True(story > output.IndexOf("[ezgui] tap ModeOK") && output.IndexOf("[unity] scene WorldMap loaded") > story, output);
 		string save = File.ReadAllText(Path.Combine(data, "save0.dat"));
 		Assert.Contains("\"levelNow\": 1,", save);
 		Assert.Contains("\"gameLevel\": 1,", save); // Relax: tapping it turned Time off
@@ -34,7 +34,7 @@ public class PlayJobTests
 		string save = "{\"gameLevel\":0,\"levelNow\":3,\"openedLevel\":3,\"levelStatuses\":[],\"skipTutorial\":false,\"achievement\":{},\"achievementCount\":{}}";
 		string output = HostRun.Run(ToMenu + "click Play_Button_MainMenu\nwait 3\n", Data(save));
 		int loading = output.LastIndexOf("[unity] scene Loading loaded");
-		Assert.True(loading > output.IndexOf("tap Play_Button_MainMenu") && output.IndexOf("LoadLevel(\"WorldMap\")") > loading, output);
+		Assert.True(loading > output.IndexOf("tap Play_Button_MainMenu") && output.IndexOf("[unity] scene WorldMap loaded") > loading, output);
 		Assert.DoesNotContain("Opening2", output);
 	}
 

@@ -103,7 +103,7 @@ public abstract class AutoSpriteControlBase : SpriteBase, IControl, IUIObject
 		return Deliver(POINTER_INFO.INPUT_EVENT.TAP);
 	}
 
-	protected bool Deliver(POINTER_INFO.INPUT_EVENT evt)
+	protected internal bool Deliver(POINTER_INFO.INPUT_EVENT evt)
 	{
 		POINTER_INFO ptr = new POINTER_INFO();
 		ptr.evt = evt;

@@ -1,7 +1,8 @@
 // Stand-in for EZ GUI's UIManager: the singleton that owns input (a lock counter behind
-// blockInput, the keyboard focus). Its own host-facing members Tap(name), Drag(name, value) and
-// Type(text) play a player's tap on a control, drag of a slider and typing into the focused
-// field, logging "[ezgui] ..." lines.
+// blockInput, the keyboard focus). Its own host-facing members Tap(name), Hover(name),
+// Drag(name, value) and Type(text) play a player's press and release on a control, the pointer
+// moving onto a control and off it, the drag of a slider and typing into the focused field,
+// logging "[ezgui] ..." lines. A name "NAME#N" picks the N-th of the active controls so named.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,7 @@ public class UIManager : MonoBehaviour
 
 	public IKeyFocusable FocusObject;
 	int inputLocks;
+	AutoSpriteControlBase over;
 
 	// The scene's UIManager, or one made on first use and kept across scenes.
 	public static UIManager instance
@@ -44,14 +46,35 @@ public class UIManager : MonoBehaviour
 			inputLocks--;
 	}
 
-	// Taps the active, visible control whose GameObject is named so (the newest such object); like
-	// a pointer ray, it needs the control's collider, if it has one, to be enabled.
+	// Presses and releases the active, visible control whose GameObject is named so (the newest
+	// such object): PRESS, then TAP. Like a pointer ray, it needs the control's collider, if it has
+	// one, to be enabled.
 	public bool Tap(string name)
 	{
 		AutoSpriteControlBase control = Reach("tap " + name, name);
 		if (control == null)
 			return false;
+		control.Deliver(POINTER_INFO.INPUT_EVENT.PRESS);
 		control.OnTap();
+		return true;
+	}
+
+	// Moves the pointer onto the control named so (MOVE), or with no name off the control it is
+	// over (MOVE_OFF).
+	public bool Hover(string name)
+	{
+		if (over != null)
+		{
+			Engine.Output("[ezgui] move off " + over.name);
+			over.Deliver(POINTER_INFO.INPUT_EVENT.MOVE_OFF);
+			over = null;
+		}
+		if (string.IsNullOrEmpty(name))
+			return true;
+		over = Reach("move onto " + name, name);
+		if (over == null)
+			return false;
+		over.Deliver(POINTER_INFO.INPUT_EVENT.MOVE);
 		return true;
 	}
 
@@ -69,15 +92,20 @@ public class UIManager : MonoBehaviour
 	AutoSpriteControlBase Reach(string action, string name)
 	{
 		AutoSpriteControlBase control = null;
-		List<GameObject> objects = new List<GameObject>(Engine.SceneObjects());
-		for (int i = objects.Count - 1; i >= 0 && control == null; i--)
+		int mark = name.LastIndexOf('#'), nth = 0;
+		if (mark > 0 && int.TryParse(name.Substring(mark + 1), out nth))
+			name = name.Substring(0, mark);
+		List<AutoSpriteControlBase> found = new List<AutoSpriteControlBase>();
+		foreach (GameObject go in Engine.SceneObjects())
 		{
-			if (objects[i].name != name || !objects[i].activeInHierarchy)
+			if (go.name != name || !go.activeInHierarchy)
 				continue;
-			AutoSpriteControlBase c = objects[i].GetComponent<AutoSpriteControlBase>();
+			AutoSpriteControlBase c = go.GetComponent<AutoSpriteControlBase>();
 			if (c != null && !c.IsHidden())
-				control = c;
+				found.Add(c);
 		}
+		if (found.Count > 0)
+			control = nth > 0 ? (nth <= found.Count ? found[nth - 1] : null) : found[found.Count - 1];
 		Collider hitBox = control != null ? control.GetComponent<Collider>() : null;
 		string refusal = control == null ? "no active visible control"
 			: blockInput ? "input locked"

@@ -147,6 +147,7 @@ namespace UnityEngine
 			{
 				foreach (GameObject go in objects.ToArray())
 					if (!go.destroyed && go.transform.parent == null && !go.keep) DestroyNow(go);
+				Application.loadedLevelName = pendingScene;
 				Build(pendingScene);
 				pendingScene = null;
 			}
@@ -158,9 +159,9 @@ namespace UnityEngine
 			pendingAdditive.Clear();
 		}
 
+		// An additive load keeps loadedLevelName, as Unity does.
 		static void Build(string name)
 		{
-			Application.loadedLevelName = name;
 			suspend++;
 			scenes[name]();
 			Resume();
