@@ -9,7 +9,7 @@ public static class PlayPopUps
 	public static void Register()
 	{
 		Build.Prefab("Menu/ChooseGameMode", ChooseGameModePrefab);
-		Build.Prefab("Menu/Extra", () => Build.Object("Extra"));
+		Build.Prefab("Menu/Extra", ExtraPrefab);
 		Build.Prefab("Menu/Exit", ExitPrefab);
 		Build.Prefab("Menu/NoSupported", NoSupportedPrefab);
 		Build.Prefab("System/NoSoundCard", NoSoundCardPrefab);
@@ -41,6 +41,18 @@ public static class PlayPopUps
 		mode.btnOK = Build.Button("ModeOK", root, "OK");
 		mode.btnCancel = Build.Button("ModeCancel", root, "Cancel");
 		return root;
+	}
+
+	/// <summary>One label for each of the 33 achievements and the close button.</summary>
+	static GameObject ExtraPrefab()
+	{
+		Extra extra = Build.Add<Extra>("Extra");
+		Build.Text("ExtraTitle", extra.gameObject, "Achievements");
+		extra.achievementText = new SpriteText[33];
+		for (int i = 0; i < extra.achievementText.Length; i++)
+			extra.achievementText[i] = Build.Text("ExtraAchievement" + (i + 1), extra.gameObject);
+		extra.btnClose = Build.Button("ExtraClose", extra.gameObject, "Close");
+		return extra.gameObject;
 	}
 
 	static GameObject ExitPrefab()

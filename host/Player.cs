@@ -46,8 +46,19 @@ public static class Player
 			Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
 			break;
 		case "click":
-			UIManager.instance.Tap(arg);
-			Engine.Step();
+			if (HasControl(arg))
+			{
+				UIManager.instance.Tap(arg);
+				Engine.Step();
+			}
+			else
+			{
+				// No EZ GUI control so named: press the GUI button with that caption (the press
+				// frame, then the frame that draws its outcome).
+				GUI.Press(arg);
+				Engine.Step();
+				Engine.Step();
+			}
 			break;
 		case "pointer":
 			string[] at = arg.Split(' ');
@@ -72,7 +83,9 @@ public static class Player
 			Engine.Step();
 			break;
 		case "key":
-			Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
+			// A chord "LeftControl+LeftShift+F1": every key pressed in the same frame.
+			foreach (string key in arg.Split('+'))
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), key.Trim()));
 			Engine.Step();
 			Engine.Step();
 			break;
@@ -93,25 +106,44 @@ public static class Player
 		return true;
 	}
 
-	/// <summary>The active objects of the scene with their visible texts, toggle states and slider values.</summary>
+	/// <summary>Whether an active, visible EZ GUI control has that name (NAME#N: that name).</summary>
+	static bool HasControl(string name)
+	{
+		int mark = name.LastIndexOf('#');
+		if (mark > 0 && int.TryParse(name.Substring(mark + 1), out _))
+			name = name.Substring(0, mark);
+		return Engine.SceneObjects().Any(go => go.name == name && go.activeInHierarchy
+			&& go.GetComponent<AutoSpriteControlBase>() != null && !go.GetComponent<AutoSpriteControlBase>().IsHidden());
+	}
+
+	/// <summary>The active objects of the scene with their visible texts, toggle states and slider
+	/// values, then the text areas of the latest OnGUI pass.</summary>
 	static string Screen()
 	{
 		var text = new StringBuilder("[host] scene " + Application.loadedLevelName + ":");
 		foreach (GameObject go in Engine.SceneObjects().Where(g => g.activeInHierarchy))
 		{
-			text.Append("\n  ").Append(go.name);
+			SpriteRoot sprite = go.GetComponent<SpriteRoot>();
 			SpriteText label = go.GetComponent<SpriteText>();
-			if (label != null && !label.IsHidden() && label.color.a > 0f && !string.IsNullOrEmpty(label.Text))
+			if (sprite != null && sprite.IsHidden() || label != null && label.IsHidden())
+				continue;
+			text.Append("\n  ").Append(go.name);
+			if (label != null && label.color.a > 0f && !string.IsNullOrEmpty(label.Text))
 				text.Append(" \"").Append(label.Text).Append('"');
 			UIStateToggleBtn toggle = go.GetComponent<UIStateToggleBtn>();
 			if (toggle != null)
 				text.Append(" [").Append(toggle.StateName).Append(']');
+			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
+			if (control != null && !control.controlIsEnabled)
+				text.Append(" [disabled]");
 			if (go.GetComponent<Camera>() != null)
 				text.Append(" at ").Append(go.transform.localPosition);
 			UISlider slider = go.GetComponent<UISlider>();
 			if (slider != null)
 				text.Append(" [").Append(slider.Value.ToString(CultureInfo.InvariantCulture)).Append(']');
 		}
+		foreach (string area in GUI.TextAreas)
+			text.Append("\n  GUI text area:").Append(area.Length == 0 || area.StartsWith("\n") ? "" : "\n").Append(area);
 		return text.ToString();
 	}
 }

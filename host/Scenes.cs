@@ -18,12 +18,15 @@ public static class Scenes
 		OptionPopUps.Register();
 		PlayPopUps.Register();
 		WorldMapScene.Register();
+		LevelingScene.Register();
 	}
 
 	static void SplashScreenScene()
 	{
 		Build.Sprite("PublisherLogo", null, null, 0f);
 		Build.Add<SplashScreen>("SplashScreen");
+		// The debug log console: made once by its Instance and kept across scenes.
+		DebugLogAdv.Instance.Init();
 	}
 
 	/// <summary>Kept across scenes: the settings, the button sound, the power-up table, the cursor.</summary>

@@ -6,7 +6,8 @@ public enum CharStatus
 	Idle,
 	WaitingToWork,
 	Working,
-	ProcessingResource,
+	// AIPathMod reads the work a character was sent to under this name.
+	ProcessingResource = Working,
 	Returning,
 	Trapped,
 	FleeToIdle,

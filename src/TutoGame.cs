@@ -37,6 +37,7 @@ public class TutoGame : MonoBehaviour {
 
         GlobalDefines.Instance.SkipTutorial = true;
         SaveStructure.skipTutorial = true;
+        TimeHourGlassKeeper.timescale = 1.0f;
         // Saved immediately so that the skip choice survives a restart.
         SaveStructure.Save();
         SettingStructure.DismissObject(this.gameObject);

@@ -65,6 +65,7 @@ public class DataTests
 		Assert.Equal(Part.Building, EditorStructure.editor[0].part);
 		Assert.Equal(Part.Worker, EditorStructure.editor[5].part);
 		Assert.Equal(-300f, EditorStructure.editor[5].x);
-		Assert.Equal(120, EditorStructure.timerLeft);
+		Assert.Equal(-100f, EditorStructure.editor[5].z);
+		Assert.Equal(300, EditorStructure.timerLeft);
 	}
 }

@@ -60,11 +60,11 @@ public class WorldMapJobTests
 	{
 		string data = Data();
 		string output = HostRun.Run(ToMap + "click LevelDot3\nwait 1\nclick PlayButton\nwait 2\n", data);
-		Assert.True(output.IndexOf("LoadLevel(\"Leveling\")") > output.IndexOf("[unity] scene Loading loaded", output.IndexOf("tap PlayButton")), output);
+		Assert.True(output.IndexOf("[unity] scene Leveling loaded") > output.IndexOf("[unity] scene Loading loaded", output.IndexOf("tap PlayButton")), output);
 		Assert.Contains("\"levelNow\": 3,", File.ReadAllText(Path.Combine(data, "save0.dat")));
 
 		output = HostRun.Run(ToMap + "click LevelDot1\nclick LevelDot1\nwait 2\n", data);
-		Assert.Contains("LoadLevel(\"Leveling\")", output);
+		Assert.Contains("[unity] scene Leveling loaded", output);
 		Assert.Contains("\"levelNow\": 1,", File.ReadAllText(Path.Combine(data, "save0.dat")));
 	}
 

@@ -54,8 +54,16 @@ public class UIManager : MonoBehaviour
 		AutoSpriteControlBase control = Reach("tap " + name, name);
 		if (control == null)
 			return false;
-		control.Deliver(POINTER_INFO.INPUT_EVENT.PRESS);
-		control.OnTap();
+		// Like Unity, an exception in the game's delegates is logged and the frame goes on.
+		try
+		{
+			control.Deliver(POINTER_INFO.INPUT_EVENT.PRESS);
+			control.OnTap();
+		}
+		catch (System.Exception e)
+		{
+			Debug.LogException(e);
+		}
 		return true;
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for the Unity player itself (not Unity API): the control surface the host and tests
 // drive (scenes, prefabs, frames), the frame loop, the component lifecycle (Awake, OnEnable, Start,
-// Update, LateUpdate, OnGUI, OnDisable, OnDestroy), coroutines, Invoke timers, destroys and scene
-// switches.
+// Update, LateUpdate, OnGUI with the GUI stand-in's pass, OnDisable, OnDestroy), coroutines, Invoke
+// timers, destroys and scene switches.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,6 +69,7 @@ namespace UnityEngine
 			Application.logCallback = null;
 			Input.Reset();
 			Screen.Reset();
+			GUI.Reset();
 			LayerMask.layers.Clear();
 			Random.seed = 0;
 		}
@@ -117,7 +118,9 @@ namespace UnityEngine
 			}
 			RunRoutines(false);
 			CallAll("LateUpdate");
+			GUI.BeginPass();
 			CallAll("OnGUI");
+			GUI.EndPass();
 			RunRoutines(true);
 			for (int i; (i = destroyQueue.FindIndex(d => d.time <= time + Epsilon)) >= 0;)
 			{

@@ -1,0 +1,260 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The "Leveling" scene that Loading adds for a level: the stage with its editor, the level's
+/// interface and singletons, the cameras; and the prefabs a level loads or spawns (characters,
+/// resources, buildings, the dialog, the tutorial, the notices, Statistic).
+/// </summary>
+public static class LevelingScene
+{
+	static readonly string[] Kinds = { "Food", "Wood", "Gold", "Stone", "Mana" };
+
+	public static void Register()
+	{
+		Engine.RegisterScene("Leveling", Scene);
+		Build.Prefab("Worker", WorkerPrefab);
+		Build.Prefab("LevelEditor/Building/Worker1", () => Block("Worker1", "Building").gameObject.AddComponent<BuildingDummy>().gameObject);
+		Build.Prefab("LevelEditor/Resources/DirectSmallFood", () => Resource("DirectSmallFood", "Resources"));
+		Build.Prefab("LevelEditor/Resources/DirectSmallFood0", () => Resource("DirectSmallFood0", "Resources"));
+		Build.Prefab("LevelEditor/Resources/DirectWood", () => Resource("DirectWood", "Untagged"));
+		Build.Prefab("LevelEditor/Queue", () => Build.Button("Queue", null).gameObject.AddComponent<MeshRenderer>().gameObject);
+		Build.Prefab("LevelEditor/ClickToStart", ClickToStartPrefab);
+		Build.Prefab("LevelEditor/UpgradeStarHolder", UpgradeStarHolderPrefab);
+		Build.Prefab("LevelEditor/PathPoint", () => Build.Button("PathPoint", null).gameObject);
+		Build.Prefab("LevelEditor/WrongMark", () => Build.Button("WrongMark", null).gameObject);
+		Build.Prefab("System/Dialog", DialogPrefab);
+		Build.Prefab("Level/NoticeObject", NoticeObjectPrefab);
+		Build.Prefab("Level/Statistic", StatisticPrefab);
+		Build.Prefab("Level/TutoGame", TutoGamePrefab);
+		Build.Prefab("Level/TutoHolder", TutoHolderPrefab);
+		foreach (string kind in new[] { "Wood", "Food", "Gold", "Stone" })
+		{
+			string name = "Direct" + kind + "Spawn";
+			Build.Prefab("LevelEditor/" + name, () => Resource(name, kind == "Food" ? "Resources" : "Untagged"));
+		}
+	}
+
+	/// <summary>A stage item: a button with its collider and the block's rules.</summary>
+	static BlockBehaviour Block(string name, string tag)
+	{
+		UIButton item = Build.Button(name, null);
+		item.gameObject.tag = tag;
+		item.gameObject.AddComponent<MeshRenderer>();
+		return item.gameObject.AddComponent<BlockBehaviour>();
+	}
+
+	static GameObject Resource(string name, string tag)
+	{
+		BlockBehaviour block = Block(name, tag);
+		ResourceDummy resource = block.gameObject.AddComponent<ResourceDummy>();
+		resource.progressBarResource = Build.Control<UIProgressBar>("ProgressBar", block.gameObject);
+		block.gameObject.AddComponent<DynamicGridObstacle>();
+		Build.Object("Objective", block.gameObject);
+		return block.gameObject;
+	}
+
+	/// <summary>The worker: its model with the clips it plays, tools, bar, button and walker.</summary>
+	static GameObject WorkerPrefab()
+	{
+		GameObject root = Build.Object("Worker");
+		root.AddComponent<Seeker>();
+		CharacterBehavior character = root.AddComponent<CharacterBehavior>();
+		root.AddComponent<AIPathMod>();
+		root.AddComponent<TeleportBehave>();
+		root.AddComponent<DraggingMover>();
+		GameObject model = Build.Object("Model", root);
+		model.AddComponent<Animation>();
+		character.characterSkin = model.AddComponent<SkinnedMeshRenderer>();
+		character.animationSfx = Build.Add<Animation>("Sfx", root);
+		character.progressBar = Build.Control<UIProgressBar>("WorkerProgressBar", root);
+		character.tool = new[] { Build.Add<MeshRenderer>("Axe", model), Build.Add<MeshRenderer>("Basket", model) };
+		character.toolSkinned = new SkinnedMeshRenderer[0];
+		character.charShadow = Build.Button("Shadow", root);
+		character.buttonProcessItem = Build.Button("WorkerButton", root);
+		Build.Add<ParticleEmitter>("Dust", root);
+		return root;
+	}
+
+	static GameObject UpgradeStarHolderPrefab()
+	{
+		UpgradeStarNotice holder = Build.Add<UpgradeStarNotice>("UpgradeStarHolder");
+		holder.stars = new[] { Build.Add<PackedSprite>("Star1", holder.gameObject), Build.Add<PackedSprite>("Star2", holder.gameObject), Build.Add<PackedSprite>("Star3", holder.gameObject) };
+		return holder.gameObject;
+	}
+
+	static GameObject ClickToStartPrefab()
+	{
+		UIButton click = Build.Button("ClickToStart", null);
+		Build.Button("ClickToStartLabel", click.gameObject, "Click to start");
+		return click.gameObject;
+	}
+
+	/// <summary>Level 1's dialog, its lines keys of the text table.</summary>
+	static GameObject DialogPrefab()
+	{
+		Dialog dialog = Build.Add<Dialog>("Dialog");
+		GameObject root = dialog.gameObject;
+		dialog.textOther = Build.Add<Typewriter>("TextOther", root);
+		Build.Text("TextOtherLabel", dialog.textOther.gameObject);
+		dialog.textGiselle = Build.Add<Typewriter>("TextGiselle", root);
+		Build.Text("TextGiselleLabel", dialog.textGiselle.gameObject);
+		dialog.spawnNotifications = new Transform[45];
+		dialog.blackStrip = new[] { Build.Sprite("BlackStripUp", root), Build.Sprite("BlackStripDown", root) };
+		dialog.bgBlend = Build.Button("DialogBlend", root);
+		dialog.btnSkip = Build.Button("DialogSkip", root, "Skip");
+		dialog.btnSkip.Hide(true);
+		dialog.charGiselle = new[] { Build.Button("Giselle", root) };
+		dialog.charDwarf = new[] { Build.Button("Dwarf", root) };
+		dialog.charWizard = new[] { Build.Button("Wizard", root) };
+		dialog.bgDialog = new[] { Build.Button("DialogBox", root) };
+		dialog.allDialog = new List<AllDialog>
+		{
+			new AllDialog
+			{
+				dialogName = "Level 1",
+				conversation = new List<Conversation>
+				{
+					new Conversation { characterTalk = CharacterTalk.Dwarf, text = "Dialog1_1" },
+					new Conversation { characterTalk = CharacterTalk.Giselle, text = "Dialog1_2" },
+					new Conversation { characterTalk = CharacterTalk.Dwarf, text = "Dialog1_3" },
+				},
+			},
+		};
+		return root;
+	}
+
+	static GameObject NoticeObjectPrefab()
+	{
+		NoticeObject notice = Build.Add<NoticeObject>("NoticeObject");
+		notice.noticeObject = new UIButton[Kinds.Length];
+		for (int i = 0; i < Kinds.Length; i++)
+			notice.noticeObject[i] = Build.Button("Notice" + Kinds[i], notice.gameObject);
+		notice.textToDisplay = Build.Text("NoticeText", notice.gameObject);
+		notice.gameObject.AddComponent<Animation>();
+		return notice.gameObject;
+	}
+
+	static GameObject StatisticPrefab()
+	{
+		Statistic statistic = Build.Add<Statistic>("Statistic");
+		GameObject root = statistic.gameObject;
+		statistic.timeText = Build.Text("StatisticTime", root);
+		statistic.medals = new[] { Build.Add<PackedSprite>("MedalBronze", root), Build.Add<PackedSprite>("MedalSilver", root), Build.Add<PackedSprite>("MedalGold", root) };
+		statistic.continueBtn = Build.Button("Continue", root, "Continue");
+		statistic.replayBtn = Build.Button("Replay", root, "Replay");
+		return root;
+	}
+
+	static GameObject TutoGamePrefab()
+	{
+		TutoGame tuto = Build.Add<TutoGame>("TutoGame");
+		Build.Text("TutoGameQuestion", tuto.gameObject, "Play the tutorial?");
+		tuto.yesBtn = Build.Button("TutoYes", tuto.gameObject, "Yes");
+		tuto.noBtn = Build.Button("TutoNo", tuto.gameObject, "No");
+		return tuto.gameObject;
+	}
+
+	static GameObject TutoHolderPrefab()
+	{
+		Tutorial tutorial = Build.Add<Tutorial>("TutoHolder");
+		GameObject root = tutorial.gameObject;
+		tutorial.arrowTuto = Build.Button("TutoArrow", root);
+		tutorial.bgTuto = Build.Button("TutoBackground", root);
+		Build.Add<BoxCollider>("TutoBlock1", tutorial.bgTuto.gameObject);
+		Build.Add<BoxCollider>("TutoBlock2", tutorial.bgTuto.gameObject);
+		tutorial.textTuto = Build.Text("TutoText", root);
+		tutorial.okTuto = Build.Button("TutoOK", root, "OK");
+		tutorial.skipTuto = Build.Button("TutoSkip", root, "Skip");
+		return root;
+	}
+
+	/// <summary>
+	/// The pop-up of an earned achievement, named after it: its icon and its text, a key of the
+	/// text table that the pop-up looks up.
+	/// </summary>
+	static Transform AchievementTemplate(string name)
+	{
+		Build.Prefab("Level/Achievement/" + name, () =>
+		{
+			UIListItem item = Build.Add<UIListItem>(name);
+			UIButton icon = Build.Add<UIButton>("IconActive", item.gameObject);
+			UIButton text = Build.Button("Text1", item.gameObject, "TROPHY_" + name.Substring(name.IndexOf('_') + 1).ToUpperInvariant() + "_INFO");
+			item.layers = new SpriteRoot[] { icon, text };
+			return item.gameObject;
+		});
+		return Build.Template("Level/Achievement/" + name);
+	}
+
+	static void Scene()
+	{
+		GameObject root = Build.Object("LevelingRoot");
+		Build.Pool(root);
+		Build.Add<Camera>("UI Camera", root);
+		Camera stageCam = Build.Add<Camera>("LevelingCamera", root, "Leveling Camera");
+		stageCam.gameObject.AddComponent<AddPointMover>().pointMark = Build.Object("PointMark", root).transform;
+		Build.Add<ParticleEmitter>("SnowParticles", root, "SnowParticles");
+		Build.Add<AstarPath>("AstarPath", root);
+		GameObject checker = Build.Object("AIChecker", root);
+		checker.AddComponent<Seeker>();
+		checker.AddComponent<AIChecker>().buttonCheckItem = Build.Button("CheckItem", checker);
+		TimerBehave timer = Build.Add<TimerBehave>("Timer", root);
+		timer.pointer = Build.Object("TimerPointer", timer.gameObject).transform;
+		timer.timeText = Build.Text("TimerText", timer.gameObject);
+		PowerUpBehave powerUp = Build.Add<PowerUpBehave>("PowerUp", root);
+		powerUp.timerPowerUpProgressBar = Build.Control<UIProgressBar>("PowerUpBar", powerUp.gameObject);
+		powerUp.powerUpIconHolder = Build.Object("PowerUpIconHolder", powerUp.gameObject);
+		powerUp.powerUpBarEffect = Build.Add<PackedSprite>("PowerUpBarEffect", powerUp.gameObject);
+		Build.Add<InfoHolder>("InfoHolder", root);
+
+		UserInterface ui = Build.Add<UserInterface>("UserInterface", root);
+		GameObject panel = ui.gameObject;
+		ui.taskBarPanel = Build.Add<PackedSprite>("TaskBarPanel", panel);
+		ui.taskSlot = new UIButton[4];
+		for (int i = 0; i < 4; i++)
+			ui.taskSlot[i] = Build.Button("TaskSlot" + (i + 1), ui.taskBarPanel.gameObject);
+		SpriteText[] labels = new SpriteText[Kinds.Length];
+		for (int i = 0; i < Kinds.Length; i++)
+			labels[i] = Build.Control<UITextField>(Kinds[i] + "Value", panel, "0").spriteText;
+		ui.foodValue = labels[0];
+		ui.woodValue = labels[1];
+		ui.goldValue = labels[2];
+		ui.stoneValue = labels[3];
+		ui.manaValue = labels[4];
+		ui.dayAndNight = Build.Control<UITextField>("DayAndNight", panel);
+		ui.menuPauseBtn = Build.Button("PauseButton", panel, "Pause");
+		ui.menuTipsBtn = Build.Button("TipsButton", panel, "Tips");
+		ui.spawnNoticeObjectPlus = Build.Template("Level/NoticeObject");
+		ui.spawnNoticeObjectMinus = Build.Template("Level/NoticeObject");
+		ui.spawnStatistic = Build.Template("Level/Statistic");
+		ui.spawnTutoGame = Build.Template("Level/TutoGame");
+		ui.spawnTutoHolder = Build.Template("Level/TutoHolder");
+		ui.spawnInformationHolder = new Transform[0];
+		ui.spawnNotEnoughHolder = new Transform[0];
+		ui.spawnAchievements = SaveStructure.achievement.Keys.Select(AchievementTemplate).ToArray();
+
+		LevelEditor editor = Build.Add<LevelEditor>("LevelEditor", root);
+		GameObject stage = editor.gameObject;
+		editor.bg = new[] { Build.Sprite("Ground", stage).gameObject, Build.Sprite("GroundCover", stage).gameObject };
+		editor.bgNight = new[] { Build.Sprite("GroundNight", stage).gameObject, Build.Sprite("GroundCoverNight", stage).gameObject };
+		editor.leftPanel = Build.Add<UIPanel>("LeftPanel", stage);
+		editor.resourcePanel = Build.Add<UIPanel>("ResourcePanel", stage);
+		editor.buildingPanel = Build.Add<UIPanel>("BuildingPanel", stage);
+		editor.blockPanel = Build.Add<UIPanel>("BlockPanel", stage);
+		editor.workerStatusPanel = Build.Add<UIPanel>("WorkerStatusPanel", stage);
+		editor.maxUpgradePanel = Build.Add<UIPanel>("MaxUpgradePanel", stage);
+		editor.editObjectivePanel = Build.Add<UIPanel>("EditObjectivePanel", stage);
+		editor.playMode = Build.Button("PlayMode", stage, "Play");
+		editor.isometricParent = Build.Object("Isometric", stage);
+		editor.resourcesParent = Build.Object("ResourcesParent", editor.isometricParent);
+		editor.buildingParent = Build.Object("BuildingParent", editor.isometricParent);
+		editor.pathBlockedParent = Build.Object("PathBlocked", stage);
+		editor.starNoticeHolder = Build.Object("StarNoticeHolder", stage);
+		editor.mainCam = stageCam;
+		editor.spawnPathPoint = Build.Template("LevelEditor/PathPoint");
+		editor.spawnWrongMark = Build.Template("LevelEditor/WrongMark");
+		editor.spawnDirectItem = new[] { "Wood", "Food", "Gold", "Stone" }.Select(kind => Build.Template("LevelEditor/Direct" + kind + "Spawn")).ToArray();
+		Scenes.Overlays(root);
+	}
+}
