@@ -29,6 +29,20 @@ public static class LevelingScene
 		Build.Prefab("Level/Statistic", StatisticPrefab);
 		Build.Prefab("Level/TutoGame", TutoGamePrefab);
 		Build.Prefab("Level/TutoHolder", TutoHolderPrefab);
+		Build.Prefab("Level/Pause", PausePrefab);
+		Build.Prefab("Level/RestartGame", () =>
+		{
+			RestartGame restart = Build.Add<RestartGame>("RestartGame");
+			Question(restart.gameObject, "Restart the level?", "Restart", out restart.yesBtn, out restart.noBtn);
+			return restart.gameObject;
+		});
+		Build.Prefab("Level/ToWorldMap", () =>
+		{
+			ToWorldMap map = Build.Add<ToWorldMap>("ToWorldMap");
+			Question(map.gameObject, "Back to the world map?", "Map", out map.yesBtn, out map.noBtn);
+			return map.gameObject;
+		});
+		Build.Prefab("Level/MenuTips", MenuTipsPrefab);
 		foreach (string kind in new[] { "Wood", "Food", "Gold", "Stone" })
 		{
 			string name = "Direct" + kind + "Spawn";
@@ -156,6 +170,41 @@ public static class LevelingScene
 		return tuto.gameObject;
 	}
 
+	/// <summary>PauseGame tells its buttons apart by name: Resume, Restart, Map, and Options.</summary>
+	static GameObject PausePrefab()
+	{
+		PauseGame pause = Build.Add<PauseGame>("Pause");
+		GameObject root = pause.gameObject;
+		Build.Text("PauseTitle", root, "Pause");
+		pause.resumeButton = Build.Button("Resume", root, "Resume");
+		pause.restartButton = Build.Button("Restart", root, "Restart");
+		pause.optionsButton = Build.Button("PauseOptions", root, "Options");
+		pause.mapButton = Build.Button("Map", root, "Map");
+		pause.spawnToRestart = Build.Template("Level/RestartGame");
+		pause.spawnToWorldMap = Build.Template("Level/ToWorldMap");
+		pause.spawnToOptions = Build.Template("MainMenu/Options");
+		return root;
+	}
+
+	/// <summary>A question with Yes and No (RestartGame, ToWorldMap), its buttons named after it.</summary>
+	static void Question(GameObject root, string question, string prefix, out UIButton yes, out UIButton no)
+	{
+		Build.Text(root.name + "Question", root, question);
+		yes = Build.Button(prefix + "Yes", root, "Yes");
+		no = Build.Button(prefix + "No", root, "No");
+	}
+
+	static GameObject MenuTipsPrefab()
+	{
+		MenuTips tips = Build.Add<MenuTips>("MenuTips");
+		GameObject root = tips.gameObject;
+		tips.bgLevel = Build.Sprite("TipsBackground", root);
+		tips.titleTxt = Build.Text("TipsTitle", root);
+		tips.infoTxt = Build.Text("TipsText", root);
+		tips.clickBtn = Build.Button("TipsClose", root, "OK");
+		return root;
+	}
+
 	static GameObject TutoHolderPrefab()
 	{
 		Tutorial tutorial = Build.Add<Tutorial>("TutoHolder");
@@ -230,6 +279,8 @@ public static class LevelingScene
 		ui.spawnStatistic = Build.Template("Level/Statistic");
 		ui.spawnTutoGame = Build.Template("Level/TutoGame");
 		ui.spawnTutoHolder = Build.Template("Level/TutoHolder");
+		ui.spawnPause = Build.Template("Level/Pause");
+		ui.spawnMenuTips = Build.Template("Level/MenuTips");
 		ui.spawnInformationHolder = new Transform[0];
 		ui.spawnNotEnoughHolder = new Transform[0];
 		ui.spawnAchievements = SaveStructure.achievement.Keys.Select(AchievementTemplate).ToArray();

@@ -98,8 +98,10 @@ public class LevelOneJobTests
 	public void AnAchievementPopsUpWhenEarnedAndIsSavedWithTheProfile()
 	{
 		string data = HostRun.NewDataFolder();
-		string output = HostRun.Run(ToPlay + "wait 51\nscreen\nwait 3\n" + Gather + "click Continue\nwait 5\n", data);
+		string output = HostRun.Run(ToPlay + "wait 51\nscreen\nwait 3\n" + Gather + "click Continue\nwait 5\n"
+			+ "click MenuButton\nwait 3\nclick Achievement_Button_MainMenu\nwait 1\nscreen\n", data);
 		Assert.Contains("Text1Text \"Slow the timer down\"", Screens(output)[0]);
 		Assert.Contains("\"33_SlowMo\": 1", Save(data));
+		Assert.Contains("\"Slow the timer down (earned)\"", Screens(output)[1]); // the main menu's Extra
 	}
 }
