@@ -1,0 +1,37 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>Cheat mode's chords in level 1, with and without the registry value that turns it on.</summary>
+public class CheatJobTests
+{
+	const string Chords = "wait 10\nclick SkipAll\nwait 5\ntype Alice\nwait 1\nclick Play_Button_MainMenu\nwait 1\nclick ModeOK\nwait 3\n"
+		+ "click SkipAll\nwait 5\nclick LevelDot1\nclick LevelDot1\nwait 5\nclick DialogSkip\nwait 3\nmouse\nwait 2\nclick TutoNo\nwait 1\n"
+		+ "key LeftControl+LeftShift+F2\nscreen\nkey LeftControl+LeftShift+F1\nwait 5\nscreen\n";
+
+	static string[] Run(bool registryValue)
+	{
+		string data = HostRun.NewDataFolder();
+		File.WriteAllText(Path.Combine(data, "registry.txt"), registryValue ? "DEFAULT=1\n" : "OTHER=1\n");
+		string[] screens = HostRun.Run(Chords, data).Split("[host] scene ").Skip(1).ToArray();
+		Assert.False(File.Exists(Path.Combine(data, "registry.txt"))); // the game deletes its key either way
+		return screens;
+	}
+
+	[Fact]
+	public void WithTheRegistryValueTheChordsFillTheCountersAndWin()
+	{
+		string[] screens = Run(true);
+		Assert.Contains("FoodValueText \"500\"", screens[0]);
+		Assert.Contains("ManaValueText \"500\"", screens[0]);
+		Assert.Contains("StatisticTime", screens[1]);
+	}
+
+	[Fact]
+	public void WithoutTheRegistryValueTheChordsDoNothing()
+	{
+		string[] screens = Run(false);
+		Assert.Contains("FoodValueText \"0\"", screens[0]);
+		Assert.DoesNotContain("StatisticTime", screens[1]);
+	}
+}
