@@ -5,15 +5,13 @@ using Xunit;
 /// <summary>Cheat mode's chords in level 1, with and without the registry value that turns it on.</summary>
 public class CheatJobTests
 {
-	const string Chords = "wait 10\nclick SkipAll\nwait 5\ntype Alice\nwait 1\nclick Play_Button_MainMenu\nwait 1\nclick ModeOK\nwait 3\n"
-		+ "click SkipAll\nwait 5\nclick LevelDot1\nclick LevelDot1\nwait 5\nclick DialogSkip\nwait 3\nmouse\nwait 2\nclick TutoNo\nwait 1\n"
-		+ "key LeftControl+LeftShift+F2\nscreen\nkey LeftControl+LeftShift+F1\nwait 5\nscreen\n";
+	const string Chords = HostRun.ToPlay + "key LeftControl+LeftShift+F2\nscreen\nkey LeftControl+LeftShift+F1\nwait 5\nscreen\n";
 
 	static string[] Run(bool registryValue)
 	{
 		string data = HostRun.NewDataFolder();
 		File.WriteAllText(Path.Combine(data, "registry.txt"), registryValue ? "DEFAULT=1\n" : "OTHER=1\n");
-		string[] screens = HostRun.Run(Chords, data).Split("[host] scene ").Skip(1).ToArray();
+		string[] screens = HostRun.Screens(HostRun.Run(Chords, data));
 		Assert.False(File.Exists(Path.Combine(data, "registry.txt"))); // the game deletes its key either way
 		return screens;
 	}

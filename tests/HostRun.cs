@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 /// <summary>
 /// Runs the start (host) as a player would, in its own process so each run begins fresh, with the
@@ -8,6 +9,18 @@ using System.IO;
 /// </summary>
 public static class HostRun
 {
+	// From the start to the first level's play: a new player "Alice" in time mode picks level 1 on
+	// the world map, skips its dialog, starts, and answers No to the tutorial.
+	public const string ToLevelOne = "wait 10\nclick SkipAll\nwait 5\ntype Alice\nwait 1\nclick Play_Button_MainMenu\nwait 1\nclick ModeOK\nwait 3\n"
+		+ "click SkipAll\nwait 5\nclick LevelDot1\nclick LevelDot1\nwait 5\n";
+	public const string ToPlay = ToLevelOne + "click DialogSkip\nwait 3\nmouse\nwait 2\nclick TutoNo\nwait 1\n";
+
+	// What each `screen` command printed, in order.
+	public static string[] Screens(string output)
+	{
+		return output.Split("[host] scene ").Skip(1).Select(s => s.Split("\n[").First()).ToArray();
+	}
+
 	public static string NewDataFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));

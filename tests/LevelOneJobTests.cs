@@ -5,15 +5,7 @@ using Xunit;
 /// <summary>Level 1, entered from the world map by a new player "Alice" in time mode.</summary>
 public class LevelOneJobTests
 {
-	const string ToLevel = "wait 10\nclick SkipAll\nwait 5\ntype Alice\nwait 1\nclick Play_Button_MainMenu\nwait 1\nclick ModeOK\nwait 3\n"
-		+ "click SkipAll\nwait 5\nclick LevelDot1\nclick LevelDot1\nwait 5\n";
-	const string ToPlay = ToLevel + "click DialogSkip\nwait 3\nmouse\nwait 2\nclick TutoNo\nwait 1\n";
 	const string Gather = "click DirectSmallFood\nclick DirectSmallFood#1\nwait 8\nclick DirectWood\nclick DirectWood#1\nwait 20\n";
-
-	static string[] Screens(string output)
-	{
-		return output.Split("[host] scene ").Skip(1).Select(s => s.Split("\n[").First()).ToArray();
-	}
 
 	static string Save(string data)
 	{
@@ -23,7 +15,7 @@ public class LevelOneJobTests
 	[Fact]
 	public void TheDialogPlaysThenClickToStartThenTheTutorialQuestion()
 	{
-		string[] screens = Screens(HostRun.Run(ToLevel + "wait 1\nmouse\nscreen\nmouse\nwait 1\nscreen\nclick DialogSkip\nwait 3\nscreen\n"
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToLevelOne + "wait 1\nmouse\nscreen\nmouse\nwait 1\nscreen\nclick DialogSkip\nwait 3\nscreen\n"
 			+ "mouse\nwait 2\nscreen\nclick TutoYes\nwait 1\nscreen\nclick TutoOK\nwait 1\nscreen\nclick TutoSkip\nwait 5\nscreen\n"));
 		Assert.Contains("TextOtherLabel \"Giselle! The goblins took the prince.\"", screens[0]);
 		Assert.Contains("TextGiselleLabel \"Then", screens[1]);
@@ -41,7 +33,7 @@ public class LevelOneJobTests
 	public void NoSkipsTheTutorialForGoodAndTheTimerRuns()
 	{
 		string data = HostRun.NewDataFolder();
-		string[] screens = Screens(HostRun.Run(ToPlay + "wait 10\nscreen\n", data));
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "wait 10\nscreen\n", data));
 		Assert.DoesNotContain("Play the tutorial?", screens[0]);
 		Assert.Contains("TimerText \"4:4", screens[0]);
 		Assert.Contains("\"skipTutorial\": true", Save(data));
@@ -50,7 +42,7 @@ public class LevelOneJobTests
 	[Fact]
 	public void AWorkerGathersABushThatRegrowsAndATree()
 	{
-		string[] screens = Screens(HostRun.Run(ToPlay + "click DirectSmallFood\nwait 4\nscreen\nwait 18\nscreen\nclick DirectWood\nwait 10\nscreen\n"));
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "click DirectSmallFood\nwait 4\nscreen\nwait 18\nscreen\nclick DirectWood\nwait 10\nscreen\n"));
 		Assert.Contains("FoodValueText \"3\"", screens[0]);
 		Assert.Contains("NoticeText \"+3\"", screens[0]);
 		Assert.Contains("DirectSmallFood0Text", screens[0]); // the picked bush grows again
@@ -61,7 +53,7 @@ public class LevelOneJobTests
 	[Fact]
 	public void TheTaskSlotsShowTheObjectivesAndTickOffWhenMet()
 	{
-		string[] screens = Screens(HostRun.Run(ToPlay + "screen\nclick DirectSmallFood\nclick DirectSmallFood#1\nwait 8\nscreen\n"));
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "screen\nclick DirectSmallFood\nclick DirectSmallFood#1\nwait 8\nscreen\n"));
 		Assert.Contains("TaskSlot1Text \"Collect food (6)\"", screens[0]);
 		Assert.Contains("TaskSlot2Text \"Collect wood (10)\"", screens[0]);
 		Assert.DoesNotContain("TaskSlot3", screens[0]);
@@ -74,8 +66,8 @@ public class LevelOneJobTests
 	public void AWinShowsTheMedalSavesItAndContinueOpensTheNextLevel()
 	{
 		string data = HostRun.NewDataFolder();
-		string output = HostRun.Run(ToPlay + Gather + "screen\nclick Continue\nwait 5\nclick LevelDot2\n", data);
-		string statistic = Screens(output)[0];
+		string output = HostRun.Run(HostRun.ToPlay + Gather + "screen\nclick Continue\nwait 5\nclick LevelDot2\n", data);
+		string statistic = HostRun.Screens(output)[0];
 		Assert.Contains("StatisticTime \"4:", statistic);
 		Assert.Contains("\n  MedalGold\n", statistic);
 		Assert.DoesNotContain("MedalSilver", statistic);
@@ -89,8 +81,8 @@ public class LevelOneJobTests
 	[Fact]
 	public void ASlowWinIsSilverAndReplayStartsTheLevelAgain()
 	{
-		string output = HostRun.Run(ToPlay + "wait 160\n" + Gather + "screen\nclick Replay\nwait 5\n");
-		Assert.Contains("\n  MedalSilver\n", Screens(output)[0]);
+		string output = HostRun.Run(HostRun.ToPlay + "wait 160\n" + Gather + "screen\nclick Replay\nwait 5\n");
+		Assert.Contains("\n  MedalSilver\n", HostRun.Screens(output)[0]);
 		Assert.True(output.LastIndexOf("[unity] scene Leveling loaded") > output.IndexOf("tap Replay"), output);
 	}
 
@@ -98,10 +90,10 @@ public class LevelOneJobTests
 	public void AnAchievementPopsUpWhenEarnedAndIsSavedWithTheProfile()
 	{
 		string data = HostRun.NewDataFolder();
-		string output = HostRun.Run(ToPlay + "wait 51\nscreen\nwait 3\n" + Gather + "click Continue\nwait 5\n"
+		string output = HostRun.Run(HostRun.ToPlay + "wait 51\nscreen\nwait 3\n" + Gather + "click Continue\nwait 5\n"
 			+ "click MenuButton\nwait 3\nclick Achievement_Button_MainMenu\nwait 1\nscreen\n", data);
-		Assert.Contains("Text1Text \"Slow the timer down\"", Screens(output)[0]);
+		Assert.Contains("Text1Text \"Slow the timer down\"", HostRun.Screens(output)[0]);
 		Assert.Contains("\"33_SlowMo\": 1", Save(data));
-		Assert.Contains("\"Slow the timer down (earned)\"", Screens(output)[1]); // the main menu's Extra
+		Assert.Contains("\"Slow the timer down (earned)\"", HostRun.Screens(output)[1]); // the main menu's Extra
 	}
 }

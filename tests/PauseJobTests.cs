@@ -5,14 +5,6 @@ using Xunit;
 /// <summary>Pause, its questions and options, and the tips, in level 1 once play has started.</summary>
 public class PauseJobTests
 {
-	const string ToPlay = "wait 10\nclick SkipAll\nwait 5\ntype Alice\nwait 1\nclick Play_Button_MainMenu\nwait 1\nclick ModeOK\nwait 3\n"
-		+ "click SkipAll\nwait 5\nclick LevelDot1\nclick LevelDot1\nwait 5\nclick DialogSkip\nwait 3\nmouse\nwait 2\nclick TutoNo\nwait 1\n";
-
-	static string[] Screens(string output)
-	{
-		return output.Split("[host] scene ").Skip(1).Select(s => s.Split("\n[").First()).ToArray();
-	}
-
 	static string Timer(string screen)
 	{
 		return screen.Split('\n').First(line => line.Contains("TimerText"));
@@ -21,7 +13,7 @@ public class PauseJobTests
 	[Fact]
 	public void PauseFreezesThePlayUntilResumeOrEscape()
 	{
-		string[] screens = Screens(HostRun.Run(ToPlay + "click PauseButton\nwait 1\nscreen\nwait 3\nscreen\nclick Resume\nwait 3\nscreen\n"
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "click PauseButton\nwait 1\nscreen\nwait 3\nscreen\nclick Resume\nwait 3\nscreen\n"
 			+ "key Escape\nwait 1\nscreen\nkey Escape\nwait 1\nscreen\n"));
 		Assert.Contains("ResumeText \"Resume\"", screens[0]);
 		Assert.Equal(Timer(screens[0]), Timer(screens[1]));
@@ -34,9 +26,9 @@ public class PauseJobTests
 	[Fact]
 	public void RestartAsksAndYesStartsTheLevelOver()
 	{
-		string output = HostRun.Run(ToPlay + "click PauseButton\nwait 1\nclick Restart\nwait 1\nscreen\nclick RestartNo\nwait 1\nscreen\n"
+		string output = HostRun.Run(HostRun.ToPlay + "click PauseButton\nwait 1\nclick Restart\nwait 1\nscreen\nclick RestartNo\nwait 1\nscreen\n"
 			+ "click Restart\nwait 1\nclick RestartYes\nwait 6\nscreen\n");
-		string[] screens = Screens(output);
+		string[] screens = HostRun.Screens(output);
 		Assert.Contains("\"Restart the level?\"", screens[0]);
 		Assert.DoesNotContain("Restart the level?", screens[1]);
 		Assert.Contains("ResumeText", screens[1]);
@@ -48,18 +40,18 @@ public class PauseJobTests
 	public void OptionsInTheGameSaveAndOkReturnsToThePauseMenuAndMapLeaves()
 	{
 		string data = HostRun.NewDataFolder();
-		string output = HostRun.Run(ToPlay + "click PauseButton\nwait 1\nclick PauseOptions\nwait 1\ndrag Slider_Music_Volume 0.8\n"
+		string output = HostRun.Run(HostRun.ToPlay + "click PauseButton\nwait 1\nclick PauseOptions\nwait 1\ndrag Slider_Music_Volume 0.8\n"
 			+ "click ButtonOKOptions\nwait 1\nscreen\nclick Map\nwait 1\nclick MapYes\nwait 5\n", data);
 		Assert.Contains("\"musicVolume\": 0.8", File.ReadAllText(Path.Combine(data, "settings.dat")));
-		Assert.Contains("ResumeText \"Resume\"", Screens(output)[0]);
-		Assert.DoesNotContain("OptionsTitle", Screens(output)[0]);
+		Assert.Contains("ResumeText \"Resume\"", HostRun.Screens(output)[0]);
+		Assert.DoesNotContain("OptionsTitle", HostRun.Screens(output)[0]);
 		Assert.True(output.LastIndexOf("[unity] scene WorldMap loaded") > output.IndexOf("tap MapYes"), output);
 	}
 
 	[Fact]
 	public void TipsShowTheLevelsTipFreezeThePlayAndCloseWithTheButtonOrEscape()
 	{
-		string[] screens = Screens(HostRun.Run(ToPlay + "click TipsButton\nwait 1\nscreen\nwait 3\nscreen\nclick TipsClose\nwait 2\nscreen\n"
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "click TipsButton\nwait 1\nscreen\nwait 3\nscreen\nclick TipsClose\nwait 2\nscreen\n"
 			+ "click TipsButton\nwait 1\nkey Escape\nwait 1\nscreen\n"));
 		Assert.Contains("TipsTitle \"Level 1\"", screens[0]);
 		Assert.Contains("TipsText \"Click a bush or a tree and a worker goes to gather it.\"", screens[0]);

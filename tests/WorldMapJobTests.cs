@@ -17,11 +17,6 @@ public class WorldMapJobTests
 		return dir;
 	}
 
-	static string[] Screens(string output)
-	{
-		return output.Split("[host] scene ").Skip(1).Select(s => s.Split("\n[").First()).ToArray();
-	}
-
 	[Fact]
 	public void EachDotWearsItsMedalAndOnlyOpenDotsTakeClicks()
 	{
@@ -37,7 +32,7 @@ public class WorldMapJobTests
 	[Fact]
 	public void HoveringAnOpenDotShowsItsLevelUntilThePointerMovesOff()
 	{
-		string[] screens = Screens(HostRun.Run(ToMap + "over LevelDot2\nscreen\noff\nscreen\n", Data()));
+		string[] screens = HostRun.Screens(HostRun.Run(ToMap + "over LevelDot2\nscreen\noff\nscreen\n", Data()));
 		Assert.Contains("\"Level 2\"", screens[0]);
 		Assert.DoesNotContain("\"Level 2\"", screens[1]);
 	}
@@ -46,11 +41,11 @@ public class WorldMapJobTests
 	public void ThePointerAtAnEdgeScrollsTheMapUpToItsLimits()
 	{
 		const string Scroll = "pointer 1900 500\nwait 1\nscreen\nwait 8\nscreen\npointer 5 500\nwait 15\nscreen\n";
-		string[] wide = Screens(HostRun.Run(ToMap + Scroll, Data()));
+		string[] wide = HostRun.Screens(HostRun.Run(ToMap + Scroll, Data()));
 		Assert.Contains("WorldMapCamera at (-30.", wide[0]);
 		Assert.Contains("WorldMapCamera at (158.0,", wide[1]);
 		Assert.Contains("WorldMapCamera at (-158.0,", wide[2]);
-		string[] narrow = Screens(HostRun.Run(ToMap + Scroll, Data(), "GAME_DISPLAY=1024x768"));
+		string[] narrow = HostRun.Screens(HostRun.Run(ToMap + Scroll, Data(), "GAME_DISPLAY=1024x768"));
 		Assert.Contains("WorldMapCamera at (316.0,", narrow[1]);
 		Assert.Contains("WorldMapCamera at (-316.0,", narrow[2]);
 	}
