@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using Xunit;
 
 /// <summary>Cheat mode's chords in level 1, with and without the registry value that turns it on.</summary>

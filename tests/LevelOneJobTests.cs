@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using Xunit;
 
 /// <summary>Level 1, entered from the world map by a new player "Alice" in time mode.</summary>

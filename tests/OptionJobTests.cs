@@ -1,4 +1,3 @@
-using System.Linq;
 using Xunit;
 
 /// <summary>The options pop-up: settings saved on OK and loaded by a new start, credits, Escape, notices.</summary>

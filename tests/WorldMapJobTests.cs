@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using Xunit;
 
 /// <summary>The world map, reached with Play from the menu by a player "Alice" with a saved game.</summary>
