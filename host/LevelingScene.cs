@@ -43,10 +43,11 @@ public static class LevelingScene
 			return map.gameObject;
 		});
 		Build.Prefab("Level/MenuTips", MenuTipsPrefab);
+		// What a building makes: an item to collect, pooled, that knows its building.
 		foreach (string kind in new[] { "Wood", "Food", "Gold", "Stone" })
 		{
 			string name = "Direct" + kind + "Spawn";
-			Build.Prefab("LevelEditor/" + name, () => Resource(name, kind == "Food" ? "Resources" : "Untagged"));
+			Build.Prefab("LevelEditor/" + name, () => Resource(name, kind == "Food" ? "Resources" : "Untagged").AddComponent<SpawnItemBehavior>().gameObject);
 		}
 	}
 
