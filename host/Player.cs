@@ -46,7 +46,7 @@ public static class Player
 			Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
 			break;
 		case "click":
-			if (HasControl(arg))
+			if (UIManager.instance.Find(arg) != null)
 			{
 				UIManager.instance.Tap(arg);
 				Engine.Step();
@@ -104,16 +104,6 @@ public static class Player
 			break;
 		}
 		return true;
-	}
-
-	/// <summary>Whether an active, visible EZ GUI control has that name (NAME#N: that name).</summary>
-	static bool HasControl(string name)
-	{
-		int mark = name.LastIndexOf('#');
-		if (mark > 0 && int.TryParse(name.Substring(mark + 1), out _))
-			name = name.Substring(0, mark);
-		return Engine.SceneObjects().Any(go => go.name == name && go.activeInHierarchy
-			&& go.GetComponent<AutoSpriteControlBase>() != null && !go.GetComponent<AutoSpriteControlBase>().IsHidden());
 	}
 
 	/// <summary>The active objects of the scene with their visible texts, toggle states and slider

@@ -96,10 +96,9 @@ public class UIManager : MonoBehaviour
 		return true;
 	}
 
-	// The control a pointer reaches, or null after logging why it is refused.
-	AutoSpriteControlBase Reach(string action, string name)
+	// The active, visible control named so ("NAME#N": the N-th of them, else the newest), or null.
+	public AutoSpriteControlBase Find(string name)
 	{
-		AutoSpriteControlBase control = null;
 		int mark = name.LastIndexOf('#'), nth = 0;
 		if (mark > 0 && int.TryParse(name.Substring(mark + 1), out nth))
 			name = name.Substring(0, mark);
@@ -112,8 +111,15 @@ public class UIManager : MonoBehaviour
 			if (c != null && !c.IsHidden())
 				found.Add(c);
 		}
-		if (found.Count > 0)
-			control = nth > 0 ? (nth <= found.Count ? found[nth - 1] : null) : found[found.Count - 1];
+		if (nth > 0)
+			return nth <= found.Count ? found[nth - 1] : null;
+		return found.Count > 0 ? found[found.Count - 1] : null;
+	}
+
+	// The control a pointer reaches, or null after logging why it is refused.
+	AutoSpriteControlBase Reach(string action, string name)
+	{
+		AutoSpriteControlBase control = Find(name);
 		Collider hitBox = control != null ? control.GetComponent<Collider>() : null;
 		string refusal = control == null ? "no active visible control"
 			: blockInput ? "input locked"
