@@ -29,7 +29,6 @@ public static class WorldMapScene
 	static void Scene()
 	{
 		GameObject root = Build.Object("WorldMapRoot");
-		Build.Pool(root);
 		WorldMap map = Build.Add<WorldMap>("WorldMap", root);
 		Build.Add<UserInterface>("UserInterface", root);
 		map.worldMapCam = Build.Add<Camera>("WorldMapCamera", root);
