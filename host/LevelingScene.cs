@@ -57,6 +57,7 @@ public static class LevelingScene
 		UIButton item = Build.Button(name, null);
 		item.gameObject.tag = tag;
 		item.gameObject.AddComponent<MeshRenderer>();
+		item.gameObject.AddComponent<DraggingMover>();
 		return item.gameObject.AddComponent<BlockBehaviour>();
 	}
 
@@ -86,8 +87,9 @@ public static class LevelingScene
 		character.progressBar = Build.Control<UIProgressBar>("WorkerProgressBar", root);
 		character.tool = new[] { Build.Add<MeshRenderer>("Axe", model), Build.Add<MeshRenderer>("Basket", model) };
 		character.toolSkinned = new SkinnedMeshRenderer[0];
-		character.charShadow = Build.Button("Shadow", root);
+		// The button that the editor's spawn wires is the first one under the root.
 		character.buttonProcessItem = Build.Button("WorkerButton", root);
+		character.charShadow = Build.Button("Shadow", root);
 		Build.Add<ParticleEmitter>("Dust", root);
 		return root;
 	}
@@ -242,7 +244,11 @@ public static class LevelingScene
 		GameObject root = Build.Object("LevelingRoot");
 		Build.Pool(root);
 		Build.Add<Camera>("UI Camera", root);
+		// The stage camera looks down on the ground plane and takes in the whole stage.
 		Camera stageCam = Build.Add<Camera>("LevelingCamera", root, "Leveling Camera");
+		stageCam.transform.position = new Vector3(0f, 100f, 0f);
+		stageCam.transform.eulerAngles = new Vector3(90f, 0f, 0f);
+		stageCam.orthographicSize = 300f;
 		stageCam.gameObject.AddComponent<AddPointMover>().pointMark = Build.Object("PointMark", root).transform;
 		Build.Add<ParticleEmitter>("SnowParticles", root, "SnowParticles");
 		Build.Add<AstarPath>("AstarPath", root);
@@ -275,6 +281,8 @@ public static class LevelingScene
 		ui.dayAndNight = Build.Control<UITextField>("DayAndNight", panel);
 		ui.menuPauseBtn = Build.Button("PauseButton", panel, "Pause");
 		ui.menuTipsBtn = Build.Button("TipsButton", panel, "Tips");
+		ui.bgPatchedMorning = new[] { Build.Sprite("GroundPatch", panel).gameObject };
+		ui.bgPatchedNight = new[] { Build.Sprite("GroundPatchNight", panel).gameObject };
 		ui.spawnNoticeObjectPlus = Build.Template("Level/NoticeObject");
 		ui.spawnNoticeObjectMinus = Build.Template("Level/NoticeObject");
 		ui.spawnStatistic = Build.Template("Level/Statistic");
@@ -290,13 +298,7 @@ public static class LevelingScene
 		GameObject stage = editor.gameObject;
 		editor.bg = new[] { Build.Sprite("Ground", stage).gameObject, Build.Sprite("GroundCover", stage).gameObject };
 		editor.bgNight = new[] { Build.Sprite("GroundNight", stage).gameObject, Build.Sprite("GroundCoverNight", stage).gameObject };
-		editor.leftPanel = Build.Add<UIPanel>("LeftPanel", stage);
-		editor.resourcePanel = Build.Add<UIPanel>("ResourcePanel", stage);
-		editor.buildingPanel = Build.Add<UIPanel>("BuildingPanel", stage);
-		editor.blockPanel = Build.Add<UIPanel>("BlockPanel", stage);
-		editor.workerStatusPanel = Build.Add<UIPanel>("WorkerStatusPanel", stage);
-		editor.maxUpgradePanel = Build.Add<UIPanel>("MaxUpgradePanel", stage);
-		editor.editObjectivePanel = Build.Add<UIPanel>("EditObjectivePanel", stage);
+		EditorPanels.Wire(editor, stage);
 		editor.playMode = Build.Button("PlayMode", stage, "Play");
 		editor.isometricParent = Build.Object("Isometric", stage);
 		editor.resourcesParent = Build.Object("ResourcesParent", editor.isometricParent);

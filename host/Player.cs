@@ -107,7 +107,8 @@ public static class Player
 	}
 
 	/// <summary>The active objects of the scene with their visible texts, toggle states and slider
-	/// values, then the text areas of the latest OnGUI pass.</summary>
+	/// values, in the level editor the layout it saved last (EditorStructure.editor), then the text
+	/// areas of the latest OnGUI pass.</summary>
 	static string Screen()
 	{
 		var text = new StringBuilder("[host] scene " + Application.loadedLevelName + ":");
@@ -132,6 +133,12 @@ public static class Player
 			if (slider != null)
 				text.Append(" [").Append(slider.Value.ToString(CultureInfo.InvariantCulture)).Append(']');
 		}
+		if (GlobalDefines.Instance.GameStatus == GameStatus.Editor)
+			foreach (Item item in EditorStructure.editor)
+				text.Append(string.Format(CultureInfo.InvariantCulture,
+					"\n  saved {0} {1} at ({2:0.0}, {3:0.0}, {4:0.0}): needs {5} worker, {6} food, {7} wood, {8} gold, {9} stone, {10} mana; gives {11}+{12}; poison {13}, hidden {14}, max upgrade {15}, objective {16}, {17}",
+					item.part, item.name, item.x, item.y, item.z, item.needWorker, item.needFood, item.needWood, item.needGold, item.needStone,
+					item.needMana, item.give, item.give2, item.poison, item.hidden, item.maxUpgrade, item.setObjective, item.stat));
 		foreach (string area in GUI.TextAreas)
 			text.Append("\n  GUI text area:").Append(area.Length == 0 || area.StartsWith("\n") ? "" : "\n").Append(area);
 		return text.ToString();

@@ -474,4 +474,51 @@ public partial class LevelEditor : MonoBehaviour
         resourcePanel.Dismiss();
         leftPanel.Dismiss();
     }
+
+    /// <summary>
+    /// The block panel's fields, each named for what it sets: a committed number goes into the
+    /// block picked in block editing. Hidden takes 1 for hidden and 0 for shown.
+    /// </summary>
+    public void SetBlockValue(IKeyFocusable field)
+    {
+        int value = int.Parse(field.Content);
+        switch (((UITextField)field).name)
+        {
+            case "NeedWorker": blockSettingObject.workerNeeded = value; break;
+            case "NeedFood": blockSettingObject.foodNeeded = value; break;
+            case "NeedWood": blockSettingObject.woodNeeded = value; break;
+            case "NeedGold": blockSettingObject.goldNeeded = value; break;
+            case "NeedStone": blockSettingObject.stoneNeeded = value; break;
+            case "NeedMana": blockSettingObject.manaNeeded = value; break;
+            case "Gives": blockSettingObject.gives = value; break;
+            case "Gives2": blockSettingObject.gives2 = value; break;
+            case "Poison": blockSettingObject.poison = value; break;
+            case "Hidden": blockSettingObject.hidden = value != 0; break;
+        }
+    }
+
+    /// <summary>
+    /// The objective panel's field: the picked item counts for that objective, 0 for none.
+    /// </summary>
+    public void SetObjectiveValue(IKeyFocusable field)
+    {
+        SetObjectiveTag(blockSettingObject, int.Parse(field.Content));
+    }
+
+    /// <summary>
+    /// The max-upgrade panel's field: how many times the picked building may be upgraded.
+    /// </summary>
+    public void SetMaxUpgradeValue(IKeyFocusable field)
+    {
+        blockSettingObject.maxUpgrade = int.Parse(field.Content);
+    }
+
+    /// <summary>
+    /// The worker-status panel's buttons, each named for a CharStatus: the picked worker starts
+    /// the level in it.
+    /// </summary>
+    public void SetWorkerStatusValue(IUIObject obj)
+    {
+        workerSettingObject.charStatus = (CharStatus)System.Enum.Parse(typeof(CharStatus), obj.name);
+    }
 }

@@ -1,7 +1,8 @@
 using System.IO;
 using Xunit;
 
-/// <summary>Cheat mode's chords in level 1, with and without the registry value that turns it on.</summary>
+/// <summary>Cheat mode's chords in level 1, with and without the registry value that turns it on,
+/// and the level's debug keys.</summary>
 public class CheatJobTests
 {
 	const string Chords = HostRun.ToPlay + "key LeftControl+LeftShift+F2\nscreen\nkey LeftControl+LeftShift+F1\nwait 5\nscreen\n";
@@ -30,5 +31,14 @@ public class CheatJobTests
 		string[] screens = Run(false);
 		Assert.Contains("FoodValueText \"0\"", screens[0]);
 		Assert.DoesNotContain("StatisticTime", screens[1]);
+	}
+
+	[Fact]
+	public void PPausesTheLevelAndResumesIt()
+	{
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "screen\nkey P\nwait 5\nscreen\nkey P\nwait 5\nscreen\n"));
+		string timer = screens[0].Substring(screens[0].IndexOf("TimerText"), 16);
+		Assert.Contains(timer, screens[1]);
+		Assert.DoesNotContain(timer, screens[2]);
 	}
 }

@@ -9,10 +9,11 @@ using System.Linq;
 /// </summary>
 public static class HostRun
 {
-	// From the start to the first level's play: a new player "Alice" in time mode picks level 1 on
-	// the world map, skips its dialog, starts, and answers No to the tutorial.
-	public const string ToLevelOne = "wait 10\nclick SkipAll\nwait 5\ntype Alice\nwait 1\nclick Play_Button_MainMenu\nwait 1\nclick ModeOK\nwait 3\n"
-		+ "click SkipAll\nwait 5\nclick LevelDot1\nclick LevelDot1\nwait 5\n";
+	// From the start to the first level's play: a new player "Alice" in time mode reaches the world
+	// map, picks level 1, skips its dialog, starts, and answers No to the tutorial.
+	public const string ToWorldMap = "wait 10\nclick SkipAll\nwait 5\ntype Alice\nwait 1\nclick Play_Button_MainMenu\nwait 1\nclick ModeOK\nwait 3\n"
+		+ "click SkipAll\nwait 5\n";
+	public const string ToLevelOne = ToWorldMap + "click LevelDot1\nclick LevelDot1\nwait 5\n";
 	public const string ToPlay = ToLevelOne + "click DialogSkip\nwait 3\nmouse\nwait 2\nclick TutoNo\nwait 1\n";
 
 	// What each `screen` command printed, in order.

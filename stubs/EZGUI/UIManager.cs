@@ -143,7 +143,14 @@ public class UIManager : MonoBehaviour
 		if (refusal != null)
 			return false;
 		FocusObject.Content = text;
-		FocusObject.Commit();
+		try
+		{
+			FocusObject.Commit();
+		}
+		catch (System.Exception e)
+		{
+			Debug.LogException(e);
+		}
 		return true;
 	}
 }
