@@ -1,8 +1,9 @@
 // Stand-in for A* Pathfinding Project's AIPath: moves its unit along the last path its Seeker
 // found (OnPathComplete), on the ground plane (x, z) at `speed` units per second while canMove,
-// turning towards where it heads; a waypoint within pickNextWaypointDist gives way to the next,
-// and within endReachedDistance of the end the unit has arrived (OnTargetReached, once). With a
-// target set it searches a path there every repathRate seconds while canSearch.
+// turning towards where it heads; a waypoint within pickNextWaypointDist (or within one frame's
+// step) gives way to the next, and within endReachedDistance of the end the unit has arrived
+// (OnTargetReached, once). With a target set it searches a path there every repathRate seconds
+// while canSearch.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -87,7 +88,10 @@ public class AIPath : MonoBehaviour
 		List<Vector3> points = path.vectorPath;
 		int last = points.Count - 1;
 		currentWaypointIndex = Math.Min(Math.Max(currentWaypointIndex, 1), last);
-		while (currentWaypointIndex < last && Flat(points[currentWaypointIndex] - currentPosition).magnitude < pickNextWaypointDist)
+		// The points lie a grid cell apart: one within this frame's step gives way too, so a fast
+		// unit does not step past it and back.
+		float reach = Math.Max(pickNextWaypointDist, speed * Time.deltaTime);
+		while (currentWaypointIndex < last && Flat(points[currentWaypointIndex] - currentPosition).magnitude < reach)
 			currentWaypointIndex++;
 		Vector3 dir = Flat(points[currentWaypointIndex] - currentPosition);
 		float distance = dir.magnitude;

@@ -1,6 +1,6 @@
 // Stand-in for A* Pathfinding Project's node types (namespace Pathfinding): Int3 (a position in
-// thousandths of a world unit, as A* stores node positions), Node, NNInfo (what GetNearest finds)
-// and NNConstraint.
+// thousandths of a world unit, as A* stores node positions), Node (a cell of AstarPath's walk grid),
+// NNInfo (what GetNearest finds) and NNConstraint (which nodes GetNearest may pick).
 using System;
 using UnityEngine;
 
@@ -30,13 +30,19 @@ namespace Pathfinding
 		}
 	}
 
+	// A grid cell: its centre, whether units may stand there, and its area (the number shared by the
+	// walkable nodes that reach each other; 0 when unwalkable).
 	public class Node
 	{
-		public Int3 position;
+		public readonly Int3 position;
+		public bool walkable { get; internal set; }
+		public int area { get; internal set; }
+		internal readonly int index;
 
-		internal Node(Int3 position)
+		internal Node(Int3 position, int index)
 		{
 			this.position = position;
+			this.index = index;
 		}
 	}
 
@@ -45,11 +51,26 @@ namespace Pathfinding
 		public Node node;
 	}
 
-	// Which nodes GetNearest may pick. The stand-in's graph has no unwalkable or separate areas,
-	// so both constraints admit every node.
+	// Default: only a walkable node, within AstarPath.maxNearestNodeDistance of the point (none
+	// found gives a null node). None: the grid node nearest the point, whatever it is.
 	public class NNConstraint
 	{
-		public static NNConstraint Default { get { return new NNConstraint(); } }
+		public bool constrainWalkability, walkable, constrainArea;
+		public int area;
+
+		public static NNConstraint Default { get { return new NNConstraint { constrainWalkability = true, walkable = true }; } }
 		public static NNConstraint None { get { return new NNConstraint(); } }
+
+		internal static NNConstraint InArea(int area)
+		{
+			return new NNConstraint { constrainWalkability = true, walkable = true, constrainArea = true, area = area };
+		}
+
+		internal bool constrains { get { return constrainWalkability || constrainArea; } }
+
+		internal bool Suitable(Node node)
+		{
+			return (!constrainWalkability || node.walkable == walkable) && (!constrainArea || node.area == area);
+		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for A* Pathfinding Project's Seeker: the component a unit asks for paths. A path is
-// worked out when started (against AstarPath.active; an error when the scene has none) and
-// handed over on the next frame, as A* does: first to the callback given, then to the unit's
-// AIPath (its OnPathComplete), whoever started the path.
+// searched when started (on AstarPath.active's grid; an error when the scene has none or no way is
+// found) and handed over on the next frame, as A* does: first to the callback given, then to the
+// unit's AIPath (its OnPathComplete), whoever started the path.
 using System.Collections;
 using Pathfinding;
 using UnityEngine;
@@ -37,7 +37,7 @@ public class Seeker : MonoBehaviour
 		else
 		{
 			p.Calculate(AstarPath.active);
-			if (p is ABPath) startEndModifier.Apply((ABPath)p);
+			if (p is ABPath && !p.error) startEndModifier.Apply((ABPath)p);
 		}
 		StartCoroutine(Deliver(p, callback));
 		return p;

@@ -1,7 +1,8 @@
 // Stand-in for the Unity player itself (not Unity API): the control surface the host and tests
 // drive (scenes, prefabs, frames), the frame loop, the component lifecycle (Awake, OnEnable, Start,
 // Update, LateUpdate, OnGUI with the GUI stand-in's pass, OnDisable, OnDestroy), coroutines, Invoke
-// timers, destroys and scene switches.
+// timers, the trigger pass (Triggers.cs, after the coroutines and before LateUpdate), destroys and
+// scene switches.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,6 +57,7 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			pending.Clear();
 			pendingAdditive.Clear();
+			Triggers.Reset();
 			scenes.Clear();
 			prefabBuilders.Clear();
 			prefabs.Clear();
@@ -117,6 +119,7 @@ namespace UnityEngine
 				Call(t.owner, t.name);
 			}
 			RunRoutines(false);
+			Triggers.Pass();
 			CallAll("LateUpdate");
 			GUI.BeginPass();
 			CallAll("OnGUI");

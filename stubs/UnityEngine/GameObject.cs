@@ -51,6 +51,7 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			components.Add(c);
+			if (!isAsset) Triggers.Add(c);
 			if (c is MonoBehaviour m && !isAsset)
 			{
 				Engine.behaviours.Add(m);
