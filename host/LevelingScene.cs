@@ -14,6 +14,10 @@ public static class LevelingScene
 	public static void Register()
 	{
 		Engine.RegisterScene("Leveling", Scene);
+		ResourcePrefabs.Register();
+		BuildingPrefabs.Register();
+		CharacterPrefabs.Register();
+		NoticePrefabs.Register();
 		Build.Prefab("Worker", WorkerPrefab);
 		Build.Prefab("LevelEditor/Building/Worker1", () => Block("Worker1", "Building").gameObject.AddComponent<BuildingDummy>().gameObject);
 		Build.Prefab("LevelEditor/Resources/DirectSmallFood", () => Resource("DirectSmallFood", "Resources"));
@@ -52,7 +56,7 @@ public static class LevelingScene
 	}
 
 	/// <summary>A stage item: a button with its collider and the block's rules.</summary>
-	static BlockBehaviour Block(string name, string tag)
+	internal static BlockBehaviour Block(string name, string tag)
 	{
 		UIButton item = Build.Button(name, null);
 		item.gameObject.tag = tag;
@@ -61,7 +65,7 @@ public static class LevelingScene
 		return item.gameObject.AddComponent<BlockBehaviour>();
 	}
 
-	static GameObject Resource(string name, string tag)
+	internal static GameObject Resource(string name, string tag)
 	{
 		BlockBehaviour block = Block(name, tag);
 		ResourceDummy resource = block.gameObject.AddComponent<ResourceDummy>();
