@@ -19,15 +19,10 @@ public static class LevelingScene
 		CharacterPrefabs.Register();
 		NoticePrefabs.Register();
 		Build.Prefab("Worker", WorkerPrefab);
-		Build.Prefab("LevelEditor/Building/Worker1", () => Block("Worker1", "Building").gameObject.AddComponent<BuildingDummy>().gameObject);
-		Build.Prefab("LevelEditor/Resources/DirectSmallFood", () => Resource("DirectSmallFood", "Resources"));
-		Build.Prefab("LevelEditor/Resources/DirectSmallFood0", () => Resource("DirectSmallFood0", "Resources"));
-		Build.Prefab("LevelEditor/Resources/DirectWood", () => Resource("DirectWood", "Untagged"));
 		Build.Prefab("LevelEditor/Queue", () => Build.Button("Queue", null).gameObject.AddComponent<MeshRenderer>().gameObject);
 		Build.Prefab("LevelEditor/ClickToStart", ClickToStartPrefab);
 		Build.Prefab("LevelEditor/UpgradeStarHolder", UpgradeStarHolderPrefab);
-		Build.Prefab("LevelEditor/PathPoint", () => Build.Button("PathPoint", null).gameObject);
-		Build.Prefab("LevelEditor/WrongMark", () => Build.Button("WrongMark", null).gameObject);
+		Build.Prefab("LevelEditor/WrongMark", () => Build.Button("WrongMark", null).gameObject.AddComponent<MeshRenderer>().gameObject);
 		Build.Prefab("System/Dialog", DialogPrefab);
 		Build.Prefab("Level/NoticeObject", NoticeObjectPrefab);
 		Build.Prefab("Level/Statistic", StatisticPrefab);
@@ -47,12 +42,6 @@ public static class LevelingScene
 			return map.gameObject;
 		});
 		Build.Prefab("Level/MenuTips", MenuTipsPrefab);
-		// What a building makes: an item to collect, pooled, that knows its building.
-		foreach (string kind in new[] { "Wood", "Food", "Gold", "Stone" })
-		{
-			string name = "Direct" + kind + "Spawn";
-			Build.Prefab("LevelEditor/" + name, () => Resource(name, kind == "Food" ? "Resources" : "Untagged").AddComponent<SpawnItemBehavior>().gameObject);
-		}
 	}
 
 	/// <summary>A stage item: a button with its collider and the block's rules.</summary>
@@ -60,17 +49,24 @@ public static class LevelingScene
 	{
 		UIButton item = Build.Button(name, null);
 		item.gameObject.tag = tag;
+		// The button's sprite is the item's highlight: clear at rest, the hints (blinks) fade it in.
+		item.SetColor(new Color(1f, 1f, 1f, 0f));
 		item.gameObject.AddComponent<MeshRenderer>();
 		item.gameObject.AddComponent<DraggingMover>();
 		return item.gameObject.AddComponent<BlockBehaviour>();
 	}
 
+	/// <summary>
+	/// A resource: a stage item with its timer bar (hidden: a hover shows a growing bush's, the work
+	/// on the big stone wall shows the wall's) and its Objective marker. Its footprint on the walk
+	/// grid is ResourcePrefabs' to give.
+	/// </summary>
 	internal static GameObject Resource(string name, string tag)
 	{
 		BlockBehaviour block = Block(name, tag);
 		ResourceDummy resource = block.gameObject.AddComponent<ResourceDummy>();
 		resource.progressBarResource = Build.Control<UIProgressBar>("ProgressBar", block.gameObject);
-		block.gameObject.AddComponent<DynamicGridObstacle>();
+		resource.progressBarResource.Hide(true);
 		Build.Object("Objective", block.gameObject);
 		return block.gameObject;
 	}
@@ -84,18 +80,32 @@ public static class LevelingScene
 		root.AddComponent<AIPathMod>();
 		root.AddComponent<TeleportBehave>();
 		root.AddComponent<DraggingMover>();
+		// The model's scale, which a teleport shrinks to 1 and gives back (CharacterBehavior.Teleport),
+		// and the body that meets the triggers on the ground (mud, teleports): 8 units across the scale.
+		root.transform.localScale = new Vector3(4f, 4f, 4f);
+		root.AddComponent<CharacterController>().radius = 2f;
+		// The dust is the first emitter under the root: the sparkles of work hang under the model.
+		Build.Add<ParticleEmitter>("Dust", root);
 		GameObject model = Build.Object("Model", root);
 		model.AddComponent<Animation>();
 		character.characterSkin = model.AddComponent<SkinnedMeshRenderer>();
 		character.animationSfx = Build.Add<Animation>("Sfx", root);
 		character.progressBar = Build.Control<UIProgressBar>("WorkerProgressBar", root);
-		character.tool = new[] { Build.Add<MeshRenderer>("Axe", model), Build.Add<MeshRenderer>("Basket", model) };
-		character.toolSkinned = new SkinnedMeshRenderer[0];
+		// The tools in the hands, shown by name while working (axe: wood and mana; sickle: stone,
+		// rock and gold; hammer: repairs and buildings) and the sack (karung) carrying a load home.
+		character.tool = new MeshRenderer[0];
+		character.toolSkinned = new[] { Tool("axe", model), Tool("sickle", model), Tool("hammer", model), Tool("karung", model) };
 		// The button that the editor's spawn wires is the first one under the root.
 		character.buttonProcessItem = Build.Button("WorkerButton", root);
 		character.charShadow = Build.Button("Shadow", root);
-		Build.Add<ParticleEmitter>("Dust", root);
 		return root;
+	}
+
+	static SkinnedMeshRenderer Tool(string name, GameObject model)
+	{
+		SkinnedMeshRenderer tool = Build.Add<SkinnedMeshRenderer>(name, model);
+		tool.enabled = false;
+		return tool;
 	}
 
 	static GameObject UpgradeStarHolderPrefab()
@@ -121,7 +131,7 @@ public static class LevelingScene
 		Build.Text("TextOtherLabel", dialog.textOther.gameObject);
 		dialog.textGiselle = Build.Add<Typewriter>("TextGiselle", root);
 		Build.Text("TextGiselleLabel", dialog.textGiselle.gameObject);
-		dialog.spawnNotifications = new Transform[45];
+		dialog.spawnNotifications = NoticePrefabs.Notifications();
 		dialog.blackStrip = new[] { Build.Sprite("BlackStripUp", root), Build.Sprite("BlackStripDown", root) };
 		dialog.bgBlend = Build.Button("DialogBlend", root);
 		dialog.btnSkip = Build.Button("DialogSkip", root, "Skip");
@@ -294,8 +304,10 @@ public static class LevelingScene
 		ui.spawnTutoHolder = Build.Template("Level/TutoHolder");
 		ui.spawnPause = Build.Template("Level/Pause");
 		ui.spawnMenuTips = Build.Template("Level/MenuTips");
-		ui.spawnInformationHolder = new Transform[0];
-		ui.spawnNotEnoughHolder = new Transform[0];
+		ui.spawnEffectWizardCure = Build.Template("Level/WizardCure");
+		ui.spawnEffectWitchAttack = Build.Template("Level/WitchLightningAttack");
+		ui.spawnInformationHolder = NoticePrefabs.InformationHolders();
+		ui.spawnNotEnoughHolder = NoticePrefabs.NotEnoughHolders();
 		ui.spawnAchievements = SaveStructure.achievement.Keys.Select(AchievementTemplate).ToArray();
 
 		LevelEditor editor = Build.Add<LevelEditor>("LevelEditor", root);
@@ -313,6 +325,8 @@ public static class LevelingScene
 		editor.spawnPathPoint = Build.Template("LevelEditor/PathPoint");
 		editor.spawnWrongMark = Build.Template("LevelEditor/WrongMark");
 		editor.spawnDirectItem = new[] { "Wood", "Food", "Gold", "Stone" }.Select(kind => Build.Template("LevelEditor/Direct" + kind + "Spawn")).ToArray();
+		editor.spawnEffectBomb = Build.Template("LevelEditor/EffectBomb");
+		editor.repairPar = Build.Template("LevelEditor/RepairParticle").GetComponent<ParticleEmitter>();
 		Scenes.Overlays(root);
 	}
 }

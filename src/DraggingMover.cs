@@ -2,15 +2,17 @@ using UnityEngine;
 
 /// <summary>
 /// Makes an editor item follow the pointer over the ground while isDragging is set; the item's
-/// own click (LevelEditor.SetDragitem) picks it up and drops it.
+/// own click (LevelEditor.SetDragitem) picks it up and drops it. A trader (troll, fairy, seller)
+/// carries the mover on its button, and the trader itself follows.
 /// </summary>
 public class DraggingMover : MonoBehaviour {
 	[HideInInspector]
 	public bool isDragging = false;
 	
 	void Update() {
+		Transform item = transform.parent != null && transform.parent.GetComponent<CharacterBehavior>() != null ? transform.parent : transform;
 		if (isDragging)
-			transform.position = PointerAt(transform.position.y);
+			item.position = PointerAt(item.position.y);
 	}
 	
 	/// <summary>

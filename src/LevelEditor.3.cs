@@ -101,9 +101,7 @@ public partial class LevelEditor : MonoBehaviour
         }
         else if (obj.name.Contains("Tower"))
         {
-            // Tower names with a "2" and with a "1" both map to "Tower2", so a Tower never goes
-            // past level 2 here.
-            if (obj.name.Contains("2")) { objectName = "Tower2"; }
+            if (obj.name.Contains("2")) { objectName = "Tower3"; }
             else if (obj.name.Contains("1")) { objectName = "Tower2"; }
             else { objectName = "Tower1"; }
         }

@@ -274,6 +274,7 @@ public partial class LevelEditor : MonoBehaviour
 				if (witchChildUIB.name.Contains("Button"))
 				{
 					witchChildUIB.GetComponent<BoxCollider>().enabled = false;
+					witchChildUIB.controlIsEnabled = false;
 				}
 			}
 			
