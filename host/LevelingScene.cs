@@ -18,6 +18,7 @@ public static class LevelingScene
 		BuildingPrefabs.Register();
 		CharacterPrefabs.Register();
 		NoticePrefabs.Register();
+		PowerUpPrefabs.Register();
 		Build.Prefab("Worker", WorkerPrefab);
 		Build.Prefab("LevelEditor/Queue", () => Build.Button("Queue", null).gameObject.AddComponent<MeshRenderer>().gameObject);
 		Build.Prefab("LevelEditor/ClickToStart", ClickToStartPrefab);
@@ -122,7 +123,7 @@ public static class LevelingScene
 		return click.gameObject;
 	}
 
-	/// <summary>Level 1's dialog, its lines keys of the text table.</summary>
+	/// <summary>The levels' dialogs, their lines keys of the text table.</summary>
 	static GameObject DialogPrefab()
 	{
 		Dialog dialog = Build.Add<Dialog>("Dialog");
@@ -153,6 +154,17 @@ public static class LevelingScene
 				},
 			},
 		};
+		// Levels 2 to 10: the dwarf, then Giselle.
+		for (int level = 2; level <= 10; level++)
+			dialog.allDialog.Add(new AllDialog
+			{
+				dialogName = "Level " + level,
+				conversation = new List<Conversation>
+				{
+					new Conversation { characterTalk = CharacterTalk.Dwarf, text = "Dialog" + level + "_1" },
+					new Conversation { characterTalk = CharacterTalk.Giselle, text = "Dialog" + level + "_2" },
+				},
+			});
 		return root;
 	}
 

@@ -16,6 +16,28 @@ public static class HostRun
 	public const string ToLevelOne = ToWorldMap + "click LevelDot1\nclick LevelDot1\nwait 5\n";
 	public const string ToPlay = ToLevelOne + "click DialogSkip\nwait 3\nmouse\nwait 2\nclick TutoNo\nwait 1\n";
 
+	// From the start of a player who has a saved game to level N's dialog (see AtLevel).
+	public static string ToLevel(int level)
+	{
+		return "wait 10\nclick SkipAll\nwait 5\nclick Play_Button_MainMenu\nwait 4\nclick LevelDot" + level + "\nclick LevelDot" + level + "\nwait 5\n";
+	}
+
+	static readonly Lazy<string[]> newPlayer = new Lazy<string[]>(() =>
+	{
+		string dir = NewDataFolder();
+		Run(ToWorldMap, dir);
+		return new[] { File.ReadAllText(Path.Combine(dir, "profiles.dat")), File.ReadAllText(Path.Combine(dir, "save0.dat")) };
+	});
+
+	// A data folder with the player "Alice" whose game has levels 1 to N open.
+	public static string AtLevel(int level)
+	{
+		string dir = NewDataFolder();
+		File.WriteAllText(Path.Combine(dir, "profiles.dat"), newPlayer.Value[0]);
+		File.WriteAllText(Path.Combine(dir, "save0.dat"), newPlayer.Value[1].Replace("\"openedLevel\": 1,", "\"openedLevel\": " + level + ","));
+		return dir;
+	}
+
 	// What each `screen` command printed, in order.
 	public static string[] Screens(string output)
 	{

@@ -33,8 +33,9 @@ namespace UnityEngine
 		internal static List<(string scene, AsyncOperation op)> pendingAdditive = new List<(string, AsyncOperation)>();
 		static List<MonoBehaviour> pending = new List<MonoBehaviour>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
-		static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+		// Resources paths, as Unity takes them, in any letter case.
+		static Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase);
+		static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		internal class Timer
