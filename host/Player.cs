@@ -106,9 +106,9 @@ public static class Player
 		return true;
 	}
 
-	/// <summary>The active objects of the scene with their visible texts, toggle states and slider
-	/// values, in the level editor the layout it saved last (EditorStructure.editor), then the text
-	/// areas of the latest OnGUI pass.</summary>
+	/// <summary>The active objects of the scene with their visible texts, toggle states, slider and
+	/// progress bar values, in the level editor the layout it saved last (EditorStructure.editor),
+	/// then the text areas of the latest OnGUI pass.</summary>
 	static string Screen()
 	{
 		var text = new StringBuilder("[host] scene " + Application.loadedLevelName + ":");
@@ -132,6 +132,9 @@ public static class Player
 			UISlider slider = go.GetComponent<UISlider>();
 			if (slider != null)
 				text.Append(" [").Append(slider.Value.ToString(CultureInfo.InvariantCulture)).Append(']');
+			UIProgressBar bar = go.GetComponent<UIProgressBar>();
+			if (bar != null)
+				text.Append(" [").Append(bar.Value.ToString(CultureInfo.InvariantCulture)).Append(']');
 		}
 		if (GlobalDefines.Instance.GameStatus == GameStatus.Editor)
 			foreach (Item item in EditorStructure.editor)

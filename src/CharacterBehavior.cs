@@ -1888,8 +1888,7 @@ public class CharacterBehavior : MonoBehaviour
 						progressBar.Hide(false);
 						
 						// The default timeProcess is 2 s. Bridges and roads take 3, BigStone 6,
-						// and BigGold and Castle 5. A value set here persists in the field into
-						// later jobs that do not override it.
+						// and BigGold and Castle 5.
 						if(this.buttonProcessItem.gameObject.name.Contains("Bridge"))
 						{
 							timeProcess = 3f;
@@ -1909,6 +1908,10 @@ public class CharacterBehavior : MonoBehaviour
 						else if(this.buttonProcessItem.gameObject.name.Contains("Castle"))
 						{
 							timeProcess = 5f;
+						}
+						else
+						{
+							timeProcess = 2f;
 						}
 						if(this.buttonProcessItem.gameObject.name.Contains("Tower") &&
 							this.buttonProcessItem.name != "Tower")
