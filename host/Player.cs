@@ -106,8 +106,8 @@ public static class Player
 		return true;
 	}
 
-	/// <summary>The active objects of the scene with their visible texts, toggle states, slider and
-	/// progress bar values, in the level editor the layout it saved last (EditorStructure.editor),
+	/// <summary>The active objects of the scene with their visible texts, sprites partly shown, toggle
+	/// states, slider and progress bar values, in the level editor the layout it saved last (EditorStructure.editor),
 	/// then the text areas of the latest OnGUI pass.</summary>
 	static string Screen()
 	{
@@ -121,6 +121,9 @@ public static class Player
 			text.Append("\n  ").Append(go.name);
 			if (label != null && label.color.a > 0f && !string.IsNullOrEmpty(label.Text))
 				text.Append(" \"").Append(label.Text).Append('"');
+			// A sprite on its way in or out (a stage item's highlight blinking, red on what blocks a path).
+			if (sprite != null && sprite.color.a > 0f && sprite.color.a < 1f)
+				text.Append(" [alpha ").Append(sprite.color.a.ToString("0.00", CultureInfo.InvariantCulture)).Append(sprite.color.r > 0.5f && sprite.color.g < 0.5f ? " red]" : "]");
 			UIStateToggleBtn toggle = go.GetComponent<UIStateToggleBtn>();
 			if (toggle != null)
 				text.Append(" [").Append(toggle.StateName).Append(']');

@@ -1,10 +1,14 @@
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
 /// Level 9, entered from the world map by a player whose game has levels 1 to 9 open. A worker
 /// starts trapped in a rock pen whose door is a portal; the other portal stands by the camp. A
-/// food seller trades gold for the food the unfinished boat needs.
+/// food seller trades gold for the food the unfinished boat needs. The level plays at night, when
+/// the mana flower is open.
 /// </summary>
 public class LevelNineJobTests
 {
@@ -46,5 +50,15 @@ public class LevelNineJobTests
 		Assert.Contains("\"openedLevel\": 10,", File.ReadAllText(Path.Combine(data, "save0.dat")));
 		Assert.True(output.LastIndexOf("[unity] scene WorldMap loaded") > output.IndexOf("tap Continue"), output);
 		Assert.Contains("chooseLevel", output.Substring(output.IndexOf("tap LevelDot10")));
+	}
+
+	[Fact]
+	public void TheManaFlowerGivesManaStaysAndFillsThePowerUpBar()
+	{
+		string[] screens = HostRun.Screens(Run9("screen\nclick DirectFlowerMana\nwait 4\nscreen\nwait 4\nscreen\n"));
+		float[] bar = screens.Select(screen => float.Parse(Regex.Match(screen, @"PowerUpBar \[([^\]]+)\]").Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
+		Assert.Contains("ManaValueText \"2\"", screens[1]);
+		Assert.Contains("\n  DirectFlowerMana\n", screens[2]);
+		Assert.True(bar[1] - bar[0] > 1.5f * (bar[2] - bar[1]), string.Join(" ", bar)); // the pick adds more than 4 s of time
 	}
 }

@@ -87,10 +87,10 @@ public class LevelTwoJobTests
 		Assert.Contains("FoodValueText \"19\"", screens[0]); // 1 food, 2 wood, 1 stone
 		Assert.Contains("WoodValueText \"5\"", screens[0]);
 		Assert.Contains("StoneValueText \"0\"", screens[0]);
-		Assert.Contains("UpgradeStarHolderFood\n  Star1\n  Star2", screens[0]); // two stars: its max upgrade
+		Assert.Contains("UpgradeStarHolderFood\n  Star1 [alpha 0.60]\n  Star2 [alpha 0.60]\n", screens[0]); // two dim stars: its max upgrade
 		Assert.DoesNotContain("Star3", screens[0]);
 		Assert.Contains("\n  Food1\n", screens[1]);
-		Assert.Contains("UpgradeStarHolderFood1\n  Star1\n  Star2", screens[1]);
+		Assert.Contains("UpgradeStarHolderFood1\n  Star1\n  Star2 [alpha 0.60]", screens[1]); // one lit
 		Assert.DoesNotContain("DirectAutoFood", screens[1]);
 		Assert.Contains("DirectAutoFood", screens[2]); // ten seconds later
 		Assert.Contains("FoodValueText \"22\"", screens[3]);

@@ -1,9 +1,9 @@
 using Xunit;
 
 /// <summary>
-/// The notices of a level: an item's information on a hover, and "not enough resources" on a tap
-/// that cannot be paid. The blinks that go with them (the missing sources, and every 10 s what can
-/// be paid for) fade the items' highlight sprites, which `screen` does not print.
+/// The notices of a level: an item's information on a hover, "not enough resources" on a tap that
+/// cannot be paid, and the blinks of the items' highlights (`screen` prints "[alpha ...]" on a
+/// highlight partly shown).
 /// </summary>
 public class NoticeJobTests
 {
@@ -26,7 +26,19 @@ public class NoticeJobTests
 		Assert.Contains("ObjectNameText \"Not enough resources\"", screens[0]);
 		Assert.Contains("\n  Missingfood1\n  ValueNeeded1Text \"4\"\n  Missingwood2\n  ValueNeeded2Text \"4\"", screens[0]);
 		Assert.Contains("\n  WrongMark\n", screens[0]);
+		Assert.Contains("DirectFood [alpha", screens[0]); // the missing sources blink
+		Assert.Contains("DirectWood [alpha", screens[0]);
+		Assert.DoesNotContain("DirectStone [alpha", screens[0]);
 		Assert.DoesNotContain("Not enough resources", screens[1]);
 		Assert.Contains("\n  BlockBridge\n", screens[1]);
+	}
+
+	[Fact]
+	public void WhatCanBePaidForBlinksFiveSecondsInThenEveryTenSeconds()
+	{
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "wait 5.25\nscreen\nwait 4\nscreen\nwait 6\nscreen\n"));
+		Assert.Contains("DirectWood [alpha", screens[0]);
+		Assert.DoesNotContain("DirectWood [alpha", screens[1]);
+		Assert.Contains("DirectWood [alpha", screens[2]);
 	}
 }
