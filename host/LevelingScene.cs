@@ -154,8 +154,8 @@ public static class LevelingScene
 				},
 			},
 		};
-		// Levels 2 to 10: the dwarf, then Giselle.
-		for (int level = 2; level <= 10; level++)
+		// Levels 2 to 45: the dwarf, then Giselle.
+		for (int level = 2; level <= 45; level++)
 			dialog.allDialog.Add(new AllDialog
 			{
 				dialogName = "Level " + level,
