@@ -27,7 +27,7 @@ public static class CharacterPrefabs
 			Build.Prefab("LevelEditor/Resources/" + name, () => Trader(name, "SellerButton" + kind, "Seller", 30f));
 		}
 		// A freed fairy's sparkle over the screen on the fairy levels (CharacterBehavior loads "LevelEditor/EffectFairy" + level).
-		foreach (int level in new[] { 5, 10 })
+		foreach (int level in new[] { 5, 10, 12, 24 })
 		{
 			string name = "EffectFairy" + level;
 			Build.Prefab("LevelEditor/" + name, () => Effect(name));

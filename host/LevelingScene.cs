@@ -276,7 +276,8 @@ public static class LevelingScene
 		stageCam.transform.eulerAngles = new Vector3(90f, 0f, 0f);
 		stageCam.orthographicSize = 300f;
 		stageCam.gameObject.AddComponent<AddPointMover>().pointMark = Build.Object("PointMark", root).transform;
-		Build.Add<ParticleEmitter>("SnowParticles", root, "SnowParticles");
+		// The snow stays off until a snowy level starts (LevelEditor.PlayPressed).
+		Build.Add<ParticleEmitter>("SnowParticles", root, "SnowParticles").emit = false;
 		Build.Add<AstarPath>("AstarPath", root);
 		GameObject checker = Build.Object("AIChecker", root);
 		checker.AddComponent<Seeker>();
@@ -309,6 +310,8 @@ public static class LevelingScene
 		ui.menuTipsBtn = Build.Button("TipsButton", panel, "Tips");
 		ui.bgPatchedMorning = new[] { Build.Sprite("GroundPatch", panel).gameObject };
 		ui.bgPatchedNight = new[] { Build.Sprite("GroundPatchNight", panel).gameObject };
+		// Night's grounds wait inactive until night comes (LevelEditor.SetDayTime).
+		ui.bgPatchedNight[0].SetActive(false);
 		ui.spawnNoticeObjectPlus = Build.Template("Level/NoticeObject");
 		ui.spawnNoticeObjectMinus = Build.Template("Level/NoticeObject");
 		ui.spawnStatistic = Build.Template("Level/Statistic");
@@ -318,6 +321,7 @@ public static class LevelingScene
 		ui.spawnMenuTips = Build.Template("Level/MenuTips");
 		ui.spawnEffectWizardCure = Build.Template("Level/WizardCure");
 		ui.spawnEffectWitchAttack = Build.Template("Level/WitchLightningAttack");
+		ui.spawnEffectMultiplier = Build.Template("Level/EffectMultiplier");
 		ui.spawnInformationHolder = NoticePrefabs.InformationHolders();
 		ui.spawnNotEnoughHolder = NoticePrefabs.NotEnoughHolders();
 		ui.spawnAchievements = SaveStructure.achievement.Keys.Select(AchievementTemplate).ToArray();
@@ -326,6 +330,8 @@ public static class LevelingScene
 		GameObject stage = editor.gameObject;
 		editor.bg = new[] { Build.Sprite("Ground", stage).gameObject, Build.Sprite("GroundCover", stage).gameObject };
 		editor.bgNight = new[] { Build.Sprite("GroundNight", stage).gameObject, Build.Sprite("GroundCoverNight", stage).gameObject };
+		foreach (GameObject night in editor.bgNight)
+			night.SetActive(false);
 		EditorPanels.Wire(editor, stage);
 		editor.playMode = Build.Button("PlayMode", stage, "Play");
 		editor.isometricParent = Build.Object("Isometric", stage);

@@ -130,7 +130,7 @@ public static class Player
 			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
 			if (control != null && !control.controlIsEnabled)
 				text.Append(" [disabled]");
-			if (go.GetComponent<Camera>() != null)
+			if (go.GetComponent<Camera>() != null || go.GetComponent<Placed>() != null)
 				text.Append(" at ").Append(go.transform.localPosition);
 			UISlider slider = go.GetComponent<UISlider>();
 			if (slider != null)
@@ -150,3 +150,9 @@ public static class Player
 		return text.ToString();
 	}
 }
+
+/// <summary>
+/// Marks an object that the game shows or keeps out of view by where it puts it (the world map's
+/// banners wait at y = -1000): `screen` prints its place, as it does a camera's.
+/// </summary>
+public class Placed : Component { }

@@ -67,9 +67,12 @@ public static class ResourcePrefabs
 		Item("BlockStoneGold2", "Untagged", 50f, 50f);
 		Item("BlockStoneGold3", "Untagged", 60f, 60f);
 		// The big stone wall: several workers break it together (12 s), then the castle can be reached.
-		// It runs along z east of its pivot, from 20 before it to 60 behind it, so that the spots
-		// where the waiting workers stand (LevelEditor: 40, 20, 0 and -20 along z) line its west face.
-		Item("BlockStone2", "Untagged", 40f, 80f, null, new Vector3(20f, 20f, 20f));
+		// The waiting workers are sent 40, 20, 0 and -20 along z from its pivot (LevelEditor), and
+		// each walks to the open node nearest its spot, which must lie within the 20 units of the
+		// pivot that BeginRun allows: so the wall, 50 wide, lies from 25 to 65 behind its pivot and
+		// covers the first spot, whose nearest open node is then the second's. Place it on a
+		// multiple of 10, where the spots fall on nodes.
+		Item("BlockStone2", "Untagged", 50f, 40f, null, new Vector3(0f, 20f, 45f));
 		// Big resources (goblins go for the gold): big stone takes 6 s; big gold 5 s a time, four
 		// times, shrinking through BlockBigGold3, 2, 1 to the spent BlockBigGold0.
 		Item("BlockBigStone", "BigResource", 60f, 60f);

@@ -9,10 +9,11 @@ public static class WorldMapScene
 	public static void Register()
 	{
 		Engine.RegisterScene("WorldMap", Scene);
+		// The regions' banners: the map brings each into view once its first level is open.
 		for (int stage = 1; stage <= 5; stage++)
 		{
 			string name = "Stage" + stage;
-			Build.Prefab("WorldMap/" + name, () => Build.Object(name));
+			Build.Prefab("WorldMap/" + name, () => Build.Add<Placed>(name).gameObject);
 		}
 		Build.Prefab("WorldMap/LevelWhenOver", LevelWhenOverPrefab);
 	}

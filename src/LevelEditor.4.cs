@@ -435,12 +435,12 @@ public partial class LevelEditor : MonoBehaviour
 
 	#region Win Animation
     /// <summary>
-    /// NowLevel is compared with 18 and 21, one more than the numbers WinGotoObject is given, so
-    /// this call is expected after the level number has moved on.
+    /// Runs when the last worker or wizard has reached the boat or the airship, while NowLevel is
+    /// still the won level (Statistic moves it on only at Continue): 17 and 20, as in WinGotoObject.
     /// </summary>
     public void WinAnimation()
     {
-		if (GlobalDefines.Instance.NowLevel == 18)
+		if (GlobalDefines.Instance.NowLevel == 17)
 		{
 			var button = GameObject.Find("Boat").GetComponent<UIButton>();
 			var buttonBoat = button.gameObject;
@@ -460,7 +460,7 @@ public partial class LevelEditor : MonoBehaviour
 			Destroy(buttonBoat.transform.parent.gameObject);
 
 		}
-		else if (GlobalDefines.Instance.NowLevel == 21)
+		else if (GlobalDefines.Instance.NowLevel == 20)
 		{
 			var button = GameObject.Find("AirShip2").GetComponent<UIButton>();
 			var airship = button.gameObject;
