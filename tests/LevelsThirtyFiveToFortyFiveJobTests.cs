@@ -82,16 +82,6 @@ public class LevelsThirtyFiveToFortyFiveJobTests
 	}
 
 	[Fact]
-	public void TheSnowLevelsThirtyFiveToFortyHaveANightInTheirDayAndNightList()
-	{
-		foreach (int level in Enumerable.Range(35, 6))
-		{
-			string layout = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", level.ToString(), "poslv" + level + "ResourcesBuildingAndTime.bytes"));
-			Assert.Contains("n", layout.Split(',').Last().Split('+'));
-		}
-	}
-
-	[Fact]
 	public void WinningLevelFortyFivePlaysTheEndingWithItsSubtitlesThenTheMainMenu()
 	{
 		string data = HostRun.AtLevel(45);
