@@ -193,9 +193,7 @@ public static class LevelingScene
 	static GameObject TutoGamePrefab()
 	{
 		TutoGame tuto = Build.Add<TutoGame>("TutoGame");
-		Build.Text("TutoGameQuestion", tuto.gameObject, "Play the tutorial?");
-		tuto.yesBtn = Build.Button("TutoYes", tuto.gameObject, "Yes");
-		tuto.noBtn = Build.Button("TutoNo", tuto.gameObject, "No");
+		Question(tuto.gameObject, "Play the tutorial?", "Tuto", out tuto.yesBtn, out tuto.noBtn);
 		return tuto.gameObject;
 	}
 
