@@ -88,15 +88,15 @@ public static class BuildingPrefabs
 	}
 
 	/// <summary>
-	/// A building: the stage button (tag Building) with its block rules, the walk-grid obstacle of its footprint
-	/// and BuildingDummy; its Animation, which an upgrade plays; the bar that shows the build and the production
-	/// (hidden until they run); the upgrade icon (BuildingDummy.icon, an Animation holding IconUpgrade's sprite two
+	/// A building: the stage button (tag Building, a goblin camp's EnemyBuilding) with its block rules, the walk-grid
+	/// obstacle of its footprint and BuildingDummy; its Animation, which an upgrade plays; the bar that shows the build
+	/// and the production (hidden until they run); the upgrade icon (BuildingDummy.icon, an Animation holding IconUpgrade's sprite two
 	/// levels under the building); the poison sprite that LevelEditor.SetPoison fades in; the Objective marker;
 	/// a tower's range.
 	/// </summary>
 	static GameObject Building(string name, string kind)
 	{
-		GameObject root = Body(name, "Building", Footprint(kind));
+		GameObject root = Body(name, kind == "CampVillian" ? "EnemyBuilding" : "Building", Footprint(kind));
 		// The workers' camp is their home, where they come and go: it leaves the walk grid open.
 		if (kind != "Worker")
 			root.AddComponent<DynamicGridObstacle>();

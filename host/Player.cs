@@ -106,9 +106,9 @@ public static class Player
 		return true;
 	}
 
-	/// <summary>The active objects of the scene with their visible texts, sprites partly shown, toggle
-	/// states, slider and progress bar values, in the level editor the layout it saved last (EditorStructure.editor),
-	/// then the text areas of the latest OnGUI pass.</summary>
+	/// <summary>The active objects of the scene that are shown (no hidden sprite, no renderer switched off)
+	/// with their visible texts, sprites partly shown, toggle states, slider and progress bar values, in the level
+	/// editor the layout it saved last (EditorStructure.editor), then the text areas of the latest OnGUI pass.</summary>
 	static string Screen()
 	{
 		var text = new StringBuilder("[host] scene " + Application.loadedLevelName + ":");
@@ -116,7 +116,7 @@ public static class Player
 		{
 			SpriteRoot sprite = go.GetComponent<SpriteRoot>();
 			SpriteText label = go.GetComponent<SpriteText>();
-			if (sprite != null && sprite.IsHidden() || label != null && label.IsHidden())
+			if (sprite != null && sprite.IsHidden() || label != null && label.IsHidden() || go.renderer != null && !go.renderer.enabled)
 				continue;
 			text.Append("\n  ").Append(go.name);
 			if (label != null && label.color.a > 0f && !string.IsNullOrEmpty(label.Text))

@@ -304,6 +304,10 @@ public partial class LevelEditor : MonoBehaviour
 		UIButton btn = (UIButton)obj;
 		if (isPlayMode)
 		{
+			// A resource growing back (50, 100) takes no tap until it is ready again.
+			ResourceDummy resource = btn.GetComponent<ResourceDummy>();
+			if (resource != null && resource.processResourceSequence > 0 && resource.processResourceSequence < 200)
+				return;
 			if (btn.GetComponent<BlockBehaviour>() != null)
 				AIChecker.Instance.StartCheckPath(btn);
 			else if (btn.transform.parent.GetComponent<EnemySpawnBehave>() != null)

@@ -21,6 +21,7 @@ public class MenuTips : MonoBehaviour
 	{
 		if(instance == null)
 			instance = this;
+		sequence = 0;
 
 		// Freezing timeScale stops gameplay, so ResumeGame must run on every way out or the game
 		// stays frozen.

@@ -97,13 +97,14 @@ public class TimerBehave : MonoBehaviour {
 		string dayAndNight = UserInterface.Instance.dayAndNight.Text;
 		int parts = Module.GetItemCount(dayAndNight, "+");
 		int idx = Mathf.Min(parts, 1 + (int)(passed * parts));
-		if (parts < 1 || idx == idxPointerTime)
+		// The night power-up keeps its own night and puts back what it found when it ends; the part
+		// the timer has reached meanwhile is switched to after it.
+		if (parts < 1 || idx == idxPointerTime || LevelEditor.Instance.isTimeControllerToNightMode)
 			return;
 		
 		idxPointerTime = idx;
-		// The night power-up keeps its own night and puts back what it found when it ends.
 		bool isNight = Module.GetItemPos(dayAndNight, idxPointerTime, "+").ToLower().Contains("n");
-		if (GlobalDefines.Instance.NowLevel > 2 && isNight != LevelEditor.Instance.isNightMode && !LevelEditor.Instance.isTimeControllerToNightMode)
+		if (GlobalDefines.Instance.NowLevel > 2 && isNight != LevelEditor.Instance.isNightMode)
 			LevelEditor.Instance.SetDayTime();
 	}
 }

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Types text into the SpriteText below this object, one character every secondsPerChar seconds
-/// of game time. Start begins again from an empty line; Stop halts it where it is.
+/// of game time. Start begins again from an empty line; Stop halts it where it is. A line typed to
+/// its end tells the Dialog above it (NextConversation), so the next click goes on.
 /// </summary>
 public class Typewriter : MonoBehaviour {
 	
@@ -44,6 +45,7 @@ public class Typewriter : MonoBehaviour {
 		
 		if(charsShown >= text.Length) {
 			isTyping = false;
+			transform.parent.SendMessage("NextConversation");
 		}
 	}
 }

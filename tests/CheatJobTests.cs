@@ -41,4 +41,13 @@ public class CheatJobTests
 		Assert.Contains(timer, screens[1]);
 		Assert.DoesNotContain(timer, screens[2]);
 	}
+
+	[Fact]
+	public void MShowsAndHidesTheResourcesWalkGridBoxes()
+	{
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "screen\nkey M\nscreen\nkey M\nscreen\n"));
+		Assert.DoesNotContain("\n  Collider\n", screens[0]);
+		Assert.Equal(4, screens[1].Split("\n  Collider\n").Length - 1); // level 1's four items
+		Assert.DoesNotContain("\n  Collider\n", screens[2]);
+	}
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -44,6 +45,20 @@ public class DayNightJobTests
 		Assert.Contains("move onto ManaFlowerCloseBase refused", output.Substring(shown[4]));
 		Assert.Contains("ManaValueText \"2\"", screens[5]);
 		Assert.DoesNotContain("SnowParticles emits", output); // no snow before level 31
+	}
+
+	[Theory]
+	[InlineData(10, true)] // "d+n": night comes while the power-up's night runs, and stays after it
+	[InlineData(35, false)] // "n+d": the power-up starts at night, and day comes after it
+	public void AfterTheNightPowerUpTheLevelIsInThePartTheTimerHasReached(int level, bool night)
+	{
+		// The cheat chord fills the power-up bar at 130 s; the night power-up runs 44 s, over the halfway point.
+		string data = HostRun.AtLevel(level);
+		File.WriteAllText(Path.Combine(data, "registry.txt"), "DEFAULT=1\n");
+		string screen = HostRun.Screens(HostRun.Run(HostRun.ToLevel(level) + Play + "wait 130\nkey LeftControl+LeftShift+F3\nwait 1\n"
+			+ "click FilledBarPowerUpTimeController\nwait 60\nscreen\n", data))[0];
+		Assert.All(night ? NightGrounds : DayGrounds, ground => Assert.Contains(ground, screen));
+		Assert.All(night ? DayGrounds : NightGrounds, ground => Assert.DoesNotContain(ground, screen));
 	}
 
 	[Fact]

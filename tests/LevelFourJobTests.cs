@@ -78,14 +78,16 @@ public class LevelFourJobTests
 	public void DestroyingTheCampRemovesItsGoblinsAndWinsTheLevel()
 	{
 		string data = HostRun.AtLevel(4);
-		string output = Run(Start + "click DirectWood\nclick BlockBigGold\nwait 15\nclick CampVillian\nclick DirectSmallFood\nwait 3\nclick TutoSkip\nwait 1\nscreen\n"
+		string output = Run(Start + "click DirectWood\nclick BlockBigGold\nwait 14\nover CampVillian\nwait 1\nscreen\noff\nclick CampVillian\nclick DirectSmallFood\nwait 3\nclick TutoSkip\nwait 1\nscreen\n"
 			+ "wait 10\nscreen\nclick Continue\nwait 5\nclick LevelDot5\n", data);
 		string[] screens = HostRun.Screens(output);
-		Assert.Equal(2, GoblinsOut(screens[0]).Length);
-		Assert.Contains("\n  CampDestroyed\n", screens[1]);
-		Assert.Empty(GoblinsOut(screens[1]));
-		Assert.Contains("TaskSlot1 [disabled]", screens[1]);
-		Assert.Contains("StatisticTime", screens[1]);
+		Assert.Contains("ObjectNameText \"Goblin camp\"", screens[0]);
+		Assert.Contains("ClearNameText \"Destroy\"", screens[0]);
+		Assert.Equal(2, GoblinsOut(screens[1]).Length);
+		Assert.Contains("\n  CampDestroyed\n", screens[2]);
+		Assert.Empty(GoblinsOut(screens[2]));
+		Assert.Contains("TaskSlot1 [disabled]", screens[2]);
+		Assert.Contains("StatisticTime", screens[2]);
 		Assert.Contains("\"openedLevel\": 5,", File.ReadAllText(Path.Combine(data, "save0.dat")));
 		Assert.Contains("chooseLevel", output.Substring(output.IndexOf("tap LevelDot5")));
 	}

@@ -14,18 +14,19 @@ public class LevelOneJobTests
 	[Fact]
 	public void TheDialogPlaysThenClickToStartThenTheTutorialQuestion()
 	{
-		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToLevelOne + "wait 1\nmouse\nscreen\nmouse\nwait 1\nscreen\nclick DialogSkip\nwait 3\nscreen\n"
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToLevelOne + "wait 1\nmouse\nscreen\nmouse\nwait 1\nscreen\nwait 8\nmouse\nwait 1\nscreen\nclick DialogSkip\nwait 3\nscreen\n"
 			+ "mouse\nwait 2\nscreen\nclick TutoYes\nwait 1\nscreen\nclick TutoOK\nwait 1\nscreen\nclick TutoSkip\nwait 5\nscreen\n"));
 		Assert.Contains("TextOtherLabel \"Giselle! The goblins took the prince.\"", screens[0]);
 		Assert.Contains("TextGiselleLabel \"Then", screens[1]);
-		Assert.Contains("\"Click to start\"", screens[2]);
-		Assert.DoesNotContain("TextOtherLabel", screens[2]);
-		Assert.Contains("\"Play the tutorial?\"", screens[3]);
-		Assert.DoesNotContain("\"Click to start\"", screens[3]);
-		Assert.Contains("\"Welcome! Click the berry bush to send your worker for food.\"", screens[4]);
-		Assert.Contains("\"Now click a tree to gather wood.\"", screens[5]);
-		Assert.DoesNotContain("TutoText", screens[6]);
-		Assert.DoesNotContain("TimerText \"5:00\"", screens[6]); // the start click started the timer
+		Assert.Contains("TextOtherLabel \"My workers are ready.\"", screens[2]); // a line typed to its end: one click goes on
+		Assert.Contains("\"Click to start\"", screens[3]);
+		Assert.DoesNotContain("TextOtherLabel", screens[3]);
+		Assert.Contains("\"Play the tutorial?\"", screens[4]);
+		Assert.DoesNotContain("\"Click to start\"", screens[4]);
+		Assert.Contains("\"Welcome! Click the berry bush to send your worker for food.\"", screens[5]);
+		Assert.Contains("\"Now click a tree to gather wood.\"", screens[6]);
+		Assert.DoesNotContain("TutoText", screens[7]);
+		Assert.DoesNotContain("TimerText \"5:00\"", screens[7]); // the start click started the timer
 	}
 
 	[Fact]
@@ -41,12 +42,16 @@ public class LevelOneJobTests
 	[Fact]
 	public void AWorkerGathersABushThatRegrowsAndATree()
 	{
-		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "click DirectSmallFood\nwait 4\nscreen\nwait 18\nscreen\nclick DirectWood\nwait 10\nscreen\n"));
+		// The growing bush (DirectSmallFood#2) takes no click; grown back, it is picked again.
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "click DirectSmallFood\nwait 4\nscreen\nclick DirectSmallFood#2\nwait 4\nscreen\nwait 14\nscreen\n"
+			+ "click DirectWood\nclick DirectSmallFood#2\nwait 18\nscreen\n"));
 		Assert.Contains("FoodValueText \"3\"", screens[0]);
 		Assert.Contains("NoticeText \"+3\"", screens[0]);
 		Assert.Contains("DirectSmallFood0Text", screens[0]); // the picked bush grows again
-		Assert.DoesNotContain("DirectSmallFood0Text", screens[1]);
-		Assert.Contains("WoodValueText \"5\"", screens[2]);
+		Assert.Contains("FoodValueText \"3\"", screens[1]);
+		Assert.DoesNotContain("DirectSmallFood0Text", screens[2]);
+		Assert.Contains("WoodValueText \"5\"", screens[3]);
+		Assert.Contains("FoodValueText \"6\"", screens[3]);
 	}
 
 	[Fact]

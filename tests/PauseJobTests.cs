@@ -52,12 +52,14 @@ public class PauseJobTests
 	public void TipsShowTheLevelsTipFreezeThePlayAndCloseWithTheButtonOrEscape()
 	{
 		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToPlay + "click TipsButton\nwait 1\nscreen\nwait 3\nscreen\nclick TipsClose\nwait 2\nscreen\n"
-			+ "click TipsButton\nwait 1\nkey Escape\nwait 1\nscreen\n"));
+			+ "click TipsButton\nwait 1\nkey Escape\nwait 1\nscreen\nclick TipsButton\nwait 1\nkey Escape\nwait 2\nscreen\n"));
 		Assert.Contains("TipsTitle \"Level 1\"", screens[0]);
 		Assert.Contains("TipsText \"Click a bush or a tree and a worker goes to gather it.\"", screens[0]);
 		Assert.Equal(Timer(screens[0]), Timer(screens[1]));
 		Assert.DoesNotContain("TipsTitle", screens[2]);
 		Assert.NotEqual(Timer(screens[1]), Timer(screens[2]));
 		Assert.DoesNotContain("TipsTitle", screens[3]);
+		Assert.DoesNotContain("TipsTitle", screens[4]); // Escape closes the tips shown again
+		Assert.NotEqual(Timer(screens[3]), Timer(screens[4]));
 	}
 }
