@@ -90,9 +90,9 @@ public static class BuildingPrefabs
 	/// <summary>
 	/// A building: the stage button (tag Building, a goblin camp's EnemyBuilding) with its block rules, the walk-grid
 	/// obstacle of its footprint and BuildingDummy; its Animation, which an upgrade plays; the bar that shows the build
-	/// and the production (hidden until they run); the upgrade icon (BuildingDummy.icon, an Animation holding IconUpgrade's sprite two
-	/// levels under the building); the poison sprite that LevelEditor.SetPoison fades in; the Objective marker;
-	/// a tower's range.
+	/// and the production (hidden until they run); the upgrade icon (BuildingDummy.icon, an Animation holding
+	/// IconUpgrade's sprite two levels under the building); the poison sprite that LevelEditor.SetPoison fades in;
+	/// the Objective marker; a tower's range.
 	/// </summary>
 	static GameObject Building(string name, string kind)
 	{
