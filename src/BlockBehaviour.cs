@@ -361,9 +361,7 @@ public class BlockBehaviour : MonoBehaviour
 						if(this.tag.Contains("Resources"))
 						{
 							// A Resources tile only gets a tooltip while processResourceSequence
-							// is exactly 200. The stop branch below checks the same value, so if
-							// the sequence changes during a hover, the started coroutine is not
-							// stopped.
+							// is exactly 200.
 							if(this.GetComponent<ResourceDummy>().processResourceSequence == 200)
 							{
 								StartCoroutine("CallNow");
@@ -416,10 +414,7 @@ public class BlockBehaviour : MonoBehaviour
 					{
 						if(this.tag.Contains("Resources"))
 						{
-							if(this.GetComponent<ResourceDummy>().processResourceSequence == 200)
-							{
-								StopCoroutine("CallNow");
-							}
+							StopCoroutine("CallNow");
 						}
 						else if(!this.tag.Contains("Mud"))
 						{
@@ -445,6 +440,7 @@ public class BlockBehaviour : MonoBehaviour
 	public void CloseInfo()
 	{
 		StopCoroutine("CallNow");
+		StopCoroutine("CallLabelOnly");
 		if(InfoHolder.Instance.infoGO && InfoHolder.Instance.infoGO.gameObject.activeInHierarchy)
 		{
 			InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().HideNow();

@@ -154,7 +154,7 @@ public class BuildingDummy : MonoBehaviour
                 if (!gameObject.name.Contains("Tower"))
                     progressBarBuilding.Hide(true);
             }
-            else
+            else if (!hide)
             {
                 if (progressBarBuilding.IsHidden())
                     progressBarBuilding.Hide(false);
@@ -254,8 +254,9 @@ public class BuildingDummy : MonoBehaviour
                 if (gameObject.name.Contains("Frozen"))
                     processBuildingSequence = 0;
 
-                // The bar still advances this frame, and the overflow check below still runs, even
-                // after poison or Frozen has changed the state above.
+                // Poison or Frozen stops the bar where it is.
+                if (processBuildingSequence != 100)
+                    break;
                 progressBarBuilding.Value += timeProcessEachFrame * Time.deltaTime;
                 if (progressBarBuilding.Value >= 1)
                 {
@@ -323,9 +324,9 @@ public class BuildingDummy : MonoBehaviour
                 }
                 break;
             case 300:
-                // poison
+                // poison; a tower refills its reload bar once it is cured.
                 if(thisBlockBehave.poison == 0)
-                    processBuildingSequence = 0;
+                    processBuildingSequence = gameObject.name.Contains("Tower") ? 50 : 0;
                 break;
             case 400:
                 break;
@@ -346,8 +347,8 @@ public class BuildingDummy : MonoBehaviour
                 {
                     foreach (CharacterBehavior chara in LevelEditor.Instance.goblin)
                     {
-                        // The first goblin in range whose button is enabled is hit. After that the
-                        // witch loop still runs, so one cycle can hit a goblin and a witch.
+                        // The first goblin in range whose button is enabled is hit, and then no
+                        // witch in this cycle.
                         if (GetComponent<BlockBehaviour>().poison == 0 && Vector3.Distance(transform.position, chara.transform.position) < towerArea && chara.GetComponentInChildren<UIButton>().controlIsEnabled)
                         {
                             AudioMaxi.PlaySFX("towerShoot" + UnityEngine.Random.Range(1, 4));
@@ -371,7 +372,7 @@ public class BuildingDummy : MonoBehaviour
                     }
                     foreach (CharacterBehavior chara in LevelEditor.Instance.witch)
                     {
-                        if (GetComponent<BlockBehaviour>().poison == 0 && Vector3.Distance(transform.position, chara.transform.position) < towerArea && chara.GetComponentInChildren<UIButton>().controlIsEnabled)
+                        if (towerSequence == 200 && GetComponent<BlockBehaviour>().poison == 0 && Vector3.Distance(transform.position, chara.transform.position) < towerArea && chara.GetComponentInChildren<UIButton>().controlIsEnabled)
                         {
                             AudioMaxi.PlaySFX("towerShoot" + UnityEngine.Random.Range(1, 4));
                             Transform t = PoolManager.Pools["PoolObject"].Spawn(LevelEditor.Instance.spawnEffectBomb, chara.transform.position, Quaternion.identity);

@@ -157,22 +157,24 @@ public class EnemySpawnBehave : MonoBehaviour
 							}
 						}
 						// A building with a Queue button or one that started processing is left
-						// alone; the witch leaves without cursing.
+						// alone, free for a later witch; the witch leaves without cursing.
+						bool queued = false;
 						foreach (UIButton button in target.GetComponentsInChildren<UIButton>())
 						{
 							if (button.name.Contains("Queue"))
 							{
-								StartCoroutine(WitchReturned());
+								queued = true;
 								break;
 							}
 						}
-						if (target.GetComponent<BlockBehaviour>().isProcessing == true)
+						if (queued || target.GetComponent<BlockBehaviour>().isProcessing == true)
 						{
+							target.GetComponent<BuildingDummy>().enemyMarkThisTarget = false;
 							StartCoroutine(WitchReturned());
 							break;
 						}
-						// The collider is off during the 3.5 s spell and is enabled again only on
-						// the poison branch.
+						// The collider is off during the 3.5 s spell and is enabled again on the
+						// poison branch, or when the witch leaves the building alone.
 						target.GetComponent<BoxCollider>().enabled = false;
 						GetComponentInChildren<Animation>().Play("spelling");
 						yield return new WaitForSeconds(3.5f);
@@ -180,12 +182,14 @@ public class EnemySpawnBehave : MonoBehaviour
 						{
 							if (button.name.Contains("Queue"))
 							{
-								StartCoroutine(WitchReturned());
+								queued = true;
 								break;
 							}
 						}
-						if (target.GetComponent<BlockBehaviour>().isProcessing == true)
+						if (queued || target.GetComponent<BlockBehaviour>().isProcessing == true)
 						{
+							target.GetComponent<BoxCollider>().enabled = true;
+							target.GetComponent<BuildingDummy>().enemyMarkThisTarget = false;
 							StartCoroutine(WitchReturned());
 							break;
 						}

@@ -136,7 +136,7 @@ public class PowerUpBehave : MonoBehaviour {
 				// Trigger points are stored as fractions of the full bar. With 240 s and three
 				// icons the third icon sits at 200 / 240 = 0.833, which is 225 units along the
 				// 270-wide bar.
-				triggerPowerUpLoc[i] = float.Parse(Module.GetItemPos(stringPowerUpPos[lastPosition], i + 1)) / timeToFullTimerPowerUp;
+				triggerPowerUpLoc[i] = float.Parse(Module.GetItemPos(stringPowerUpPos[lastPosition], i + 1), CultureInfo.InvariantCulture) / timeToFullTimerPowerUp;
 				var calPos = (triggerPowerUpLoc[i] * 270.0f);
 
 				objProgBar.transform.localPosition = new Vector3(calPos, 0, -2);

@@ -157,7 +157,7 @@ public class ResourceDummy : MonoBehaviour {
 		idxHit = int.Parse(other.transform.parent.name.Substring (9));	// path, 9 char
 		// Point indices are 1-based, so point i is at list slot i - 1. Every point from the hit
 		// onward turns red and keeps its alpha.
-		for (int i=idxHit; i<LevelEditor.Instance.listOfPathPoint.Count; i++)
+		for (int i=idxHit; i<=LevelEditor.Instance.listOfPathPoint.Count; i++)
 			LevelEditor.Instance.listOfPathPoint[i - 1].SetColor(new Color(1, 0, 0, LevelEditor.Instance.listOfPathPoint[i - 1].color.a));
 	}
 

@@ -46,6 +46,9 @@ public class UserInterface : MonoBehaviour {
 	protected int goldToInc = 1;
 	protected int stoneToInc = 1;
 	protected int manaToInc = 1;
+	// What CallUseResource has still to take, while it takes a placement's costs one by one; the
+	// next placement's check counts it as spent.
+	protected int woodToUse, goldToUse, stoneToUse, manaToUse;
 	
 	public UIButton[] taskSlot;
 	
@@ -522,7 +525,7 @@ public class UserInterface : MonoBehaviour {
 					}
 					else if (updateResources.objName.Contains("Stone"))
 					{
-						AddAndCheckAchievement("4_Stone_Collector", "TROPHY_STONE_COLLECTOR_INFO", goldToInc);
+						AddAndCheckAchievement("4_Stone_Collector", "TROPHY_STONE_COLLECTOR_INFO", stoneToInc);
 						stoneValue.Text = (int.Parse(stoneValue.Text) + stoneToInc).ToString(CultureInfo.InvariantCulture);
 						updateResources.noticeObject.GetComponent<NoticeObject>().Init("+", stoneToInc, updateResources.objName);
 					}
@@ -612,23 +615,23 @@ public class UserInterface : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Checks every cost against the current labels and starts spending only if all of them are
-	/// met, so a placement is never half paid. Poison and Frozen items cost only mana and need
+	/// Checks every cost against the current labels, less what earlier placements have still to
+	/// pay, and starts spending only if all of them are met, so a placement is never half paid. Poison and Frozen items cost only mana and need
 	/// wizards; Building items ignore their mana cost; anything else needs all five resources and
 	/// enough untrapped workers.
 	/// </summary>
 	public bool IsHasResourceAndConsume(BlockBehaviour objToCheck, Vector3 pos) {
 		if (objToCheck.gameObject.tag == "Poison" || objToCheck.gameObject.tag == "Frozen") {
-			if (int.Parse(manaValue.Text) >= objToCheck.manaNeeded && GlobalDefines.Instance.HaveWizard >= objToCheck.workerNeeded) {
+			if (int.Parse(manaValue.Text) - manaToUse >= objToCheck.manaNeeded && GlobalDefines.Instance.HaveWizard >= objToCheck.workerNeeded) {
 				StartCoroutine(CallUseResource(objToCheck, pos));
 
 				return true;
 			}
 		} else if (objToCheck.gameObject.tag == "Building") {  
 			if (int.Parse(foodValue.Text) >= objToCheck.foodNeeded
-			    && int.Parse(woodValue.Text) >= objToCheck.woodNeeded
-			    && int.Parse(goldValue.Text) >= objToCheck.goldNeeded
-			    && int.Parse(stoneValue.Text) >= objToCheck.stoneNeeded
+			    && int.Parse(woodValue.Text) - woodToUse >= objToCheck.woodNeeded
+			    && int.Parse(goldValue.Text) - goldToUse >= objToCheck.goldNeeded
+			    && int.Parse(stoneValue.Text) - stoneToUse >= objToCheck.stoneNeeded
 			    && HowManyWorkerNotTrapped() >= objToCheck.workerNeeded)
 			{
 				StartCoroutine(CallUseResource(objToCheck, pos));
@@ -636,10 +639,10 @@ public class UserInterface : MonoBehaviour {
 			    return true;
 			}
 		} else if (int.Parse(foodValue.Text) >= objToCheck.foodNeeded
-		    	&& int.Parse(woodValue.Text) >= objToCheck.woodNeeded
-		    	&& int.Parse(goldValue.Text) >= objToCheck.goldNeeded
-		    	&& int.Parse(stoneValue.Text) >= objToCheck.stoneNeeded
-		    	&& int.Parse(manaValue.Text) >= objToCheck.manaNeeded
+		    	&& int.Parse(woodValue.Text) - woodToUse >= objToCheck.woodNeeded
+		    	&& int.Parse(goldValue.Text) - goldToUse >= objToCheck.goldNeeded
+		    	&& int.Parse(stoneValue.Text) - stoneToUse >= objToCheck.stoneNeeded
+		    	&& int.Parse(manaValue.Text) - manaToUse >= objToCheck.manaNeeded
 		    	&& HowManyWorkerNotTrapped() >= objToCheck.workerNeeded)
 		{
 			StartCoroutine(CallUseResource(objToCheck, pos));
@@ -652,8 +655,8 @@ public class UserInterface : MonoBehaviour {
 	
 	/// <summary>
 	/// Spends one resource at a time, 0.3 s apart, so each minus notice appears separately. The
-	/// labels drop over about a second, not all at once. Affordability was already checked in
-	/// IsHasResourceAndConsume.
+	/// labels drop over about a second, not all at once, and what is still to be taken counts as
+	/// spent meanwhile. Affordability was already checked in IsHasResourceAndConsume.
 	/// </summary>
 	private IEnumerator CallUseResource(BlockBehaviour objToCheck, Vector3 pos)
 	{
@@ -661,16 +664,24 @@ public class UserInterface : MonoBehaviour {
 			if (objToCheck.manaNeeded > 0)
 				UseResource("Mana", objToCheck.manaNeeded, pos);
 		} else {
+			woodToUse += objToCheck.woodNeeded;
+			goldToUse += objToCheck.goldNeeded;
+			stoneToUse += objToCheck.stoneNeeded;
+			if (objToCheck.name.Contains("Seller"))
+				manaToUse += objToCheck.manaNeeded;
+
 			if (objToCheck.foodNeeded > 0) {
 				UseResource("Food", objToCheck.foodNeeded, pos);
 				yield return new WaitForSeconds(0.3f);
 			}
 			
+			woodToUse -= objToCheck.woodNeeded;
 			if (objToCheck.woodNeeded > 0) {
 				UseResource("Wood", objToCheck.woodNeeded, pos);
 				yield return new WaitForSeconds(0.3f);
 			}
 			
+			goldToUse -= objToCheck.goldNeeded;
 			if (objToCheck.goldNeeded > 0) {
 				UseResource("Gold", objToCheck.goldNeeded, pos);
 				yield return new WaitForSeconds(0.3f);
@@ -679,10 +690,12 @@ public class UserInterface : MonoBehaviour {
 			// Mana is charged here only for items whose name contains "Seller". This matches
 			// IsHasResourceAndConsume, where the mana check is skipped for Building-tagged items.
 			if (objToCheck.name.Contains("Seller") && objToCheck.manaNeeded > 0) {
+				manaToUse -= objToCheck.manaNeeded;
 				UseResource("Mana", objToCheck.manaNeeded, pos);
 				yield return new WaitForSeconds(0.3f);
 			}
 			
+			stoneToUse -= objToCheck.stoneNeeded;
 			if (objToCheck.stoneNeeded > 0)
 				UseResource("Stone", objToCheck.stoneNeeded, pos);
 		}

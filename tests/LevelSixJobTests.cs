@@ -77,4 +77,16 @@ public class LevelSixJobTests
 		Assert.Contains("\"openedLevel\": 7,", File.ReadAllText(Path.Combine(data, "save0.dat")));
 		Assert.Contains("chooseLevel", output.Substring(output.IndexOf("tap LevelDot7")));
 	}
+
+	[Fact]
+	public void AWitchLeavesTheSawmillThatAQueuedUpgradeWaitsFor()
+	{
+		// Cheat mode's resources; both workers go to the camps, so the sawmill's upgrade waits in the
+		// queue when the witches come: the house is frozen, the sawmill is left alone and upgraded.
+		string data = HostRun.AtLevel(6);
+		File.WriteAllText(Path.Combine(data, "registry.txt"), "DEFAULT=1\n");
+		string output = Run(ToPlay + "key LeftControl+LeftShift+F2\nwait 11\nclick Worker1\nclick WizardCamp1\nwait 1\nclick Wood1\nwait 20\nscreen\n", data);
+		Assert.Equal(1, output.Split("[audio] sound witchBuilding plays").Length - 1);
+		Assert.Contains("\n  Wood2\n", HostRun.Screens(output)[0]);
+	}
 }

@@ -89,4 +89,14 @@ public class LevelThreeJobTests
 		Assert.Contains("\"openedLevel\": 4,", File.ReadAllText(Path.Combine(data, "save0.dat")));
 		Assert.Contains("chooseLevel", output.Substring(output.IndexOf("tap LevelDot4")));
 	}
+
+	[Fact]
+	public void TwoSitesThatTheWoodPaysOneAtATimeAreNotBothTaken()
+	{
+		// With 2 wood the house or the sawmill (2 wood each) can be paid, not both: the sawmill's click
+		// comes while the house's costs are still being taken, one kind at a time.
+		string[] screens = HostRun.Screens(Run(Start + "click BlockStoneGold\nclick BlockStoneGold#1\nwait 16\nclick House\nclick Wood\nwait 3\nscreen\n"));
+		Assert.Contains("WoodValueText \"0\"", screens[0]);
+		Assert.Contains("StoneValueText \"3\"", screens[0]); // 5, less the house's 2
+	}
 }

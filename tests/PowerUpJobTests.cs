@@ -290,4 +290,15 @@ public class PowerUpJobTests
 		string save = File.ReadAllText(Path.Combine(data, "save0.dat"));
 		Assert.Equal(2, Regex.Matches(save, "\"25_Time_Freezer\": 1,").Count); // earned, counted once
 	}
+
+	[Fact]
+	public void TheIconsTakeTheirPointsUnderACommaDecimalLocale()
+	{
+		// Level 10's icons at 50, 120 and 200 s of the bar's 240 s, the first and last kept as 49.999996
+		// and 199.99998.
+		string output = HostRun.Run(HostRun.ToLevel(10) + Start[10] + "screen\n", HostRun.AtLevel(10), "LC_ALL=de_DE.UTF-8");
+		string screen = HostRun.Screens(output)[0];
+		Assert.Equal("(56.2, 0.0, -2.0)", Place(screen, "PowerUpAxe"));
+		Assert.Equal("(225.0, 0.0, -2.0)", Place(screen, "PowerUpMagnet"));
+	}
 }
