@@ -25,8 +25,8 @@ public static class PlayPopUps
 	}
 
 	/// <summary>
-	/// The toggles list "Off" before "On": they hand the tap on after flipping, and the script sets
-	/// the other toggle to index 0 when the tapped one is "On", so the pair excludes each other.
+	/// The toggles list "On" before "Off": they hand the tap on after flipping, and the script sets
+	/// the other toggle to the opposite state by name, so the pair excludes each other.
 	/// </summary>
 	static GameObject ChooseGameModePrefab()
 	{
@@ -34,9 +34,9 @@ public static class PlayPopUps
 		GameObject root = mode.gameObject;
 		mode.blendBtn = Build.Button("BlendTexture", root);
 		Build.Text("ChooseGameModeTitle", root, "Choose game mode");
-		mode.timeMode = Build.Toggle("TimeMode", root, "Off", "On");
+		mode.timeMode = Build.Toggle("TimeMode", root, "On", "Off");
 		mode.timeMode.Text = "Time";
-		mode.relaxMode = Build.Toggle("RelaxMode", root, "Off", "On");
+		mode.relaxMode = Build.Toggle("RelaxMode", root, "On", "Off");
 		mode.relaxMode.Text = "Relax";
 		mode.btnOK = Build.Button("ModeOK", root, "OK");
 		mode.btnCancel = Build.Button("ModeCancel", root, "Cancel");

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[RequireComponent(typeof (Material))]
+[RequireComponent(typeof (MeshRenderer))]
 public class BottomLayer : MonoBehaviour {
 	
 	public BottomLayer ()

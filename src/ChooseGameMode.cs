@@ -81,20 +81,19 @@ public class ChooseGameMode : MonoBehaviour {
 			// in the scene breaks the pairing.
 			if(currentState != null && currentState.name == "TimeMode") {
 				if(currentState.StateName == "On") {
-					// Index 0 and 1 are assumed to be the "On" and "Off" states of the other
-					// toggle, mirroring the state just tapped.
-					relaxMode.SetToggleState(0);
+					// The other toggle takes the opposite of the state just tapped.
+					relaxMode.SetToggleState("Off");
 				}
 				else if(currentState.StateName == "Off") {
-					relaxMode.SetToggleState(1);
+					relaxMode.SetToggleState("On");
 				}
 			}
 			else if(currentState != null && currentState.name == "RelaxMode"){
 				if(currentState.StateName == "On") {
-					timeMode.SetToggleState(0);
+					timeMode.SetToggleState("Off");
 				}
 				else if(currentState.StateName == "Off") {
-					timeMode.SetToggleState(1);
+					timeMode.SetToggleState("On");
 				}
 			}
 			break;

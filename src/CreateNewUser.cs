@@ -44,6 +44,7 @@ public class CreateNewUser : MonoBehaviour {
 
 	void CancelCreatePlayer(IUIObject obj) {
 		SettingStructure.DismissObject(gameObject);
+		ChangePlayer.Instance.sequence = 0;
 	}
 	void CreatePlayer(IUIObject obj) {
 		CheckPlayerExist();
@@ -190,9 +191,9 @@ public class CreateNewUser : MonoBehaviour {
 	void MyCommitDelegate(IKeyFocusable field) {
 		if(btnCreate.gameObject.activeInHierarchy) {
 	    	userNameInput = field.Content;
-			// Unlike LateUpdate this rejects only the exactly empty string; on rejection, focus
+			// Like LateUpdate this rejects empty or whitespace-only text; on rejection, focus
 			// goes back to the field.
-			if(userNameInput != string.Empty && ProfileStructure.playerName.Count < GlobalDefines.Instance.MaxPlayer) {
+			if(userNameInput.Trim() != string.Empty && ProfileStructure.playerName.Count < GlobalDefines.Instance.MaxPlayer) {
 	            CheckPlayerExist();
 			}
 			else {

@@ -33,7 +33,7 @@ public class Credit : MonoBehaviour {
 	/// </summary>
 	void ClickBG(IUIObject obj) {
 		UIManager.instance.LockInput();
-		FadeSprite.Do(bgName[idx], EZAnimation.ANIM_MODE.By, new Color(1, 1, 1, 1), new Color(1, 1, 1, 0), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0, null, HideSprite);
+		FadeSprite.Do(bgName[idx], EZAnimation.ANIM_MODE.FromTo, new Color(1, 1, 1, 1), new Color(1, 1, 1, 0), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0, null, HideSprite);
 		// With 3 pages idx goes 0,1,2,0; an empty bgName array would divide by zero here.
 		idx = (idx+1) % bgName.Length;
 		bgName[idx].Hide(false);

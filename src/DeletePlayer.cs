@@ -30,6 +30,7 @@ public class DeletePlayer : MonoBehaviour {
 	
 	void DestroyNow(IUIObject obj) {
 		SettingStructure.DismissObject(gameObject);
+		ChangePlayer.Instance.sequence = 0;
 	}
 
 	void DeleteSelectedPlayer() {

@@ -280,10 +280,12 @@ public class Dialog : MonoBehaviour {
 	
 	/// <summary>
 	/// Runs when the speaker's portrait fade finishes. Typing and click handling start only from
-	/// here.
+	/// here, unless the dialog was skipped during the fade.
 	/// </summary>
 	void StartConversation(EZAnimation anim)
 	{
+		if(skip)
+			return;
 		if(btnSkip.IsHidden())
 		{
 			btnSkip.Hide(false);

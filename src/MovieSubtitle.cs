@@ -160,6 +160,9 @@ public class MovieSubtitle : MonoBehaviour
 			FadeTextAlpha.Do(subtitle[0], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
 			FadeTextAlpha.Do(subtitle[1], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
 			FadeTextAlpha.Do(subtitle[2], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
+			FadeTextAlpha.Do(subtitle[3], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
+			FadeTextAlpha.Do(subtitle[4], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
+			FadeTextAlpha.Do(subtitle[5], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
 		}
 	}
 	
@@ -183,6 +186,9 @@ public class MovieSubtitle : MonoBehaviour
 			FadeText.Do(subtitle[0], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
 			FadeText.Do(subtitle[1], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
 			FadeText.Do(subtitle[2], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
+			FadeText.Do(subtitle[3], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
+			FadeText.Do(subtitle[4], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
+			FadeText.Do(subtitle[5], FadeText.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
 		}
 	}
 }

@@ -103,6 +103,7 @@ public class Options : MonoBehaviour {
 			toggleFullScreen.SetToggleState(SettingStructure.fullscreen ?  "On" : "Off");
 			toggleCustomCursor.SetToggleState(SettingStructure.customCursor ? "On" : "Off");
 		}
+		isFirst = true;
 		StartCoroutine("WaitAWhileToPreventChangeDelegateEnter");
 		if(GlobalDefines.Instance.OptionMode == OptionMode.Menu) {
 			blackTex.width = 1424;

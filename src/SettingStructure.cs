@@ -26,13 +26,11 @@ public class SettingStructure : MonoBehaviour {
 	protected Resolution currentRes;
 	
 	void Awake () {
+		Load ();
 		btnGlobal = GetComponentInChildren<AudioSource>();
 		if(btnGlobal) {
 			btnGlobal.volume = sfxVolume;	
 		}
-		// Load runs after the button source takes the default sfxVolume, so a saved volume is not
-		// applied to btnGlobal here.
-		Load ();
 	}
 	
 	void Start () {

@@ -30,6 +30,13 @@ public class LevelOneJobTests
 	}
 
 	[Fact]
+	public void SkipDuringTheNextLinesPortraitFadeEndsTheDialog()
+	{
+		string[] screens = HostRun.Screens(HostRun.Run(HostRun.ToLevelOne + "wait 1\nmouse\nmouse\nclick DialogSkip\nwait 0.3\nscreen\n"));
+		Assert.DoesNotContain("DialogSkip", screens[0]);
+	}
+
+	[Fact]
 	public void NoSkipsTheTutorialForGoodAndTheTimerRuns()
 	{
 		string data = HostRun.NewDataFolder();

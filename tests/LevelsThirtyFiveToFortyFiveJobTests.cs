@@ -85,12 +85,13 @@ public class LevelsThirtyFiveToFortyFiveJobTests
 	public void WinningLevelFortyFivePlaysTheEndingWithItsSubtitlesThenTheMainMenu()
 	{
 		string data = HostRun.AtLevel(45);
-		string output = Run(45, Win45 + "click Continue\nwait 3\nscreen\nwait 5\nscreen\nclick SkipAll\nwait 8\n", data);
+		string output = Run(45, Win45 + "click Continue\nwait 3\nscreen\nwait 5\nscreen\nwait 3\nscreen\nclick SkipAll\nwait 8\n", data);
 		string[] screens = HostRun.Screens(output);
 		string ending = output.Substring(output.IndexOf("tap Continue"));
 		Assert.Contains("[video] Ending plays", ending);
 		Assert.Contains("SubtitleNarator \"The valley is safe again.\"", screens[0]);
 		Assert.Contains("SubtitleKing \"Thank you for saving the prince.\"", screens[1]);
+		Assert.DoesNotContain("Thank you for saving the prince.", screens[2]); // the last line fades out
 		int menu = ending.IndexOf("[unity] scene MainMenu loaded");
 		Assert.True(menu > ending.IndexOf("tap SkipAll") && ending.IndexOf("[unity] scene Loading loaded") < menu, output);
 		Assert.DoesNotContain("scene WorldMap", ending);

@@ -25,6 +25,14 @@ public class OptionJobTests
 	}
 
 	[Fact]
+	public void ALowFrameRateStartPicksTheModeOfTheDisplaysShape()
+	{
+		string output = HostRun.Run("wait 13\n", null, "GAME_DISPLAY=1280x800");
+		Assert.Contains("[unity] screen 1360x768 full screen", output);
+		Assert.DoesNotContain("1600x900", output);
+	}
+
+	[Fact]
 	public void CreditPagesTurnAndEscapeClosesCreditsThenCancelsOptions()
 	{
 		string output = HostRun.Run(ToMenu + OpenOptions + "drag Slider_Music_Volume 0.9\nclick ButtonCreditOptions\nwait 0.5\n"

@@ -61,4 +61,15 @@ public class ProfileJobTests
 		Assert.Equal(0, (int)profiles["numLastId"]);
 		Assert.True(File.Exists(Path.Combine(data, "save0.dat")) && !File.Exists(Path.Combine(data, "save1.dat")));
 	}
+
+	[Fact]
+	public void EscapeClosesThePlayerListAfterNoOrCancel()
+	{
+		string[] screens = Screens(HostRun.Run(ToMenu + "type Alice\nwait 0.5\nclick ChangePlayer_Button\nwait 0.5\n"
+			+ "click Delete_Button_ChangePlayer\nwait 0.5\nclick No_Button_DeletePlayer\nwait 0.5\nkey Escape\nwait 0.5\nscreen\n"
+			+ "click ChangePlayer_Button\nwait 0.5\nclick New_Button_ChangePlayer\nwait 0.5\nclick Cancel_Button_CreateNewUser\nwait 0.5\n"
+			+ "key Escape\nwait 0.5\nscreen\n"));
+		Assert.DoesNotContain("Close_Button_ChangePlayer", screens[0]);
+		Assert.DoesNotContain("Close_Button_ChangePlayer", screens[1]);
+	}
 }
