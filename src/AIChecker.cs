@@ -73,8 +73,7 @@ public class AIChecker : MonoBehaviour {
 		idxStore = 0;
 		// Slots follow the order resources, then buildings, then characters; StorePathToDictionary
 		// reads vectorPaths back in that same order, so the two loops must stay aligned. A target
-		// with no nearest node is skipped here but not there, which shifts every later index and
-		// leaves a trailing zero vector in the array.
+		// with no nearest node still takes its slot, left as a zero vector.
 		Vector3[] storePositions = new Vector3[resources.Length + buildings.Length + charResources.Length];
 
         foreach (ResourceDummy eachResource in resources) {
@@ -84,8 +83,8 @@ public class AIChecker : MonoBehaviour {
                 // A* Pathfinding stores node positions as Int3 in thousandths of a world unit, so
                 // dividing by 1000 gives world coordinates; e.g. an Int3 x of 12500 becomes 12.5.
                 storePositions [idxStore] = new Vector3 (pos.x / 1000f, pos.y / 1000f, pos.z / 1000f);
-                idxStore++;
             }
+            idxStore++;
 		}
 		foreach (BuildingDummy eachBuilding in buildings) {
 			eachBuilding.GetComponent<BlockBehaviour> ().manaDefault = eachBuilding.GetComponent<BlockBehaviour> ().manaNeeded;
@@ -93,16 +92,16 @@ public class AIChecker : MonoBehaviour {
             if (node != null) {
                 Int3 pos = node.position;
                 storePositions [idxStore] = new Vector3 (pos.x / 1000f, pos.y / 1000f, pos.z / 1000f);
-                idxStore++;
             }
+            idxStore++;
 		}
 		foreach (CharacterBehavior eachChar in charResources) {
             Node node = AstarPath.active.GetNearest (eachChar.transform.position).node;
             if (node != null) {
                 Int3 pos = node.position;
                 storePositions [idxStore] = new Vector3 (pos.x / 1000f, pos.y / 1000f, pos.z / 1000f);
-                idxStore++;
             }
+            idxStore++;
 		}
 		// The nearest-node search radius is widened only for this one multi-target search;
 		// StartCheckPath sets it again before each click check.
@@ -284,7 +283,7 @@ public class AIChecker : MonoBehaviour {
 				shownInfo.NotEnough (true);
 				// A second click on the same blocked object while its route is still shown returns
 				// early; lastClickObj is reset by WaitToDestroyPoint after one second.
-				if (lastClickObj == null && lastClickObj != buttonCheckItem) {
+				if (lastClickObj != buttonCheckItem) {
 					lastClickObj = buttonCheckItem;
 				} else if (lastClickObj == buttonCheckItem) {
 					return;
@@ -557,6 +556,8 @@ public class AIChecker : MonoBehaviour {
 			foreach (ResourceDummy eachResource in listBlinkResourcesObj) {
 				if (buttonCheckItem != null && eachResource != null) {
 					distanceObjResources.Add (Vector3.Distance (buttonCheckItem.transform.position, eachResource.transform.position));
+				} else {
+					distanceObjResources.Add (float.MaxValue);
 				}
 			}
 			int whichIdx = 0;
@@ -629,7 +630,7 @@ public class AIChecker : MonoBehaviour {
 	void PathBlockCheckBuilding (Path p) {
 		if (p.path.Count > 0) {
 			Vector3 pathPosition = new Vector3 (p.path [p.path.Count - 1].position.x / 1000f, p.path [p.path.Count - 1].position.y / 1000f, p.path [p.path.Count - 1].position.z / 1000f);
-			if (blockedObj != null && Vector3.Distance (blockedObj.transform.position, pathPosition) > minDistanceToWalk) {
+			if (blockedObj != null && Vector3.Distance (blockedObj.transform.position, pathPosition) > minDistanceToWalkForBuilding) {
 				p.path.Clear();
 			}
 		}

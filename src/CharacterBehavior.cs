@@ -1819,6 +1819,11 @@ public class CharacterBehavior : MonoBehaviour
 							
 							if(this.buttonProcessItem.name.Contains("Bridge"))
 							{
+								if(repairInstantiantePar != null)
+								{
+									Destroy(repairInstantiantePar.gameObject);
+								}
+								
 								repairInstantiantePar = Instantiate(LevelEditor.Instance.repairPar, this.buttonProcessItem.transform.position, Quaternion.identity) as ParticleEmitter;
 								
 								if(repairInstantiantePar != null)
@@ -2928,9 +2933,10 @@ public class CharacterBehavior : MonoBehaviour
 			
 			string res2 = resourcesName;
 			bool marked = false;
-			// A combined resource gives two rewards. "WoodStone" is 9 characters, so Substring(9)
-			// keeps the rest of the name as the second resource, for example "WoodStoneX" becomes
-			// "X". The second reward follows 0.3 s later.
+			// A combined resource gives two rewards. The cut drops the item name's "BlockWood" (9
+			// characters) or "BlockStone" (10), keeping the second resource: "BlockWoodStone2"
+			// becomes "Stone2", "BlockStoneGold" becomes "Gold". The second reward follows 0.3 s
+			// later.
 			if(resourcesName.Contains("WoodStone"))
 			{
 				res2 = res2.Substring(9);

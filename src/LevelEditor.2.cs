@@ -449,6 +449,7 @@ public partial class LevelEditor : MonoBehaviour
             }
         }
         spawnObject = (UIButton)Instantiate(Resources.Load("LevelEditor/Resources/" + keyname, typeof(UIButton)));
+        spawnObject.name = keyname;
         spawnObject.SetValueChangedDelegate(SetDragitem);
         spawnObject.transform.parent = resourcesParent.transform;
         // Local position and scale are copied after parenting, so the replacement sits exactly

@@ -380,12 +380,13 @@ public partial class LevelEditor : MonoBehaviour
     }
 
     /// <summary>
-    /// Panel state is read from local x: x ≤ 0 counts as shown for the left panel. The other panels
-    /// use x &gt; 0 as hidden, so their dismiss calls do nothing when the panel is already hidden.
+    /// Panel state is read from local x: x ≥ 0 counts as shown for the left panel, which
+    /// BringInLeftPanel treats as hidden below 0. The other panels use x &gt; 0 as hidden, so their
+    /// dismiss calls do nothing when the panel is already hidden.
     /// </summary>
     public void DismissLeftPanel()
     {
-        if (leftPanel.transform.localPosition.x <= 0.0f) { leftPanel.Dismiss(); }
+        if (leftPanel.transform.localPosition.x >= 0.0f) { leftPanel.Dismiss(); }
     }
 
     public void DismissBlockNeed()

@@ -357,23 +357,22 @@ public partial class LevelEditor : MonoBehaviour
 
     /// <summary>
     /// Starts a multi-worker job only when two things hold: the building's waiting count has
-    /// reached workerNeeded, and at least that many workers are WaitingToWork with
-    /// processBuildingSequence 50.
+    /// reached workerNeeded, and at least that many workers are WaitingToWork at this building
+    /// with processBuildingSequence 50.
     /// </summary>
     public bool CheckTotalWorkerWaiting(UIButton buttonProcessItem)
     {
         if (buttonProcessItem.GetComponent<BlockBehaviour>().workerWaitingCount >= buttonProcessItem.GetComponent<BlockBehaviour>().workerNeeded)
         {
-            int count = worker.Count(eachWorker => ((eachWorker.charStatus == CharStatus.WaitingToWork) && (eachWorker.processBuildingSequence == 50)));
+            int count = worker.Count(eachWorker => ((eachWorker.charStatus == CharStatus.WaitingToWork) && (eachWorker.processBuildingSequence == 50) && (eachWorker.buttonProcessItem == buttonProcessItem)));
             if (count >= buttonProcessItem.GetComponent<BlockBehaviour>().workerNeeded)
             {
                 bool statusHelper = false;
-                // Every WaitingToWork worker is sent, whatever its processBuildingSequence, so
-                // more workers than needed can go. The first one in list order leads with
-                // isHelping false; all the others help.
+                // The workers counted above are sent; those waiting at another building stay.
+                // The first one in list order leads with isHelping false; all the others help.
                 foreach (var each in worker)
                 {
-                    if (each.charStatus != CharStatus.WaitingToWork)
+                    if (each.charStatus != CharStatus.WaitingToWork || each.processBuildingSequence != 50 || each.buttonProcessItem != buttonProcessItem)
                         continue;
 
                     if (!statusHelper)
@@ -452,10 +451,9 @@ public partial class LevelEditor : MonoBehaviour
 				// destroyed; otherwise it would be destroyed along with the parent.
 				boatComplete.transform.parent = buttonBoat.transform.parent.parent;
 				boatComplete.transform.position = buttonBoat.transform.parent.position;
-				// In By mode the vector is a relative offset, so the boat's current y is added to
-				// its own height.
+				// In By mode the vector is a relative offset: the boat sails off at its own height.
 				AnimatePosition.Do(boatComplete, EZAnimation.ANIM_MODE.By,
-				                   new Vector3(100, boatComplete.transform.position.y, -500), EZAnimation.linear, 6.0f, 0.0f, null, null);
+				                   new Vector3(100, 0, -500), EZAnimation.linear, 6.0f, 0.0f, null, null);
 			}
 			Destroy(buttonBoat.transform.parent.gameObject);
 
@@ -464,10 +462,9 @@ public partial class LevelEditor : MonoBehaviour
 		{
 			var button = GameObject.Find("AirShip2").GetComponent<UIButton>();
 			var airship = button.gameObject;
-			// In By mode this offset is added to the current position, so x and z shift by their
-			// own current values, not stay fixed.
+			// In By mode this offset is added to the current position: the airship rises in place.
 			AnimatePosition.Do(airship, EZAnimation.ANIM_MODE.By,
-			                   new Vector3(airship.transform.position.x, 270, airship.transform.position.z), EZAnimation.linear, 4f, 0.0f, null, null);
+			                   new Vector3(0, 270, 0), EZAnimation.linear, 4f, 0.0f, null, null);
 		}
     }
 	#endregion

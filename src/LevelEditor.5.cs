@@ -571,8 +571,7 @@ public partial class LevelEditor : MonoBehaviour {
 				}
 				queueItem.Clear();
 			} else {
-				// queueItem is null in this branch, so reading Count throws.
-				if (queueItem.Count == 0) {
+				if (queueItem == null || queueItem.Count == 0) {
 					foreach (var eachGameObject in GameObject.FindGameObjectsWithTag("Queue")) {
 						eachGameObject.transform.parent.GetComponent<UIButton>().controlIsEnabled = true;
 						eachGameObject.transform.parent.GetComponent<UIButton>().GetComponent<BoxCollider>().enabled = true;

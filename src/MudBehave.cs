@@ -1,7 +1,6 @@
 using UnityEngine;
 
 public class MudBehave : MonoBehaviour {
-	protected float normalSpeed;
 	// Use this for initialization
 	private void Start ()
 	{
@@ -9,14 +8,14 @@ public class MudBehave : MonoBehaviour {
 	
 	private void OnTriggerEnter(Collider collideObject)
 	{
+		// Path point colliders pass through, as on exit.
+		if (collideObject.name.Contains("PathPoint"))
+			return;
 		// Fairies and wizards are not slowed by mud.
 		if (!collideObject.name.Contains("Fairy") &&
 		    !collideObject.name.Contains("Wizard")
 		    )
 		{
-			// The default speed, not the current one, is stored for restoring on exit; a single
-			// field is shared by all walkers in this mud.
-			normalSpeed = collideObject.transform.GetComponent<CharacterBehavior>().defaultSpeed;
 			collideObject.transform.GetComponent<AIPathMod>().speed = collideObject.transform.GetComponent<AIPathMod>().speed/2.0f;
 			// Left and right steps alternate every 0.7 s, the right one 0.5 s behind.
 			InvokeRepeating("PlayLeftFootAtMud",0,0.7f);
@@ -50,7 +49,10 @@ public class MudBehave : MonoBehaviour {
 		{
 			CancelInvoke("PlayLeftFootAtMud");
 			CancelInvoke("PlayRightFootAtMud");
-			collideObject.transform.GetComponent<AIPathMod>().speed = normalSpeed;
+			// The walker's own default speed, not the current one, is restored: an enemy's is
+			// enemyDefaultSpeed, as CharacterBehavior sets it when it starts a walk.
+			CharacterBehavior walker = collideObject.transform.GetComponent<CharacterBehavior>();
+			collideObject.transform.GetComponent<AIPathMod>().speed = collideObject.tag.Contains("Enemy") ? walker.enemyDefaultSpeed : walker.defaultSpeed;
 		}
 	}
 }

@@ -112,4 +112,14 @@ public class LevelsTwentyThreeToThirtyFourJobTests
 		Assert.Contains("Text1Text \"Lose a worker to a goblin\"", screen);
 		Assert.Contains("GoldValueText \"0\"", screen);
 	}
+
+	[Fact]
+	public void OnLevel28TheGoblinLeavesTheMudAtAGoblinsSpeed()
+	{
+		// Out at 14.5 s, the first goblin is slowed in the mud on its way, then walks on at its own
+		// 100 (not a worker's 180): it has not yet taken its mining of the big gold at 22.5 s.
+		string[] screens = HostRun.Screens(Run(28, "wait 22.5\nscreen\nwait 2\nscreen\n"));
+		Assert.Contains("\n  BlockBigGoldText\n", screens[0]);
+		Assert.Contains("\n  BlockBigGold3Text\n", screens[1]);
+	}
 }
