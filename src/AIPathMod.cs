@@ -107,8 +107,10 @@ public class AIPathMod : AIPath {
 		if (p == null) {
 			ConstantPath cp = _p as ConstantPath;
 			if (cp != null) {
-				// Claiming keeps the pooled path from being recycled while this unit follows it.
+				// Claiming keeps the pooled path from being recycled while this unit follows it;
+				// the one it followed before is released.
 				cp.Claim (this);
+				if (path != null) path.Release (this);
 				path = cp;
 
 				currentWaypointIndex = 0;
@@ -136,6 +138,7 @@ public class AIPathMod : AIPath {
 		}
 
 		p.Claim (this);
+		if (path != null) path.Release (this);
 		path = p;
 
 		currentWaypointIndex = 0;

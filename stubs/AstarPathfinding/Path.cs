@@ -28,6 +28,12 @@ namespace Pathfinding
 			claimedBy.Add(o);
 		}
 
+		// That user is done with the path.
+		public void Release(object o)
+		{
+			claimedBy.Remove(o);
+		}
+
 		internal abstract void Calculate(AstarPath graph);
 
 		protected void Fail(string log)
