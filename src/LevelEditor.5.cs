@@ -332,6 +332,14 @@ public partial class LevelEditor : MonoBehaviour {
 					newWorker.transform.parent = isometricParent.transform;
 					workerSpawn.Add(newWorker.GetComponent<CharacterBehavior>());
 					worker.Add(newWorker.GetComponent<CharacterBehavior>());
+					// A clone made during speed-up gets the doubled particles that its end halves.
+					if (speedUpSequence == 100) {
+						ParticleEmitter dust = newWorker.GetComponentInChildren<ParticleEmitter>();
+						dust.minSize *= 2.0f;
+						dust.maxSize *= 2.0f;
+						dust.minEmission *= 2.0f;
+						dust.maxEmission *= 2.0f;
+					}
 				}
 				
 				foreach (var eachWorker in worker) {
