@@ -616,9 +616,9 @@ public class UserInterface : MonoBehaviour {
 	
 	/// <summary>
 	/// Checks every cost against the current labels, less what earlier placements have still to
-	/// pay, and starts spending only if all of them are met, so a placement is never half paid. Poison and Frozen items cost only mana and need
-	/// wizards; Building items ignore their mana cost; anything else needs all five resources and
-	/// enough untrapped workers.
+	/// pay, and starts spending only if all of them are met, so a placement is never half paid.
+	/// Poison and Frozen items cost only mana and need wizards; Building items ignore their mana
+	/// cost; anything else needs all five resources and enough untrapped workers.
 	/// </summary>
 	public bool IsHasResourceAndConsume(BlockBehaviour objToCheck, Vector3 pos) {
 		if (objToCheck.gameObject.tag == "Poison" || objToCheck.gameObject.tag == "Frozen") {
