@@ -385,11 +385,11 @@ public class CharacterBehavior : MonoBehaviour
 			{
 				// maxNearestNodeDistance is set on the shared AstarPath.active. It affects every
 				// later GetNearest call by any character, not only this one.
-				AstarPath.active.maxNearestNodeDistance = (float)AIChecker.Instance.maxSearchedNode;
+				AstarPath.active.maxNearestNodeDistance = AIChecker.Instance.maxSearchedNode;
 			}
 			else
 			{
-				AstarPath.active.maxNearestNodeDistance = (float)AIChecker.Instance.minSearchedNode;
+				AstarPath.active.maxNearestNodeDistance = AIChecker.Instance.minSearchedNode;
 			}
 		}
 		else
@@ -519,11 +519,11 @@ public class CharacterBehavior : MonoBehaviour
 				this.buttonProcessItem.tag.Contains("Frozen") ||
 				this.buttonProcessItem.tag.Contains("Spawn"))
 			{
-				AstarPath.active.maxNearestNodeDistance = (float)AIChecker.Instance.maxSearchedNode;
+				AstarPath.active.maxNearestNodeDistance = AIChecker.Instance.maxSearchedNode;
 			}
 			else
 			{
-				AstarPath.active.maxNearestNodeDistance = (float)AIChecker.Instance.maxSearchedNode;
+				AstarPath.active.maxNearestNodeDistance = AIChecker.Instance.maxSearchedNode;
 			}
 		}
 		
@@ -564,12 +564,12 @@ public class CharacterBehavior : MonoBehaviour
 				this.buttonProcessItem.tag.Contains("Frozen") ||
 					this.buttonProcessItem.tag.Contains("Spawn"))
 			{
-				AstarPath.active.maxNearestNodeDistance = (float)AIChecker.Instance.maxSearchedNode;
+				AstarPath.active.maxNearestNodeDistance = AIChecker.Instance.maxSearchedNode;
 			}
 		}
 		else
 		{
-			AstarPath.active.maxNearestNodeDistance = (float)AIChecker.Instance.maxSearchedNode;
+			AstarPath.active.maxNearestNodeDistance = AIChecker.Instance.maxSearchedNode;
 		}
 		
 		Pathfinding.Node travelNode = AstarPath.active.GetNearest(position,
@@ -1000,8 +1000,8 @@ public class CharacterBehavior : MonoBehaviour
 
 			if(lastIdlePos == Vector3.zero)
 			{
-				Pathfinding.ConstantPath fleeFromPath = Pathfinding.ConstantPath.Construct(GetComponent<AIPathMod>().GetFeetPosition(), 500000);
-				GetComponent<Seeker>().StartPath(fleeFromPath, this.CheckPathIdle);
+				Pathfinding.ConstantPath idlePath = Pathfinding.ConstantPath.Construct(GetComponent<AIPathMod>().GetFeetPosition(), 500000);
+				GetComponent<Seeker>().StartPath(idlePath, this.CheckPathIdle);
 			}
 			else
 			{
@@ -1039,7 +1039,6 @@ public class CharacterBehavior : MonoBehaviour
 		
 		isStillTeleporting = true;
 		LevelEditor.Instance.teleportSequence = 200;
-		Vector3 btnRef = buttonProcessItemTempPos;
 		btnProcessItemPos = Vector3.zero;
 		
 		yield return new WaitForSeconds(1f);
@@ -1052,12 +1051,12 @@ public class CharacterBehavior : MonoBehaviour
 			{
 				GetComponent<AIPathMod>().canMove = false;
 				transform.position = tp.transform.position;
-				AnimateRotationEuler.Do(GetComponent<CharacterBehavior>().gameObject, EZAnimation.ANIM_MODE.By, new Vector3(0, 0, 720f), new Vector3(0, 0, 0),
+				AnimateRotationEuler.Do(this.gameObject, EZAnimation.ANIM_MODE.By, new Vector3(0, 0, 720f), new Vector3(0, 0, 0),
 					new EZAnimation.Interpolator(EZAnimation.linear), 1f, 0f);
-				AnimateScale.Do(GetComponent<CharacterBehavior>().gameObject, EZAnimation.ANIM_MODE.To, new Vector3(4, 4, 4),
+				AnimateScale.Do(this.gameObject, EZAnimation.ANIM_MODE.To, new Vector3(4, 4, 4),
 					new EZAnimation.Interpolator(EZAnimation.linear), 1f, 0f);
 				
-				StartCoroutine(WaitRotationTeleportEnd(tp, btnRef));
+				StartCoroutine(WaitRotationTeleportEnd(tp, buttonProcessItemTempPos));
 				break;
 			}
 		}
@@ -2526,7 +2525,7 @@ public class CharacterBehavior : MonoBehaviour
 
 	private void DisablePoison()
 	{	
-		PackedSprite[] obj = this.buttonProcessItem.GetComponentsInChildren<PackedSprite>();
+		PackedSprite[] sprites = this.buttonProcessItem.GetComponentsInChildren<PackedSprite>();
 
 		Transform cureObj;
 		cureObj = PoolManager.Pools["PoolObject"].Spawn(UserInterface.Instance.spawnEffectWizardCure);
@@ -2544,11 +2543,11 @@ public class CharacterBehavior : MonoBehaviour
 			PoolManager.Pools["PoolObject"].Despawn(cureObj, 2f);
 		}
 		
-		foreach (PackedSprite obj2 in obj)
+		foreach (PackedSprite sprite in sprites)
 		{
-			if(obj2.name.Contains("Poison"))
+			if(sprite.name.Contains("Poison"))
 			{
-				FadeSpriteAlpha.Do(obj2, EZAnimation.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 1f, 0f);
+				FadeSpriteAlpha.Do(sprite, EZAnimation.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), new EZAnimation.Interpolator(EZAnimation.linear), 1f, 0f);
 				break;
 			}
 		}
@@ -2880,59 +2879,59 @@ public class CharacterBehavior : MonoBehaviour
 		
 		if(resourcesTag.Contains("Resources"))
 		{
-			int temp = 0;
+			int amount = 0;
 
 			if(resourcesName.Contains("Seller"))
 			{
-				temp = givenResource;
+				amount = givenResource;
 			}
 			else if(resourcesName.Contains("BigFood"))
 			{
-				temp = 6;
+				amount = 6;
 			}
 			else if(resourcesName.Contains("SmallFood"))
 			{
-				temp = 3;
+				amount = 3;
 			}
 			
 			else if(resourcesName.Contains("FlowerMana2"))
 			{
-				temp = 5;
+				amount = 5;
 				PowerUpBehave.Instance.AddManaToTimerPowerUp();
 			}
 			else if(resourcesName.Contains("FlowerMana"))
 			{
-				temp = 2;
+				amount = 2;
 				PowerUpBehave.Instance.AddManaToTimerPowerUp();
 			}
 			
-			UserInterface.Instance.AddResource(resourcesName, temp, LevelEditor.Instance.workerHousePos, true);
+			UserInterface.Instance.AddResource(resourcesName, amount, LevelEditor.Instance.workerHousePos, true);
 		}
 		else if(resourcesTag.Contains("BigResource"))
 		{
-			int temp = 0;
+			int amount = 0;
 
 			if(resourcesName.Contains("Seller"))
 			{
-				temp = givenResource;
+				amount = givenResource;
 			}
 			else if(resourcesName.Contains("BigStone"))
 			{
-				temp = givenResource;
+				amount = givenResource;
 			}
 			else if(resourcesName.Contains("BigGold"))
 			{
-				temp = givenResource;
+				amount = givenResource;
 			}
 			
-			UserInterface.Instance.AddResource(resourcesName, temp, LevelEditor.Instance.workerHousePos, true);
+			UserInterface.Instance.AddResource(resourcesName, amount, LevelEditor.Instance.workerHousePos, true);
 		}
 		else
 		{
-			int temp = givenResource;
+			int amount = givenResource;
 			
 			string res2 = resourcesName;
-			bool marked = false;
+			bool hasSecondResource = false;
 			// A combined resource gives two rewards. The cut drops the item name's "BlockWood" (9
 			// characters) or "BlockStone" (10), keeping the second resource: "BlockWoodStone2"
 			// becomes "Stone2", "BlockStoneGold" becomes "Gold". The second reward follows 0.3 s
@@ -2941,18 +2940,18 @@ public class CharacterBehavior : MonoBehaviour
 			{
 				res2 = res2.Substring(9);
 				resourcesName = "Wood";
-				marked = true;
+				hasSecondResource = true;
 			}
 			else if(resourcesName.Contains("StoneGold"))
 			{
 				res2 = res2.Substring(10);
 				resourcesName = "Stone";
-				marked = true;
+				hasSecondResource = true;
 			}
 			
-			UserInterface.Instance.AddResource(resourcesName, temp, LevelEditor.Instance.workerHousePos, true);
+			UserInterface.Instance.AddResource(resourcesName, amount, LevelEditor.Instance.workerHousePos, true);
 			
-			if(marked)
+			if(hasSecondResource)
 			{
 				StartCoroutine(this.AddResources2ToInterface(res2, givenResource2));
 			}
@@ -2973,11 +2972,11 @@ public class CharacterBehavior : MonoBehaviour
 		LevelEditor.Instance.CheckTotalWorkerAndWizard();
 	}
 	
-	private IEnumerator AddResources2ToInterface(string resourcesName2, int resourceName)
+	private IEnumerator AddResources2ToInterface(string resourcesName2, int resourceAmount)
 	{
 		yield return new WaitForSeconds(0.3f);
 		
-		UserInterface.Instance.AddResource(resourcesName2, resourceName, LevelEditor.Instance.workerHousePos, true);
+		UserInterface.Instance.AddResource(resourcesName2, resourceAmount, LevelEditor.Instance.workerHousePos, true);
 	}
 	
 	/// <summary>
@@ -3434,27 +3433,27 @@ public class CharacterBehavior : MonoBehaviour
 					{
 						UserInterface.Instance.AddAndCheckAchievement("18_No_Mercy", "TROPHY_NO_MERCY_INFO");
 						
-						foreach(CharacterBehavior obj in LevelEditor.Instance.goblin)
+						foreach(CharacterBehavior goblin in LevelEditor.Instance.goblin)
 						{
 							// Goblins whose spawn point is within 100 units of a destroyed camp
 							// are marked to self-destruct. They are removed once they are next
 							// Idle.
-							if(Vector3.Distance(obj.startPosition, this.buttonProcessItem.transform.position) < 100f &&
-								obj.processSeftDestructSequence == 0)
+							if(Vector3.Distance(goblin.startPosition, this.buttonProcessItem.transform.position) < 100f &&
+								goblin.processSeftDestructSequence == 0)
 							{
-								obj.processSeftDestructSequence = 100;
+								goblin.processSeftDestructSequence = 100;
 							}
 						}
 						
-						GameObject objTemp;
-						objTemp = Instantiate(Resources.Load("LevelEditor/Building/CampDestroyed")) as GameObject;
+						GameObject campDestroyed;
+						campDestroyed = Instantiate(Resources.Load("LevelEditor/Building/CampDestroyed")) as GameObject;
 						
-						if (objTemp != null)
+						if (campDestroyed != null)
 						{
-							objTemp.name = "CampDestroyed";
-							objTemp.transform.parent = this.buttonProcessItem.transform.parent;
-							objTemp.transform.position = this.buttonProcessItem.transform.position;
-							objTemp.GetComponentInChildren<UIButton>().transform.localScale = this.buttonProcessItem.transform.localScale;
+							campDestroyed.name = "CampDestroyed";
+							campDestroyed.transform.parent = this.buttonProcessItem.transform.parent;
+							campDestroyed.transform.position = this.buttonProcessItem.transform.position;
+							campDestroyed.GetComponentInChildren<UIButton>().transform.localScale = this.buttonProcessItem.transform.localScale;
 						}
 						
 						Destroy(this.buttonProcessItem.gameObject);
