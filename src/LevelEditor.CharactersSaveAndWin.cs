@@ -11,8 +11,7 @@ public partial class LevelEditor : MonoBehaviour
 	/// </summary>
 	public void EditObjective()
 	{
-        GameObject addPointMover = GameObject.FindGameObjectWithTag("Leveling Camera");
-        addPointMover.GetComponent<AddPointMover>().isActive = true;
+        GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<AddPointMover>().isActive = true;
 
 		GlobalDefines.Instance.EditorMode = EditorMode.Objective;
 		buildingPanel.Dismiss();
@@ -22,8 +21,7 @@ public partial class LevelEditor : MonoBehaviour
 
 	public void SetWorkerStatus()
 	{
-        GameObject addPointMover = GameObject.FindGameObjectWithTag("Leveling Camera");
-        addPointMover.GetComponent<AddPointMover>().isActive = true;
+        GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<AddPointMover>().isActive = true;
 
 		GlobalDefines.Instance.EditorMode = EditorMode.Worker;
 		buildingPanel.Dismiss();
@@ -33,8 +31,7 @@ public partial class LevelEditor : MonoBehaviour
 
 	public void SetMaxUpgrade()
 	{
-        GameObject addPointMover = GameObject.FindGameObjectWithTag("Leveling Camera");
-        addPointMover.GetComponent<AddPointMover>().isActive = true;
+        GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<AddPointMover>().isActive = true;
 
 		GlobalDefines.Instance.EditorMode = EditorMode.Upgrade;
 		buildingPanel.Dismiss();
@@ -120,8 +117,7 @@ public partial class LevelEditor : MonoBehaviour
 
         EditorStructure.timeForDayAndNight = UserInterface.Instance.dayAndNight.Text;
 
-		UIButton[] resArr = resourcesParent.GetComponentsInChildren<UIButton>();
-		foreach (UIButton each in resArr)
+		foreach (UIButton each in resourcesParent.GetComponentsInChildren<UIButton>())
 		{
 			// Child buttons with Base, Button or Shadow in their name are parts of a resource, not
 			// placeable resources, so they are not saved on their own.
@@ -171,8 +167,7 @@ public partial class LevelEditor : MonoBehaviour
 		// Characters placed under resourcesParent are saved as resources. Their costs come from
 		// the first child button whose name contains FairyButton, TrollButton or SellerButton.
 		// Unlike plain resources, setObjective and give2 are not copied.
-		CharacterBehavior[] resTroopArr = resourcesParent.GetComponentsInChildren<CharacterBehavior>();
-		foreach (CharacterBehavior each in resTroopArr)
+		foreach (CharacterBehavior each in resourcesParent.GetComponentsInChildren<CharacterBehavior>())
 		{
 			Item resData = new Item
 			{
@@ -184,21 +179,21 @@ public partial class LevelEditor : MonoBehaviour
 				scaleX = each.transform.localScale.x
 			};
 
-            var arr = from btn
+            var costButtons = from btn
                         in each.GetComponentsInChildren<UIButton>()
                       where btn.name.Contains("FairyButton") || btn.name.Contains("TrollButton") || btn.name.Contains("SellerButton")
                       select btn;
 
-            foreach (UIButton i in arr)
+            foreach (UIButton costButton in costButtons)
             {
-                resData.needWorker = i.GetComponent<BlockBehaviour>().workerNeeded;
-                resData.needFood = i.GetComponent<BlockBehaviour>().foodNeeded;
-                resData.needGold = i.GetComponent<BlockBehaviour>().goldNeeded;
-                resData.needWood = i.GetComponent<BlockBehaviour>().woodNeeded;
-                resData.needStone = i.GetComponent<BlockBehaviour>().stoneNeeded;
-                resData.needMana = i.GetComponent<BlockBehaviour>().manaNeeded;
-                resData.give = i.GetComponent<BlockBehaviour>().gives;
-                resData.hidden = i.GetComponent<BlockBehaviour>().hidden;
+                resData.needWorker = costButton.GetComponent<BlockBehaviour>().workerNeeded;
+                resData.needFood = costButton.GetComponent<BlockBehaviour>().foodNeeded;
+                resData.needGold = costButton.GetComponent<BlockBehaviour>().goldNeeded;
+                resData.needWood = costButton.GetComponent<BlockBehaviour>().woodNeeded;
+                resData.needStone = costButton.GetComponent<BlockBehaviour>().stoneNeeded;
+                resData.needMana = costButton.GetComponent<BlockBehaviour>().manaNeeded;
+                resData.give = costButton.GetComponent<BlockBehaviour>().gives;
+                resData.hidden = costButton.GetComponent<BlockBehaviour>().hidden;
                 // Only the first matching button supplies the costs.
                 break;
             }
@@ -206,8 +201,7 @@ public partial class LevelEditor : MonoBehaviour
 			EditorStructure.editor.Add(resData);
 		}
 
-		UIButton[] buildingArr = buildingParent.GetComponentsInChildren<UIButton>();
-		foreach (UIButton each in buildingArr)
+		foreach (UIButton each in buildingParent.GetComponentsInChildren<UIButton>())
 		{
             // Building entries leave part at its default value, because no part is set in this
             // initializer.
@@ -344,14 +338,14 @@ public partial class LevelEditor : MonoBehaviour
     /// </summary>
     public void StoreWorkerDistance(CharacterBehavior whichWorker, int value)
     {
-        DistanceChar worker = new DistanceChar
+        DistanceChar entry = new DistanceChar
         {
             charBehave = whichWorker,
             distance = value
         };
         if (workerDistance != null)
         {
-            workerDistance.Add(worker);
+            workerDistance.Add(entry);
         }
     }
 
@@ -367,7 +361,7 @@ public partial class LevelEditor : MonoBehaviour
             int count = worker.Count(eachWorker => ((eachWorker.charStatus == CharStatus.WaitingToWork) && (eachWorker.processBuildingSequence == 50) && (eachWorker.buttonProcessItem == buttonProcessItem)));
             if (count >= buttonProcessItem.GetComponent<BlockBehaviour>().workerNeeded)
             {
-                bool statusHelper = false;
+                bool leaderChosen = false;
                 // The workers counted above are sent; those waiting at another building stay.
                 // The first one in list order leads with isHelping false; all the others help.
                 foreach (var each in worker)
@@ -375,10 +369,10 @@ public partial class LevelEditor : MonoBehaviour
                     if (each.charStatus != CharStatus.WaitingToWork || each.processBuildingSequence != 50 || each.buttonProcessItem != buttonProcessItem)
                         continue;
 
-                    if (!statusHelper)
+                    if (!leaderChosen)
                     {
                         each.isHelping = false;
-                        statusHelper = true;
+                        leaderChosen = true;
                     }
                     else
                     {
@@ -441,8 +435,7 @@ public partial class LevelEditor : MonoBehaviour
     {
 		if (GlobalDefines.Instance.NowLevel == 17)
 		{
-			var button = GameObject.Find("Boat").GetComponent<UIButton>();
-			var buttonBoat = button.gameObject;
+			var buttonBoat = GameObject.Find("Boat").GetComponent<UIButton>().gameObject;
 			GameObject boatComplete = Instantiate(Resources.Load("LevelEditor/Resources/Boat2Complete")) as GameObject;
 			if (boatComplete != null)
 			{
@@ -460,8 +453,7 @@ public partial class LevelEditor : MonoBehaviour
 		}
 		else if (GlobalDefines.Instance.NowLevel == 20)
 		{
-			var button = GameObject.Find("AirShip2").GetComponent<UIButton>();
-			var airship = button.gameObject;
+			var airship = GameObject.Find("AirShip2").GetComponent<UIButton>().gameObject;
 			// In By mode this offset is added to the current position: the airship rises in place.
 			AnimatePosition.Do(airship, EZAnimation.ANIM_MODE.By,
 			                   new Vector3(0, 270, 0), EZAnimation.linear, 4f, 0.0f, null, null);

@@ -28,14 +28,14 @@ public partial class LevelEditor : MonoBehaviour {
 		case 0:
 			if (queueItem != null && queueItem.Count > 0) {
 				idleWizards.Clear();
-				int itemSequence = -1;
+				int itemIndex = -1;
 			
 				for (int i = 0; i < queueItem.Count; i++) {
 					// Always true here, since the loop condition already checks it.
 					if (i < queueItem.Count) {
 						if (queueItem[i] != null) {
 							if (queueItem[i].tag.Contains("Poison") || queueItem[i].tag.Contains("Frozen")) {
-								itemSequence = i;
+								itemIndex = i;
 
 								foreach (var eachWizard in from eachWizard in wizard where eachWizard.charStatus == CharStatus.Idle select eachWizard) {
 									idleWizards.Add(eachWizard);
@@ -51,11 +51,11 @@ public partial class LevelEditor : MonoBehaviour {
 					}
 				}
 
-				if (idleWizards.Count > 0 && itemSequence > -1) {
+				if (idleWizards.Count > 0 && itemIndex > -1) {
 					// Only the first idle wizard is sent. The item is removed right away, so the
 					// wizard never shares it.
-					idleWizards[0].GoToProcessing(queueItem[itemSequence]);
-					queueItem.RemoveAt(itemSequence);
+					idleWizards[0].GoToProcessing(queueItem[itemIndex]);
+					queueItem.RemoveAt(itemIndex);
 					// Stops wizard dispatch after a single assignment. Nothing in this method sets
 					// wizardSequence back to 0.
 					wizardSequence = 200;
@@ -70,13 +70,13 @@ public partial class LevelEditor : MonoBehaviour {
 		case 0:
 			if (queueItem != null && queueItem.Count > 0) {
 				idleWorkers.Clear();
-				int itemSequence = -1;
+				int itemIndex = -1;
 			
 				for (int i = 0; i < queueItem.Count; i++) {
 					if (i < queueItem.Count) {
 						if (queueItem[i] != null) {
 							if (!queueItem[i].tag.Contains("Poison") && !queueItem[i].tag.Contains("Frozen")) {
-								itemSequence = i;
+								itemIndex = i;
 
 								foreach (var eachWorker in from eachWorker in worker where eachWorker.charStatus == CharStatus.Idle select eachWorker) {
 									idleWorkers.Add(eachWorker);
@@ -89,7 +89,7 @@ public partial class LevelEditor : MonoBehaviour {
 					}
 				}
 
-				if (idleWorkers.Count > 0 && itemSequence > -1) {
+				if (idleWorkers.Count > 0 && itemIndex > -1) {
 					if (idleWorkers.Count == 1) {
 						// Worker sequence 100 and isHelping both exclude a worker even when it
 						// reports Idle. This keeps a worker that is already committed from being
@@ -98,49 +98,49 @@ public partial class LevelEditor : MonoBehaviour {
 							// A block that needs one worker is handed over and dequeued at once.
 							// Blocks that need several workers stay queued until enough workers
 							// are waiting on them.
-							if (queueItem[itemSequence].GetComponent<BlockBehaviour>().workerNeeded == 1) {
+							if (queueItem[itemIndex].GetComponent<BlockBehaviour>().workerNeeded == 1) {
 								if (idleWorkers[0].charStatus == CharStatus.Idle) {
-									idleWorkers[0].GoToProcessing(queueItem[itemSequence]);
-									queueItem.RemoveAt(itemSequence);
+									idleWorkers[0].GoToProcessing(queueItem[itemIndex]);
+									queueItem.RemoveAt(itemIndex);
 								}
 							} else {
 								if (idleWorkers[0].charStatus == CharStatus.Idle) {
-									Vector3 previousPos = queueItem[itemSequence].transform.position;
+									Vector3 itemPos = queueItem[itemIndex].transform.position;
 									// Incremented before the level checks, so the count rises even
 									// on levels with no slot layout. It also rises in waitingCount
 									// cases above 4, and those workers are not sent anywhere.
-									queueItem[itemSequence].GetComponent<BlockBehaviour>().workerWaitingCount++;
+									queueItem[itemIndex].GetComponent<BlockBehaviour>().workerWaitingCount++;
 									// On level 20 the waiting slots line up along z, offset from
 									// the block. For example, a block at z=100 gets slots at
 									// z=140, 120, 100 and 80 for the 1st through 4th worker.
 									if (GlobalDefines.Instance.NowLevel == 20) {
-										switch (queueItem[itemSequence].GetComponent<BlockBehaviour>().workerWaitingCount) {
+										switch (queueItem[itemIndex].GetComponent<BlockBehaviour>().workerWaitingCount) {
 										case 1:
-											idleWorkers[0].GoToProcessing(queueItem[itemSequence], new Vector3(previousPos.x, previousPos.y, previousPos.z + 40f));
+											idleWorkers[0].GoToProcessing(queueItem[itemIndex], new Vector3(itemPos.x, itemPos.y, itemPos.z + 40f));
 											break;
 										case 2:
-											idleWorkers[0].GoToProcessing(queueItem[itemSequence], new Vector3(previousPos.x, previousPos.y, previousPos.z + 20f));
+											idleWorkers[0].GoToProcessing(queueItem[itemIndex], new Vector3(itemPos.x, itemPos.y, itemPos.z + 20f));
 											break;
 										case 3:
-											idleWorkers[0].GoToProcessing(queueItem[itemSequence], new Vector3(previousPos.x, previousPos.y, previousPos.z));
+											idleWorkers[0].GoToProcessing(queueItem[itemIndex], new Vector3(itemPos.x, itemPos.y, itemPos.z));
 											break;
 										case 4:
-											idleWorkers[0].GoToProcessing(queueItem[itemSequence], new Vector3(previousPos.x, previousPos.y, previousPos.z - 20f));
+											idleWorkers[0].GoToProcessing(queueItem[itemIndex], new Vector3(itemPos.x, itemPos.y, itemPos.z - 20f));
 											break;
 										}
 									} else if (GlobalDefines.Instance.NowLevel == 45) {
-										switch (queueItem[itemSequence].GetComponent<BlockBehaviour>().workerWaitingCount) {
+										switch (queueItem[itemIndex].GetComponent<BlockBehaviour>().workerWaitingCount) {
 										case 1:
-											idleWorkers[0].GoToProcessing(queueItem[itemSequence], new Vector3(-45f, previousPos.y, -5f));
+											idleWorkers[0].GoToProcessing(queueItem[itemIndex], new Vector3(-45f, itemPos.y, -5f));
 											break;
 										case 2:
-											idleWorkers[0].GoToProcessing(queueItem[itemSequence], new Vector3(-40f, previousPos.y, -20f));
+											idleWorkers[0].GoToProcessing(queueItem[itemIndex], new Vector3(-40f, itemPos.y, -20f));
 											break;
 										case 3:
-											idleWorkers[0].GoToProcessing(queueItem[itemSequence], new Vector3(-20f, previousPos.y, -40f));
+											idleWorkers[0].GoToProcessing(queueItem[itemIndex], new Vector3(-20f, itemPos.y, -40f));
 											break;
 										case 4:
-											idleWorkers[0].GoToProcessing(queueItem[itemSequence], new Vector3(0f, previousPos.y, -55f));
+											idleWorkers[0].GoToProcessing(queueItem[itemIndex], new Vector3(0f, itemPos.y, -55f));
 											break;
 										}
 									}
@@ -148,9 +148,9 @@ public partial class LevelEditor : MonoBehaviour {
 									// The block leaves the queue once waitingCount reaches
 									// workerNeeded. A block needing 3 workers therefore stays
 									// queued for 3 dispatches.
-									if (queueItem[itemSequence].GetComponent<BlockBehaviour>().workerWaitingCount >=
-										queueItem[itemSequence].GetComponent<BlockBehaviour>().workerNeeded) {
-										queueItem.RemoveAt(itemSequence);
+									if (queueItem[itemIndex].GetComponent<BlockBehaviour>().workerWaitingCount >=
+										queueItem[itemIndex].GetComponent<BlockBehaviour>().workerNeeded) {
+										queueItem.RemoveAt(itemIndex);
 									}
 								}
 							}
@@ -159,7 +159,7 @@ public partial class LevelEditor : MonoBehaviour {
 						// With two or more idle workers, the coroutine picks one. Dispatch is then
 						// parked at 200 so no other assignment starts while it runs, and this
 						// method never resumes it.
-						StartCoroutine(CheckCloserDistance(idleWorkers, queueItem, itemSequence));
+						StartCoroutine(CheckCloserDistance(idleWorkers, queueItem, itemIndex));
 						sequence = 200;
 					}
 				}
@@ -221,8 +221,8 @@ public partial class LevelEditor : MonoBehaviour {
 					eachWorker.GetComponentInChildren<Animation>().animation["repair_1"].speed = TimeBuildKeeper.timescale;
 					eachWorker.GetComponentInChildren<Animation>().animation["repair_2"].speed = TimeBuildKeeper.timescale;
 					eachWorker.GetComponentInChildren<Animation>().animation["transaksi"].speed = TimeBuildKeeper.timescale;
-					foreach (AnimationState eachAnimationEvent in eachWorker.animationSfx.animation) {
-						eachAnimationEvent.speed = TimeBuildKeeper.timescale;
+					foreach (AnimationState eachAnimationState in eachWorker.animationSfx.animation) {
+						eachAnimationState.speed = TimeBuildKeeper.timescale;
 					}
 				}
 				buildUpSequence = 100;
@@ -237,8 +237,8 @@ public partial class LevelEditor : MonoBehaviour {
 					eachWorker.GetComponentInChildren<Animation>().animation["repair_1"].speed = TimeBuildKeeper.timescale;
 					eachWorker.GetComponentInChildren<Animation>().animation["repair_2"].speed = TimeBuildKeeper.timescale;
 					eachWorker.GetComponentInChildren<Animation>().animation["transaksi"].speed = TimeBuildKeeper.timescale;
-					foreach (AnimationState eachAnimationEvent in eachWorker.animationSfx.animation) {
-						eachAnimationEvent.speed = TimeBuildKeeper.timescale;
+					foreach (AnimationState eachAnimationState in eachWorker.animationSfx.animation) {
+						eachAnimationState.speed = TimeBuildKeeper.timescale;
 					}
 				}
 				buildUpSequence = 0;
@@ -352,8 +352,8 @@ public partial class LevelEditor : MonoBehaviour {
 					eachWorker.GetComponentInChildren<Animation>().animation["repair_1"].speed = TimeBuildKeeper.timescale;
 					eachWorker.GetComponentInChildren<Animation>().animation["repair_2"].speed = TimeBuildKeeper.timescale;
 					eachWorker.GetComponentInChildren<Animation>().animation["transaksi"].speed = TimeBuildKeeper.timescale;
-					foreach (AnimationState eachAnimationEvent in eachWorker.animationSfx.animation) {
-						eachAnimationEvent.speed = TimeBuildKeeper.timescale;
+					foreach (AnimationState eachAnimationState in eachWorker.animationSfx.animation) {
+						eachAnimationState.speed = TimeBuildKeeper.timescale;
 					}
 				}
 				duplicateSequence = 100;
@@ -400,11 +400,11 @@ public partial class LevelEditor : MonoBehaviour {
 			break;
 		case 100:
 			if (isDoubleProductionMode == false) {
-				foreach (GameObject eachBuilding in GameObject.FindGameObjectsWithTag("Multiplier")) {
+				foreach (GameObject eachEffect in GameObject.FindGameObjectsWithTag("Multiplier")) {
 					// Fades over 1 second while the despawn is delayed by the same 1 second, so
 					// the sprite is reclaimed after it becomes invisible.
-					FadeSprite.Do(eachBuilding.GetComponent<PackedSprite>(), EZAnimation.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), EZAnimation.linear, 1f, 0f, null, null);
-					PoolManager.Pools["PoolObject"].Despawn(eachBuilding.transform, 1.0f);
+					FadeSprite.Do(eachEffect.GetComponent<PackedSprite>(), EZAnimation.ANIM_MODE.To, new Color(1f, 1f, 1f, 0f), EZAnimation.linear, 1f, 0f, null, null);
+					PoolManager.Pools["PoolObject"].Despawn(eachEffect.transform, 1.0f);
 				}
 				doubleProductionSequence = 0;
 			}
@@ -419,13 +419,13 @@ public partial class LevelEditor : MonoBehaviour {
 				foreach (var eachResource in resourcesParent.GetComponentsInChildren<BlockBehaviour>()) {
 					// Idle BigGold blocks are replaced straight away with form 4. Busy ones are
 					// only flagged so they can be upgraded when processing ends.
-					if (!eachResource.GetComponent<BlockBehaviour>().isProcessing &&
+					if (!eachResource.isProcessing &&
 					    eachResource.name.Contains("BigGold")) {
 						UpgradeResourceForm(eachResource.GetComponent<UIButton>(), 4);
 						Destroy(eachResource.gameObject);
-					} else if (eachResource.GetComponent<BlockBehaviour>().isProcessing &&
+					} else if (eachResource.isProcessing &&
 					           eachResource.name.Contains("BigGold")) {
-						eachResource.GetComponent<BlockBehaviour>().isMarkToFullMode = true;
+						eachResource.isMarkToFullMode = true;
 					}
 				}
 				goldFullSequence = 100;
@@ -488,11 +488,11 @@ public partial class LevelEditor : MonoBehaviour {
 					eachTeleporter.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = new Vector3(0f, -1000f, 0f);
 				}
 
-				foreach (var eachTeleporter in GameObject.FindGameObjectsWithTag("BrokenPath")) {
+				foreach (var eachBrokenPath in GameObject.FindGameObjectsWithTag("BrokenPath")) {
 					if (GlobalDefines.Instance.GameStatus == GameStatus.Editor) {
-						eachTeleporter.GetComponentInChildren<PackedSprite>().Hide(false);
+						eachBrokenPath.GetComponentInChildren<PackedSprite>().Hide(false);
 					}
-					eachTeleporter.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = new Vector3(0f, -1000f, 0f);
+					eachBrokenPath.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = new Vector3(0f, -1000f, 0f);
 				}
 				
 				// Queue markers are only cleared when the queue is empty. Any marker removed here
@@ -521,9 +521,9 @@ public partial class LevelEditor : MonoBehaviour {
 					eachTeleporter.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = new Vector3(0f, 0f, 0f);
 				}
 				
-				foreach (var eachTeleporter in GameObject.FindGameObjectsWithTag("BrokenPath")) {
-					eachTeleporter.GetComponentInChildren<PackedSprite>().Hide(true);
-					eachTeleporter.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = new Vector3(0f, 0f, 0f);
+				foreach (var eachBrokenPath in GameObject.FindGameObjectsWithTag("BrokenPath")) {
+					eachBrokenPath.GetComponentInChildren<PackedSprite>().Hide(true);
+					eachBrokenPath.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = new Vector3(0f, 0f, 0f);
 				}
 
 				foreach (var eachGameObject in GameObject.FindGameObjectsWithTag("Queue")) {

@@ -310,11 +310,11 @@ public partial class LevelEditor : MonoBehaviour
         }
         else if (keyname.Contains("Troll"))
         {
-            CharacterBehavior spawnFairy = (CharacterBehavior)Instantiate(Resources.Load("LevelEditor/Resources/" + keyname, typeof(CharacterBehavior)));
-            spawnFairy.name = keyname;
-            spawnFairy.transform.parent = resourcesParent.transform;
+            CharacterBehavior spawnTroll = (CharacterBehavior)Instantiate(Resources.Load("LevelEditor/Resources/" + keyname, typeof(CharacterBehavior)));
+            spawnTroll.name = keyname;
+            spawnTroll.transform.parent = resourcesParent.transform;
             // Same pattern as the fairy branch, keyed on the "TrollButton" child.
-            foreach (var btn in spawnFairy.GetComponentsInChildren<UIButton>().Where(btn => btn.name.Contains("TrollButton")))
+            foreach (var btn in spawnTroll.GetComponentsInChildren<UIButton>().Where(btn => btn.name.Contains("TrollButton")))
             {
                 btn.SetValueChangedDelegate(SetDragitem);
                 btn.GetComponent<DraggingMover>().isDragging = true;

@@ -233,7 +233,7 @@ public partial class LevelEditor : MonoBehaviour
         StartCoroutine(EnableColliderForUpgrade(spawnObject));
 
         if (!spawnObject.name.Contains("ManaWell") && !spawnObject.name.Contains("CampVillian"))
-        { GenerateStar(spawnObject.GetComponent<UIButton>()); }
+        { GenerateStar(spawnObject); }
 
         // Hidden buildings are moved 1000 units up instead of deactivated, so they stay in the
         // scene. Their star is moved with them to keep it aligned.

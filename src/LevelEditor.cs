@@ -22,14 +22,14 @@ public partial class LevelEditor : MonoBehaviour
 			TimerBehave.Instance.CountSlowMoAchievement();
 		}
 		#endregion
-		GameObject snowScript = GameObject.FindGameObjectWithTag("SnowParticles");
+		GameObject snowParticles = GameObject.FindGameObjectWithTag("SnowParticles");
 		// Snow is emitted only on levels 31 to 40, which matches the snow ambience range below.
 		if (GlobalDefines.Instance.NowLevel > 30 && GlobalDefines.Instance.NowLevel < 41)
 		{
-			snowScript.GetComponent<ParticleEmitter>().emit = true;
+			snowParticles.GetComponent<ParticleEmitter>().emit = true;
 		}
 		else
-			snowScript.GetComponent<ParticleEmitter>().emit = false;
+			snowParticles.GetComponent<ParticleEmitter>().emit = false;
 		
 		// Markers from the previous run are destroyed before the new set is spawned into the same
 		// parent.
@@ -113,16 +113,16 @@ public partial class LevelEditor : MonoBehaviour
 		GlobalDefines.Instance.HaveWorker = 0;
 		GlobalDefines.Instance.HaveWizard = 0;
 		// Trapped characters are turned to face the same way but are not counted as available.
-		foreach (CharacterBehavior go in worker)
+		foreach (CharacterBehavior eachWorker in worker)
 		{
-			go.transform.eulerAngles = new Vector3(0, 225f, 0);
-			if (go.charStatus != CharStatus.Trapped)
+			eachWorker.transform.eulerAngles = new Vector3(0, 225f, 0);
+			if (eachWorker.charStatus != CharStatus.Trapped)
 				GlobalDefines.Instance.HaveWorker++;
 		}
-		foreach (CharacterBehavior go in wizard)
+		foreach (CharacterBehavior eachWizard in wizard)
 		{
-			go.transform.eulerAngles = new Vector3(0, 225f, 0);
-			if (go.charStatus != CharStatus.Trapped)
+			eachWizard.transform.eulerAngles = new Vector3(0, 225f, 0);
+			if (eachWizard.charStatus != CharStatus.Trapped)
 				GlobalDefines.Instance.HaveWizard++;
 		}
 
@@ -201,7 +201,7 @@ public partial class LevelEditor : MonoBehaviour
 			
 			// Costs are set from upgradedLevel after any upgrade and rename above, so they
 			// describe the next step from the current level.
-			SetBuildingUpgrade(buildingObj.GetComponent<BlockBehaviour>(), buildingObj.GetComponent<BuildingDummy>().upgradedLevel);
+			SetBuildingUpgrade(buildingObj.GetComponent<BlockBehaviour>(), buildingObj.upgradedLevel);
 		}
 
 		foreach (AIPathMod resources in resourcesParent.GetComponentsInChildren<AIPathMod>())
@@ -231,11 +231,11 @@ public partial class LevelEditor : MonoBehaviour
 			SetResourceUpgrade(blocks.GetComponentInChildren<BlockBehaviour>());
 		}
 		
-		foreach (CharacterBehavior screamer in worker)
+		foreach (CharacterBehavior eachWorker in worker)
 		{
-			if (screamer.charStatus != CharStatus.Trapped)
-				screamer.charStatus = CharStatus.Idle;
-			screamer.GetComponentInChildren<Animation>().Play("diam1");
+			if (eachWorker.charStatus != CharStatus.Trapped)
+				eachWorker.charStatus = CharStatus.Idle;
+			eachWorker.GetComponentInChildren<Animation>().Play("diam1");
 		}
 
 		foreach (CharacterBehavior goblinCB in goblin)
@@ -901,7 +901,7 @@ public partial class LevelEditor : MonoBehaviour
 		{
 			star.UpgradeStar(building.GetComponent<BuildingDummy>().upgradedLevel, building.GetComponent<BlockBehaviour>().maxUpgrade);
 		}
-		building.GetComponent<BuildingDummy>().refStar = star.GetComponent<UpgradeStarNotice>();
+		building.GetComponent<BuildingDummy>().refStar = star;
 	}
 
 	public void PausePressed()
@@ -916,8 +916,8 @@ public partial class LevelEditor : MonoBehaviour
 		AudioMaxi.StopBGM();
 		AudioMaxi.StopAmbience();
 
-		GameObject snowScript = GameObject.FindGameObjectWithTag("SnowParticles");
-		snowScript.GetComponent<ParticleEmitter>().emit = false;
+		GameObject snowParticles = GameObject.FindGameObjectWithTag("SnowParticles");
+		snowParticles.GetComponent<ParticleEmitter>().emit = false;
 
 		if (SaveStructure.achievement["33_SlowMo"] == 0)
 		{
