@@ -292,7 +292,7 @@ public class AIChecker : MonoBehaviour {
 				// routes never overlap on the shared path-point pool.
 				StopCoroutine ("CheckBlockedObj");
 				StopCoroutine ("WaitToDestroyPoint");
-				DestroyObj ();
+				ResetRouteDisplay ();
 				StartCoroutine ("CheckBlockedObj");
 			}
 		}
@@ -374,7 +374,7 @@ public class AIChecker : MonoBehaviour {
 			}
 			if (i % 5 == 0) {
 				idx++;
-				LevelEditor.Instance.listOfPathPoint [idx].GetComponent<UIButton> ().SetColor (new Color(1, LevelEditor.Instance.listOfPathPoint [idx].color.g, LevelEditor.Instance.listOfPathPoint [idx].color.b, 1));
+				LevelEditor.Instance.listOfPathPoint [idx].SetColor (new Color(1, LevelEditor.Instance.listOfPathPoint [idx].color.g, LevelEditor.Instance.listOfPathPoint [idx].color.b, 1));
 			}
 		}
 
@@ -402,14 +402,14 @@ public class AIChecker : MonoBehaviour {
 		yield return new WaitForSeconds (1f);
 		lastClickObj = null;
 		yield return new WaitForSeconds (0.3f);
-		DestroyObj ();
+		ResetRouteDisplay ();
 	}
 	
 	/// <summary>
 	/// Resets every blink and parks all path points far below the map, hidden and transparent, so
 	/// the pool is ready for the next route.
 	/// </summary>
-	void DestroyObj () {
+	void ResetRouteDisplay () {
 		if (resources == null) {
 			resources = LevelEditor.Instance.resourcesParent.GetComponentsInChildren<ResourceDummy> ();
 		}
@@ -423,10 +423,10 @@ public class AIChecker : MonoBehaviour {
             fadeObj.Stop ();
         }
         fadingRef.Clear ();
-        foreach (UIButton wrongObj in LevelEditor.Instance.listOfPathPoint) {
-            wrongObj.transform.position = new Vector3 (0, -1000, 0);
-            wrongObj.GetComponent<UIButton> ().SetColor (new Color(1, 1, 1, 0));
-            wrongObj.Hide(false);
+        foreach (UIButton pathPoint in LevelEditor.Instance.listOfPathPoint) {
+            pathPoint.transform.position = new Vector3 (0, -1000, 0);
+            pathPoint.SetColor (new Color(1, 1, 1, 0));
+            pathPoint.Hide(false);
         }
 	}
 
@@ -449,7 +449,7 @@ public class AIChecker : MonoBehaviour {
     }
 	
 	void ShowMarkToProcess () {
-		buttonCheckItem.GetComponent<UIButton> ().SetColor (new Color (1, 1, 1, 0));
+		buttonCheckItem.SetColor (new Color (1, 1, 1, 0));
 		buttonCheckItem.SetControlState (UIButton.CONTROL_STATE.DISABLED);
 		if (buttonCheckItem.tag != "Poison" && Random.Range (0, 3) == 1) {
 			AudioMaxi.PlaySFX ("gdwarf" + Random.Range (1, 5));
@@ -579,18 +579,18 @@ public class AIChecker : MonoBehaviour {
 						blockedObj = eachBuilding.GetComponent<UIButton> ();
 						blockedObj.GetComponent<BuildingDummy> ().ForceStopBlink ();
 						if (blockedObj.GetComponent<BlockBehaviour> ().IsHaveAllResources ()) {
-							bool byPassCheckWorker = false;
+							bool canUpgrade = false;
 							// A worker building's last upgrade level is not offered, so its level
 							// must stay two below maxUpgrade; other buildings blink while below
 							// maxUpgrade.
 							if (blockedObj.gameObject.name.Contains ("Worker")) {
 								if (blockedObj.GetComponent<BuildingDummy> ().upgradedLevel + 1 < blockedObj.GetComponent<BlockBehaviour> ().maxUpgrade) {
-									byPassCheckWorker = true;
+									canUpgrade = true;
 								}
 							} else if (blockedObj.GetComponent<BuildingDummy> ().upgradedLevel < blockedObj.GetComponent<BlockBehaviour> ().maxUpgrade) {
-								byPassCheckWorker = true;
+								canUpgrade = true;
 							}
-							if (byPassCheckWorker && startFromThisWorker != null) {
+							if (canUpgrade && startFromThisWorker != null) {
 								transform.position = startFromThisWorker.transform.position;
 								GetComponent<Seeker> ().StartPath (startFromThisWorker.transform.position, eachBuilding.transform.position, PathBlockCheckBuilding);
 								yield return new WaitForSeconds (0.05f);

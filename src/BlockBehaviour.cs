@@ -58,12 +58,11 @@ public class BlockBehaviour : MonoBehaviour
 		// or this throws.
 		if(gameObject.name.Contains("Fairy"))
 		{
-			UIButton[] btns = gameObject.GetComponentsInChildren<UIButton>();
-			foreach(UIButton child in btns)
+			foreach(UIButton child in gameObject.GetComponentsInChildren<UIButton>())
 			{
 				if(child.name.Contains("Button"))
 				{
-					child.GetComponent<UIButton>().SetInputDelegate(SetOverItem);
+					child.SetInputDelegate(SetOverItem);
 					break;
 				}
 			}
@@ -506,7 +505,7 @@ public class BlockBehaviour : MonoBehaviour
 			{
 				InfoHolder.Instance.infoGO.name = "InformationHolder1";
 				InfoHolder.Instance.infoGO.parent = UserInterface.Instance.transform;
-				InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().InitInfo1(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), gameObject.name, workerNeeded, GlobalDefines.Instance.HaveWorker, gameObject.name, gives, gives2, gameObject.tag, gameObject.GetComponent<UIButton>());
+				InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().InitInfo1(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), gameObject.name, workerNeeded, GlobalDefines.Instance.HaveWorker, gameObject.name, gives, gives2, gameObject.tag, gameObject.GetComponent<UIButton>());
 			}
 		}
 		else
@@ -579,7 +578,7 @@ public class BlockBehaviour : MonoBehaviour
 				{
 					InfoHolder.Instance.infoGO.name = "InformationHolder2";
 					InfoHolder.Instance.infoGO.parent = UserInterface.Instance.transform;
-					InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().InitInfo2(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), gameObject.name, workerNeeded, HowManyWorkerNotTrapped(), resourceNeeded[0], HowManyResourceNeeded(0), HowManyResourceWeHave(0), gameObject.name, upgradeGives, gives2, gameObject.tag, gameObject.GetComponent<UIButton>());
+					InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().InitInfo2(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), gameObject.name, workerNeeded, HowManyWorkerNotTrapped(), resourceNeeded[0], HowManyResourceNeeded(0), HowManyResourceWeHave(0), gameObject.name, upgradeGives, gives2, gameObject.tag, gameObject.GetComponent<UIButton>());
 				}
 			}
 			else if(resourceNeeded.Count == 2)
@@ -591,7 +590,7 @@ public class BlockBehaviour : MonoBehaviour
 					InfoHolder.Instance.infoGO.parent = UserInterface.Instance.transform;
 					// The suffixes "1", "2" and so on tag each resource name with its slot number
 					// in the prefab.
-					InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().InitInfo3(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), gameObject.name, workerNeeded, HowManyWorkerNotTrapped(), resourceNeeded[0] + "1", HowManyResourceNeeded(0), HowManyResourceWeHave(0), resourceNeeded[1] + "2", HowManyResourceNeeded(1), HowManyResourceWeHave(1), gameObject.name, upgradeGives, gives2, gameObject.tag, gameObject.GetComponent<UIButton>());
+					InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().InitInfo3(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), gameObject.name, workerNeeded, HowManyWorkerNotTrapped(), resourceNeeded[0] + "1", HowManyResourceNeeded(0), HowManyResourceWeHave(0), resourceNeeded[1] + "2", HowManyResourceNeeded(1), HowManyResourceWeHave(1), gameObject.name, upgradeGives, gives2, gameObject.tag, gameObject.GetComponent<UIButton>());
 				}
 			}
 			else if(resourceNeeded.Count == 3)
@@ -601,7 +600,7 @@ public class BlockBehaviour : MonoBehaviour
 				{
 					InfoHolder.Instance.infoGO.name = "InformationHolder4";
 					InfoHolder.Instance.infoGO.parent = UserInterface.Instance.transform;
-					InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().InitInfo4(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), gameObject.name, workerNeeded, HowManyWorkerNotTrapped(), resourceNeeded[0] + "1", HowManyResourceNeeded(0), HowManyResourceWeHave(0), resourceNeeded[1] + "2", HowManyResourceNeeded(1), HowManyResourceWeHave(1), resourceNeeded[2] + "3", HowManyResourceNeeded(2), HowManyResourceWeHave(2), gameObject.name, upgradeGives, gives2, gameObject.tag, gameObject.GetComponent<UIButton>());
+					InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().InitInfo4(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), gameObject.name, workerNeeded, HowManyWorkerNotTrapped(), resourceNeeded[0] + "1", HowManyResourceNeeded(0), HowManyResourceWeHave(0), resourceNeeded[1] + "2", HowManyResourceNeeded(1), HowManyResourceWeHave(1), resourceNeeded[2] + "3", HowManyResourceNeeded(2), HowManyResourceWeHave(2), gameObject.name, upgradeGives, gives2, gameObject.tag, gameObject.GetComponent<UIButton>());
 				}
 			}
 			else if(resourceNeeded.Count == 4)
@@ -611,7 +610,7 @@ public class BlockBehaviour : MonoBehaviour
 				{
 					InfoHolder.Instance.infoGO.name = "InformationHolder5";
 					InfoHolder.Instance.infoGO.parent = UserInterface.Instance.transform;
-					InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().InitInfo5(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), gameObject.name, workerNeeded, HowManyWorkerNotTrapped(), resourceNeeded[0] + "1", HowManyResourceNeeded(0), HowManyResourceWeHave(0), resourceNeeded[1] + "2", HowManyResourceNeeded(1), HowManyResourceWeHave(1), resourceNeeded[2] + "3", HowManyResourceNeeded(2), HowManyResourceWeHave(2), resourceNeeded[3] + "4", HowManyResourceNeeded(3), HowManyResourceWeHave(3), gameObject.name, upgradeGives, gives2, gameObject.tag, gameObject.GetComponent<UIButton>());
+					InfoHolder.Instance.infoGO.GetComponentInChildren<Information>().InitInfo5(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), gameObject.name, workerNeeded, HowManyWorkerNotTrapped(), resourceNeeded[0] + "1", HowManyResourceNeeded(0), HowManyResourceWeHave(0), resourceNeeded[1] + "2", HowManyResourceNeeded(1), HowManyResourceWeHave(1), resourceNeeded[2] + "3", HowManyResourceNeeded(2), HowManyResourceWeHave(2), resourceNeeded[3] + "4", HowManyResourceNeeded(3), HowManyResourceWeHave(3), gameObject.name, upgradeGives, gives2, gameObject.tag, gameObject.GetComponent<UIButton>());
 				}
 			}
 		}
@@ -643,7 +642,7 @@ public class BlockBehaviour : MonoBehaviour
 			{
 				InfoHolder.Instance.needResources.name = "PathIsBlocked";
 				InfoHolder.Instance.needResources.parent = UserInterface.Instance.transform;
-				InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), gameObject.GetComponent<UIButton>());
+				InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), gameObject.GetComponent<UIButton>());
 			}
 			
 			InfoHolder.Instance.objShow = gameObject;
@@ -662,7 +661,7 @@ public class BlockBehaviour : MonoBehaviour
 				{
 					InfoHolder.Instance.needResources.name = "NotEnoughHolder1";
 					InfoHolder.Instance.needResources.parent = UserInterface.Instance.transform;
-					InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo1(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), resourceNeeded[0] + "1", HowManyResourceWeHave(0), HowManyResourceNeeded(0), gameObject.GetComponent<UIButton>());
+					InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo1(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), resourceNeeded[0] + "1", HowManyResourceWeHave(0), HowManyResourceNeeded(0), gameObject.GetComponent<UIButton>());
 				}
 				InfoHolder.Instance.objShow = gameObject;
 			}
@@ -673,7 +672,7 @@ public class BlockBehaviour : MonoBehaviour
 				{
 					InfoHolder.Instance.needResources.name = "NotEnoughHolder2";
 					InfoHolder.Instance.needResources.parent = UserInterface.Instance.transform;
-					InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo2(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), resourceNeeded[0] + "1", HowManyResourceWeHave(0), HowManyResourceNeeded(0), resourceNeeded[1] + "2", HowManyResourceWeHave(1), HowManyResourceNeeded(1), gameObject.GetComponent<UIButton>());
+					InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo2(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), resourceNeeded[0] + "1", HowManyResourceWeHave(0), HowManyResourceNeeded(0), resourceNeeded[1] + "2", HowManyResourceWeHave(1), HowManyResourceNeeded(1), gameObject.GetComponent<UIButton>());
 				}
 				InfoHolder.Instance.objShow = gameObject;
 			}
@@ -684,7 +683,7 @@ public class BlockBehaviour : MonoBehaviour
 				{
 					InfoHolder.Instance.needResources.name = "NotEnoughHolder3";
 					InfoHolder.Instance.needResources.parent = UserInterface.Instance.transform;
-					InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo3(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), resourceNeeded[0] + "1", HowManyResourceWeHave(0), HowManyResourceNeeded(0), resourceNeeded[1] + "2", HowManyResourceWeHave(1), HowManyResourceNeeded(1), resourceNeeded[2] + "3", HowManyResourceWeHave(2), HowManyResourceNeeded(2), gameObject.GetComponent<UIButton>());
+					InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo3(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), resourceNeeded[0] + "1", HowManyResourceWeHave(0), HowManyResourceNeeded(0), resourceNeeded[1] + "2", HowManyResourceWeHave(1), HowManyResourceNeeded(1), resourceNeeded[2] + "3", HowManyResourceWeHave(2), HowManyResourceNeeded(2), gameObject.GetComponent<UIButton>());
 				}
 				InfoHolder.Instance.objShow = gameObject;
 			}
@@ -695,7 +694,7 @@ public class BlockBehaviour : MonoBehaviour
 				{
 					InfoHolder.Instance.needResources.name = "NotEnoughHolder4";
 					InfoHolder.Instance.needResources.parent = UserInterface.Instance.transform;
-					InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo4(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), resourceNeeded[0] + "1", HowManyResourceWeHave(0), HowManyResourceNeeded(0), resourceNeeded[1] + "2", HowManyResourceWeHave(1), HowManyResourceNeeded(1), resourceNeeded[2] + "3", HowManyResourceWeHave(2), HowManyResourceNeeded(2), resourceNeeded[3] + "4", HowManyResourceWeHave(3), HowManyResourceNeeded(3), gameObject.GetComponent<UIButton>());
+					InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo4(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), resourceNeeded[0] + "1", HowManyResourceWeHave(0), HowManyResourceNeeded(0), resourceNeeded[1] + "2", HowManyResourceWeHave(1), HowManyResourceNeeded(1), resourceNeeded[2] + "3", HowManyResourceWeHave(2), HowManyResourceNeeded(2), resourceNeeded[3] + "4", HowManyResourceWeHave(3), HowManyResourceNeeded(3), gameObject.GetComponent<UIButton>());
 				}
 				InfoHolder.Instance.objShow = gameObject;
 			}
@@ -706,7 +705,7 @@ public class BlockBehaviour : MonoBehaviour
 				{
 					InfoHolder.Instance.needResources.name = "NotEnoughHolder5";
 					InfoHolder.Instance.needResources.parent = UserInterface.Instance.transform;
-					InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo5(((Camera)GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>()).transform.InverseTransformDirection(transform.position * 2), resourceNeeded[0] + "1", HowManyResourceWeHave(0), HowManyResourceNeeded(0), resourceNeeded[1] + "2", HowManyResourceWeHave(1), HowManyResourceNeeded(1), resourceNeeded[2] + "3", HowManyResourceWeHave(2), HowManyResourceNeeded(2), resourceNeeded[3] + "4", HowManyResourceWeHave(3), HowManyResourceNeeded(3), resourceNeeded[4] + "5", HowManyResourceWeHave(4), HowManyResourceNeeded(4), gameObject.GetComponent<UIButton>());
+					InfoHolder.Instance.needResources.GetComponentInChildren<NotEnoughResources>().InitInfo5(GameObject.FindGameObjectWithTag("Leveling Camera").GetComponent<Camera>().transform.InverseTransformDirection(transform.position * 2), resourceNeeded[0] + "1", HowManyResourceWeHave(0), HowManyResourceNeeded(0), resourceNeeded[1] + "2", HowManyResourceWeHave(1), HowManyResourceNeeded(1), resourceNeeded[2] + "3", HowManyResourceWeHave(2), HowManyResourceNeeded(2), resourceNeeded[3] + "4", HowManyResourceWeHave(3), HowManyResourceNeeded(3), resourceNeeded[4] + "5", HowManyResourceWeHave(4), HowManyResourceNeeded(4), gameObject.GetComponent<UIButton>());
 				}
 				InfoHolder.Instance.objShow = gameObject;
 			}

@@ -46,45 +46,45 @@ public class EditorStructure : MonoBehaviour {
 				path+"Editor.Count"+extensionFile);
 		
 			//Save the editor value
-			string tempString = "";
+			string fields = "";
 			// Field order here must match Load exactly: 19 values per item, then 9 trailing
 			// values. Part and stat are written as integers, so reordering those enums changes
 			// what saved files mean.
 			for(int i=0; i<editor.Count; i++)
 			{
-				tempString = Module.AddItem(tempString,editor[i].poison.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].give.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].give2.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].hidden.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].startLevel.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].maxUpgrade.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].name);
-				tempString = Module.AddItem(tempString,editor[i].needFood.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].needGold.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].needMana.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].needStone.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].needWood.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,((int)editor[i].part).ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,((int)editor[i].stat).ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].x.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].y.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].z.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].scaleX.ToString(CultureInfo.InvariantCulture));
-				tempString = Module.AddItem(tempString,editor[i].setObjective.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].poison.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].give.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].give2.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].hidden.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].startLevel.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].maxUpgrade.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].name);
+				fields = Module.AddItem(fields,editor[i].needFood.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].needGold.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].needMana.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].needStone.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].needWood.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,((int)editor[i].part).ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,((int)editor[i].stat).ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].x.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].y.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].z.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].scaleX.ToString(CultureInfo.InvariantCulture));
+				fields = Module.AddItem(fields,editor[i].setObjective.ToString(CultureInfo.InvariantCulture));
 			}
 		
 			//Save the ResourceDefaultValue
-			tempString = Module.AddItem(tempString, resourceDefaultValue.food.ToString(CultureInfo.InvariantCulture));
-			tempString = Module.AddItem(tempString, resourceDefaultValue.gold.ToString(CultureInfo.InvariantCulture));
-			tempString = Module.AddItem(tempString, resourceDefaultValue.mana.ToString(CultureInfo.InvariantCulture));
-			tempString = Module.AddItem(tempString, resourceDefaultValue.stone.ToString(CultureInfo.InvariantCulture));
-			tempString = Module.AddItem(tempString, resourceDefaultValue.wood.ToString(CultureInfo.InvariantCulture));
-			tempString = Module.AddItem(tempString,timerLeft.ToString(CultureInfo.InvariantCulture));
-			tempString = Module.AddItem(tempString,goldTimer.ToString(CultureInfo.InvariantCulture));
-			tempString = Module.AddItem(tempString,silverTimer.ToString(CultureInfo.InvariantCulture));
-			tempString = Module.AddItem(tempString,timeForDayAndNight);
+			fields = Module.AddItem(fields, resourceDefaultValue.food.ToString(CultureInfo.InvariantCulture));
+			fields = Module.AddItem(fields, resourceDefaultValue.gold.ToString(CultureInfo.InvariantCulture));
+			fields = Module.AddItem(fields, resourceDefaultValue.mana.ToString(CultureInfo.InvariantCulture));
+			fields = Module.AddItem(fields, resourceDefaultValue.stone.ToString(CultureInfo.InvariantCulture));
+			fields = Module.AddItem(fields, resourceDefaultValue.wood.ToString(CultureInfo.InvariantCulture));
+			fields = Module.AddItem(fields,timerLeft.ToString(CultureInfo.InvariantCulture));
+			fields = Module.AddItem(fields,goldTimer.ToString(CultureInfo.InvariantCulture));
+			fields = Module.AddItem(fields,silverTimer.ToString(CultureInfo.InvariantCulture));
+			fields = Module.AddItem(fields,timeForDayAndNight);
 	
-			ES2.SaveRaw(Encoding.UTF8.GetBytes(tempString),path+"ResourcesBuildingAndTime"+extensionFile);
+			ES2.SaveRaw(Encoding.UTF8.GetBytes(fields),path+"ResourcesBuildingAndTime"+extensionFile);
 		}
 	}
 	
@@ -102,7 +102,7 @@ public class EditorStructure : MonoBehaviour {
 		}
 		
 		
-		string tempStr = "";
+		string fields = "";
 		int counter = 1;
 		int editorCount = 0;
 		bool didLoad = false;
@@ -122,7 +122,7 @@ public class EditorStructure : MonoBehaviour {
 				tempTextAsset = Resources.Load(path+"ResourcesBuildingAndTime") as TextAsset;
 				if(tempTextAsset != null)
 				{
-					tempStr = Encoding.UTF8.GetString(tempTextAsset.bytes);
+					fields = Encoding.UTF8.GetString(tempTextAsset.bytes);
 				}
 				didLoad = true;
 			}
@@ -136,7 +136,7 @@ public class EditorStructure : MonoBehaviour {
 			if(ES2.Exists(path+"Editor.Count"+extensionFile))
 			{
 				editorCount = int.Parse(Encoding.UTF8.GetString(ES2.LoadRaw(path+"Editor.Count"+extensionFile)));
-				tempStr = Encoding.UTF8.GetString(ES2.LoadRaw(path+"ResourcesBuildingAndTime"+extensionFile));
+				fields = Encoding.UTF8.GetString(ES2.LoadRaw(path+"ResourcesBuildingAndTime"+extensionFile));
 				didLoad = true;
 			}
 		}
@@ -147,68 +147,68 @@ public class EditorStructure : MonoBehaviour {
 			for(int i=0; i<editorCount; i++)
 			{
 				Item tempItem = new Item();
-				tempItem.poison = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.poison = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.give = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.give = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.give2 = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.give2 = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.hidden = bool.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.hidden = bool.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.startLevel = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.startLevel = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.maxUpgrade = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.maxUpgrade = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.name = Module.GetItemPos(tempStr, counter);
+				tempItem.name = Module.GetItemPos(fields, counter);
 				counter++;
-				tempItem.needFood = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.needFood = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.needGold = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.needGold = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.needMana = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.needMana = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.needStone = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.needStone = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.needWood = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.needWood = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.part = (Part)int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.part = (Part)int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
-				tempItem.stat = (global::CharStatus)int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.stat = (CharStatus)int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
 				// Floats are parsed with the invariant culture to match how Save wrote them, so a
 				// locale that uses a decimal comma still reads "0.5".
-				tempItem.x = float.Parse(Module.GetItemPos(tempStr, counter), CultureInfo.InvariantCulture);
+				tempItem.x = float.Parse(Module.GetItemPos(fields, counter), CultureInfo.InvariantCulture);
 				counter++;
-				tempItem.y = float.Parse(Module.GetItemPos(tempStr, counter), CultureInfo.InvariantCulture);
+				tempItem.y = float.Parse(Module.GetItemPos(fields, counter), CultureInfo.InvariantCulture);
 				counter++;
-				tempItem.z = float.Parse(Module.GetItemPos(tempStr, counter), CultureInfo.InvariantCulture);
+				tempItem.z = float.Parse(Module.GetItemPos(fields, counter), CultureInfo.InvariantCulture);
 				counter++;
-				tempItem.scaleX = float.Parse(Module.GetItemPos(tempStr, counter), CultureInfo.InvariantCulture);
+				tempItem.scaleX = float.Parse(Module.GetItemPos(fields, counter), CultureInfo.InvariantCulture);
 				counter++;
-				tempItem.setObjective = int.Parse(Module.GetItemPos(tempStr, counter));
+				tempItem.setObjective = int.Parse(Module.GetItemPos(fields, counter));
 				counter++;
 				
 				editor.Add(tempItem);
 			}
 			
 			//Load Resource Default Value
-			resourceDefaultValue.food = int.Parse(Module.GetItemPos(tempStr, counter));
+			resourceDefaultValue.food = int.Parse(Module.GetItemPos(fields, counter));
 			counter++;
-			resourceDefaultValue.gold = int.Parse(Module.GetItemPos(tempStr, counter));
+			resourceDefaultValue.gold = int.Parse(Module.GetItemPos(fields, counter));
 			counter++;
-			resourceDefaultValue.mana = int.Parse(Module.GetItemPos(tempStr, counter));
+			resourceDefaultValue.mana = int.Parse(Module.GetItemPos(fields, counter));
 			counter++;
-			resourceDefaultValue.stone = int.Parse(Module.GetItemPos(tempStr, counter));
+			resourceDefaultValue.stone = int.Parse(Module.GetItemPos(fields, counter));
 			counter++;
-			resourceDefaultValue.wood = int.Parse(Module.GetItemPos(tempStr, counter));
+			resourceDefaultValue.wood = int.Parse(Module.GetItemPos(fields, counter));
 			counter++;
-			timerLeft = int.Parse(Module.GetItemPos(tempStr, counter));
+			timerLeft = int.Parse(Module.GetItemPos(fields, counter));
 			counter++;
-			goldTimer = float.Parse(Module.GetItemPos(tempStr, counter), CultureInfo.InvariantCulture);
+			goldTimer = float.Parse(Module.GetItemPos(fields, counter), CultureInfo.InvariantCulture);
 			counter++;
-			silverTimer = float.Parse(Module.GetItemPos(tempStr, counter), CultureInfo.InvariantCulture);
+			silverTimer = float.Parse(Module.GetItemPos(fields, counter), CultureInfo.InvariantCulture);
 			counter++;
-			timeForDayAndNight = Module.GetItemPos(tempStr, counter);
+			timeForDayAndNight = Module.GetItemPos(fields, counter);
 		}
 	}
 }

@@ -51,8 +51,7 @@ public class EnemySpawnBehave : MonoBehaviour
 				{
 					if (target != null)
 					{
-						Path pathChosen = null;
-						pathChosen = GetComponent<CharacterBehavior>().TestGoToProcessing(target.GetComponent<UIButton>());
+						Path pathChosen = GetComponent<CharacterBehavior>().TestGoToProcessing(target.GetComponent<UIButton>());
 						// The 0.1 s yield gives the path test time to fill pathChosen; the target
 						// may be destroyed meanwhile, hence the recheck below.
 						yield return new WaitForSeconds(0.1f);
@@ -80,8 +79,7 @@ public class EnemySpawnBehave : MonoBehaviour
 					{
 						if (target != null)
 						{
-							Path pathChosen = null;
-							pathChosen = GetComponent<CharacterBehavior>().TestGoToProcessing(target.GetComponent<UIButton>());
+							Path pathChosen = GetComponent<CharacterBehavior>().TestGoToProcessing(target.GetComponent<UIButton>());
 							yield return new WaitForSeconds(0.1f);
 							if (target &&
 									target.GetComponent<ResourceDummy>().enemyMarkThisTarget == false &&
@@ -281,7 +279,7 @@ public class EnemySpawnBehave : MonoBehaviour
 	/// Called when the player clicks the witch: cancels the current attack and releases the
 	/// target's mark and collider.
 	/// </summary>
-	public void UserClickWitch(UIButton obj)
+	public void UserClickWitch(UIButton targetButton)
 	{
 		StopCallEnemyToSpawn();
 		foreach (UIButton button in GetComponentsInChildren<UIButton>())
@@ -292,11 +290,11 @@ public class EnemySpawnBehave : MonoBehaviour
 				button.GetComponent<BoxCollider>().enabled = false;
 			}
 		}
-		if (obj != null)
+		if (targetButton != null)
 		{
-			obj.GetComponent<BuildingDummy>().enemyMarkThisTarget = false;
-			obj.GetComponent<BoxCollider>().enabled = true;
-			obj.controlIsEnabled = true;
+			targetButton.GetComponent<BuildingDummy>().enemyMarkThisTarget = false;
+			targetButton.GetComponent<BoxCollider>().enabled = true;
+			targetButton.controlIsEnabled = true;
 		}
 		GetComponentInChildren<Animation>().Play("pain");
 		// Started by name so StopAllCoroutines-style string stops can reach it.

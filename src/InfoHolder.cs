@@ -42,36 +42,36 @@ public class InfoHolder : MonoBehaviour
 				listBGActive.Add(bg);
 			}
 			
-			foreach(SpriteText textA in infoToUpdate.textAll)
+			foreach(SpriteText text in infoToUpdate.textAll)
 			{
-				if(textA.name.Contains("ValueNeed1Text") && listBGActive.Count > 0)
+				if(text.name.Contains("ValueNeed1Text") && listBGActive.Count > 0)
 				{
 					if(listBGActive[0].name.Contains("worker"))
 					{
 						// Workers and wizards must be strictly greater than the number shown.
 						// Resources use >=, so for a need of 3, 3 food passes but 3 workers do
 						// not.
-						if(GlobalDefines.Instance.HaveWorker > int.Parse(textA.Text))
-						SetColorToDefault(infoToUpdate, textA);
+						if(GlobalDefines.Instance.HaveWorker > int.Parse(text.Text))
+						SetColorToDefault(infoToUpdate, text);
 					}
 					else if(listBGActive[0].name.Contains("wizard"))
 					{
-						if(GlobalDefines.Instance.HaveWizard > int.Parse(textA.Text))
-						SetColorToDefault(infoToUpdate, textA);
+						if(GlobalDefines.Instance.HaveWizard > int.Parse(text.Text))
+						SetColorToDefault(infoToUpdate, text);
 					}
 				}
 				
 				if(listBGActive.Count > 1)
-				CheckIsAvailable(1, infoToUpdate, textA);
+				CheckIsAvailable(1, infoToUpdate, text);
 				
 				if(listBGActive.Count > 2)
-				CheckIsAvailable(2, infoToUpdate, textA);
+				CheckIsAvailable(2, infoToUpdate, text);
 				
 				if(listBGActive.Count > 3)
-				CheckIsAvailable(3, infoToUpdate, textA);
+				CheckIsAvailable(3, infoToUpdate, text);
 				
 				if(listBGActive.Count > 4)
-				CheckIsAvailable(4, infoToUpdate, textA);
+				CheckIsAvailable(4, infoToUpdate, text);
 			}
 		}
 	}

@@ -224,19 +224,19 @@ public class Information : MonoBehaviour
 		if(giveItem.Contains("Rock"))
 			giveItem = giveItem.Replace("Rock","Stone");
 		
-		string item = giveItem;
+		string giveItem2 = giveItem;
 		
-		// Dual-yield objects show two give icons. item keeps the second resource, for example
+		// Dual-yield objects show two give icons. giveItem2 keeps the second resource, for example
 		// "WoodStone".Substring(4) gives "Stone", which matches the backgrounds named with "5".
 		// giveItem becomes the first resource.
 		if(itemName.Contains("WoodStone"))
 		{
-			item = item.Substring(4);
+			giveItem2 = giveItem2.Substring(4);
 			giveItem = "Wood";
 		}
 		else if(itemName.Contains("StoneGold"))
 		{
-			item = item.Substring(5);
+			giveItem2 = giveItem2.Substring(5);
 			giveItem = "Stone";
 		}
 		
@@ -249,7 +249,7 @@ public class Information : MonoBehaviour
 			
 			if(itemName.Contains("WoodStone") || itemName.Contains("StoneGold"))
 			{
-				if(_obj.name.Contains("5") && _obj.name.Contains(item))
+				if(_obj.name.Contains("5") && _obj.name.Contains(giveItem2))
 				{
 					_obj.Hide(false);
 				}
@@ -363,16 +363,16 @@ public class Information : MonoBehaviour
 		if(giveItem.Contains("SellerButtonFood"))
 			giveItem = giveItem.Replace("SellerButtonFood","Food");
 		
-		string item = giveItem;
+		string giveItem2 = giveItem;
 		
 		if(itemName.Contains("WoodStone"))
 		{
-			item = item.Substring(4);
+			giveItem2 = giveItem2.Substring(4);
 			giveItem = "Wood";
 		}
 		else if(itemName.Contains("StoneGold"))
 		{
-			item = item.Substring(5);
+			giveItem2 = giveItem2.Substring(5);
 			giveItem = "Stone";
 		}
 		
@@ -403,7 +403,7 @@ public class Information : MonoBehaviour
 				
 				if(itemName.Contains("WoodStone") || itemName.Contains("StoneGold"))
 				{
-					if(_obj.name.Contains("5") && _obj.name.Contains(item))
+					if(_obj.name.Contains("5") && _obj.name.Contains(giveItem2))
 					{
 						_obj.Hide(false);
 					}
@@ -538,16 +538,16 @@ public class Information : MonoBehaviour
 		if(giveItem.Contains("SellerButtonFood"))
 			giveItem = giveItem.Replace("SellerButtonFood","Food");
 		
-		string item = giveItem;
+		string giveItem2 = giveItem;
 		
 		if(itemName.Contains("WoodStone"))
 		{
-			item = item.Substring(4);
+			giveItem2 = giveItem2.Substring(4);
 			giveItem = "Wood";
 		}
 		else if(itemName.Contains("StoneGold"))
 		{
-			item = item.Substring(5);
+			giveItem2 = giveItem2.Substring(5);
 			giveItem = "Stone";
 		}
 		
@@ -560,7 +560,7 @@ public class Information : MonoBehaviour
 			
 			if(itemName.Contains("WoodStone") || itemName.Contains("StoneGold"))
 			{
-				if(_obj.name.Contains("5") && _obj.name.Contains(item))
+				if(_obj.name.Contains("5") && _obj.name.Contains(giveItem2))
 				{
 					_obj.Hide(false);
 				}
@@ -699,16 +699,16 @@ public class Information : MonoBehaviour
 		if(giveItem.Contains("SellerButtonFood"))
 			giveItem = giveItem.Replace("SellerButtonFood","Food");
 		
-		string item = giveItem;
+		string giveItem2 = giveItem;
 		
 		if(itemName.Contains("WoodStone"))
 		{
-			item = item.Substring(4);
+			giveItem2 = giveItem2.Substring(4);
 			giveItem = "Wood";
 		}
 		else if(itemName.Contains("StoneGold"))
 		{
-			item = item.Substring(5);
+			giveItem2 = giveItem2.Substring(5);
 			giveItem = "Stone";
 		}
 		
@@ -721,7 +721,7 @@ public class Information : MonoBehaviour
 			
 			if(itemName.Contains("WoodStone") || itemName.Contains("StoneGold"))
 			{
-				if(_obj.name.Contains("5") && _obj.name.Contains(item))
+				if(_obj.name.Contains("5") && _obj.name.Contains(giveItem2))
 				{
 					_obj.Hide(false);
 				}
@@ -877,16 +877,16 @@ public class Information : MonoBehaviour
 		if(giveItem.Contains("SellerButtonFood"))
 			giveItem = giveItem.Replace("SellerButtonFood","Food");
 		
-		string item = giveItem;
+		string giveItem2 = giveItem;
 		
 		if(itemName.Contains("WoodStone"))
 		{
-			item = item.Substring(4);
+			giveItem2 = giveItem2.Substring(4);
 			giveItem = "Wood";
 		}
 		else if(itemName.Contains("StoneGold"))
 		{
-			item = item.Substring(5);
+			giveItem2 = giveItem2.Substring(5);
 			giveItem = "Stone";
 		}
 		
@@ -899,7 +899,7 @@ public class Information : MonoBehaviour
 			
 			if(itemName.Contains("WoodStone") || itemName.Contains("StoneGold"))
 			{
-				if(_obj.name.Contains("5") && _obj.name.Contains(item))
+				if(_obj.name.Contains("5") && _obj.name.Contains(giveItem2))
 				{
 					_obj.Hide(false);
 				}

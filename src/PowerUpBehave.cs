@@ -57,14 +57,14 @@ public class PowerUpBehave : MonoBehaviour {
 
 		// posisi timer power up muncul pada detik ke berapa
 		// disesuiakan banyaknya power up yang dimiliki
-		stringPowerUpPos[0] = ((float) timeToFullTimerPowerUp / 3.0f).ToString(CultureInfo.InvariantCulture);
+		stringPowerUpPos[0] = (timeToFullTimerPowerUp / 3.0f).ToString(CultureInfo.InvariantCulture);
 		// Each entry holds comma-separated trigger seconds for a level with one, two or three
 		// icons. With 240 s they are 80, then 60 and 160, then 50, 120 and 200.
-		stringPowerUpPos[1] = ((float) timeToFullTimerPowerUp / 4.0f).ToString(CultureInfo.InvariantCulture) + "," +
-							  ((float) timeToFullTimerPowerUp / 1.5f).ToString(CultureInfo.InvariantCulture);
-		stringPowerUpPos[2] = ((float) timeToFullTimerPowerUp / 4.8f).ToString(CultureInfo.InvariantCulture) + "," +
-							  ((float) timeToFullTimerPowerUp / 2.0f).ToString(CultureInfo.InvariantCulture) + "," +
-							  ((float) timeToFullTimerPowerUp / 1.2f).ToString(CultureInfo.InvariantCulture);
+		stringPowerUpPos[1] = (timeToFullTimerPowerUp / 4.0f).ToString(CultureInfo.InvariantCulture) + "," +
+							  (timeToFullTimerPowerUp / 1.5f).ToString(CultureInfo.InvariantCulture);
+		stringPowerUpPos[2] = (timeToFullTimerPowerUp / 4.8f).ToString(CultureInfo.InvariantCulture) + "," +
+							  (timeToFullTimerPowerUp / 2.0f).ToString(CultureInfo.InvariantCulture) + "," +
+							  (timeToFullTimerPowerUp / 1.2f).ToString(CultureInfo.InvariantCulture);
 
 		timerPowerUpProgressBar.Hide(true);
 	}
@@ -137,15 +137,12 @@ public class PowerUpBehave : MonoBehaviour {
 				// icons the third icon sits at 200 / 240 = 0.833, which is 225 units along the
 				// 270-wide bar.
 				triggerPowerUpLoc[i] = float.Parse(Module.GetItemPos(stringPowerUpPos[lastPosition], i + 1), CultureInfo.InvariantCulture) / timeToFullTimerPowerUp;
-				var calPos = (triggerPowerUpLoc[i] * 270.0f);
-
-				objProgBar.transform.localPosition = new Vector3(calPos, 0, -2);
+				objProgBar.transform.localPosition = new Vector3(triggerPowerUpLoc[i] * 270.0f, 0, -2);
 			}
 		}
 
 		// sisanya di default kan
-		var objPowerUp = powerUpIconHolder.GetComponentsInChildren<UIProgressBar>();
-		foreach (var obj in objPowerUp) {
+		foreach (var obj in powerUpIconHolder.GetComponentsInChildren<UIProgressBar>()) {
 			obj.GetComponentInChildren<UIButton>().SetValueChangedDelegate(ClickIcon);
 		}
 
@@ -170,8 +167,7 @@ public class PowerUpBehave : MonoBehaviour {
 		timerPowerUpProgressBar.Value = 0;
 		timerPowerUpProgressBar.Hide(true);
 
-		var objPowerUp = powerUpIconHolder.GetComponentsInChildren<UIProgressBar>();
-		foreach (var obj in objPowerUp) {
+		foreach (var obj in powerUpIconHolder.GetComponentsInChildren<UIProgressBar>()) {
 			obj.Value = 1;
 			Destroy(obj.gameObject);
 		}

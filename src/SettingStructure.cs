@@ -234,8 +234,7 @@ public class SettingStructure : MonoBehaviour {
 
 	static object ThreadSafeInstantiate(object obj) {
 		ObjectInstantiateParam objParam = (ObjectInstantiateParam)obj;
-		GameObject objInstantiate = GameObject.Instantiate(Resources.Load(objParam.pathName), objParam.pos, Quaternion.identity) as GameObject;
-		return objInstantiate;
+		return GameObject.Instantiate(Resources.Load(objParam.pathName), objParam.pos, Quaternion.identity) as GameObject;
 	}
 	
 	static void SetStatusInstantiateObj (GameObject obj, ObjectInstantiateParam objParam) {
@@ -312,8 +311,7 @@ public class SettingStructure : MonoBehaviour {
 				Resolution[] resoData = Screen.resolutions;
 				// Walks the modes from the last entry backwards, taking the first one 16-divisible
 				// in width and at least 1024x768.
-				int count = resoData.Length - 1;
-				for(int i = count; i > -1; i--) {
+				for(int i = resoData.Length - 1; i > -1; i--) {
 					if(resoData[i].width%16 == 0 && resoData[i].width >= 1024 && resoData[i].height >= 768) { // Skip lower resolution than 1024x768
 						Screen.SetResolution (resoData[i].width, resoData[i].height, true);
 						print ("High FPS Detected, Set Screen to " + resoData[i].width + " " + resoData[i].height);	

@@ -69,7 +69,7 @@ public class UserInterface : MonoBehaviour {
 	[HideInInspector]
 	public bool isWin = false;
 	
-	protected List<GameObject> showAchievementQuery = new List<GameObject>();
+	protected List<GameObject> showAchievementQueue = new List<GameObject>();
 	protected int achievementSequence = 0;
 	
 	[HideInInspector]
@@ -438,8 +438,8 @@ public class UserInterface : MonoBehaviour {
     /// updating the labels both run through dispatches to the main thread, so Unity objects are
     /// never touched from the worker.
     /// </summary>
-    public void InstantiateNoticeObjectOnAnotherThreadCoroutine(object pos) {
-    	Loom.StartSingleThread( OnAnotherThreadNoticeObjectCoroutine, pos, 
+    public void InstantiateNoticeObjectOnAnotherThreadCoroutine(object updateResources) {
+    	Loom.StartSingleThread( OnAnotherThreadNoticeObjectCoroutine, updateResources, 
     		System.Threading.ThreadPriority.Normal, true );
     }
     
@@ -460,9 +460,7 @@ public class UserInterface : MonoBehaviour {
 
     object ThreadSafeInstantiateNoticeObject(object arg) {
     	UpdateResources objUpdateResources = (UpdateResources)arg;
-		Transform objNotice = PoolManager.Pools["PoolObject"].Spawn(objUpdateResources.calculation == "-" ? spawnNoticeObjectMinus : spawnNoticeObjectPlus);
-
-		return objNotice;
+		return PoolManager.Pools["PoolObject"].Spawn(objUpdateResources.calculation == "-" ? spawnNoticeObjectMinus : spawnNoticeObjectPlus);
     }
     
     /// <summary>
@@ -943,16 +941,15 @@ public class UserInterface : MonoBehaviour {
 			{
 				objectToDelete.SetControlState(UIButton.CONTROL_STATE.NORMAL);
 				if (!objectToDelete.name.Contains("Direct"))
-					RestoreItem(objectToDelete.GetComponent<BlockBehaviour>(), GameObject.FindGameObjectWithTag("Leveling Camera").transform.InverseTransformDirection(objectToDelete.transform.position) * 2);
+					RestoreItem(objectToDelete.GetComponent<BlockBehaviour>(), GameObject.FindGameObjectWithTag("Leveling Camera").transform.InverseTransformDirection(objectToDelete.transform.position) * multiplier);
 				
 				if (objectToDelete.tag.Contains("Building") && objectToDelete.GetComponent<BuildingDummy>().icon != null)
 				{
 					objectToDelete.GetComponent<BuildingDummy>().icon.GetComponentInChildren<IconUpgrade>().sequence = 0;
 				}
 				
-				UIButton[] destroyQueueObject = objectToDelete.gameObject.GetComponentsInChildren<UIButton>();
 				// Only the first child button named Queue is removed from each item.
-				foreach (UIButton button in destroyQueueObject.Where(button => button.name == "Queue"))
+				foreach (UIButton button in objectToDelete.gameObject.GetComponentsInChildren<UIButton>().Where(button => button.name == "Queue"))
 				{
 					Destroy(button.gameObject);
 					break;
@@ -1235,7 +1232,7 @@ public class UserInterface : MonoBehaviour {
 			
 			obj.transform.parent = gameObject.transform;
 	        obj.transform.localPosition = new Vector3(0f, -1000f, -80f);
-			showAchievementQuery.Add(obj);
+			showAchievementQueue.Add(obj);
 		}
 	}
 	
@@ -1373,10 +1370,10 @@ public class UserInterface : MonoBehaviour {
 		switch (achievementSequence)
 		{
 			case 0:
-				if (showAchievementQuery.Count > 0)
+				if (showAchievementQueue.Count > 0)
 				{
-					showAchievementQuery[0].transform.localPosition = new Vector3(0f, 200f, -80f);
-					SettingStructure.BringInObjectWithoutFadeIn(showAchievementQuery[0]);
+					showAchievementQueue[0].transform.localPosition = new Vector3(0f, 200f, -80f);
+					SettingStructure.BringInObjectWithoutFadeIn(showAchievementQueue[0]);
 					StartCoroutine(WaitAWhileBeforeDestroyAchievement());
 					achievementSequence = 10;
 				}
@@ -1384,8 +1381,8 @@ public class UserInterface : MonoBehaviour {
 			case 10:
 				break;
 			case 100:
-				SettingStructure.DismissObject(showAchievementQuery[0]);
-				showAchievementQuery.RemoveAt(0);
+				SettingStructure.DismissObject(showAchievementQueue[0]);
+				showAchievementQueue.RemoveAt(0);
 				StartCoroutine(WaitAWhileBeforeCheckAchievement());
 				achievementSequence = 110;
 				break;
