@@ -9,16 +9,16 @@ public class AnimationEffect : MonoBehaviour {
 	/// The sparkle is parented to the animated child so it follows the swing. Units other than
 	/// goblins and workers keep the prefab's own local position.
 	/// </summary>
-	public static void SpawnSparkleStone(GameObject charBehave)
+	public static void SpawnSparkleStone(GameObject character)
 	{
 		GameObject go = Instantiate(Resources.Load("Particle/Sparkle Stone")) as GameObject;
 		if(go != null)
 		{
 			go.name = "Sparkle Stone";
-			go.transform.parent = charBehave.GetComponentInChildren<Animation>().transform;
-			if(charBehave.name.Contains("Goblin"))
+			go.transform.parent = character.GetComponentInChildren<Animation>().transform;
+			if(character.name.Contains("Goblin"))
 				go.transform.localPosition = new Vector3(0,0,6);
-			else if(charBehave.name.Contains("Worker"))
+			else if(character.name.Contains("Worker"))
 			{
 				go.transform.localPosition = new Vector3(0,0,4);
 			}
@@ -60,31 +60,31 @@ public class AnimationEffect : MonoBehaviour {
 	{
         AudioMaxi.PlaySFX("slippedgoblin");
 	}
-	public static void SpawnSparkleWood(GameObject charBehave)
+	public static void SpawnSparkleWood(GameObject character)
 	{
 		GameObject go = Instantiate(Resources.Load("Particle/Sparkle Wood")) as GameObject;
 		if(go != null)
 		{
 			go.name = "Sparkle Wood";
-			go.transform.parent = charBehave.GetComponentInChildren<Animation>().transform;
-			if(charBehave.name.Contains("Goblin"))
+			go.transform.parent = character.GetComponentInChildren<Animation>().transform;
+			if(character.name.Contains("Goblin"))
 				go.transform.localPosition = new Vector3(0,0,6);
-			else if(charBehave.name.Contains("Worker"))
+			else if(character.name.Contains("Worker"))
 			{
 				go.transform.localPosition = new Vector3(0,0,4);
 			}
 		}
 	}
-	public static void SpawnSparkleTree(GameObject charBehave)
+	public static void SpawnSparkleTree(GameObject character)
 	{
 		GameObject go = Instantiate(Resources.Load("Particle/Sparkle Tree")) as GameObject;
 		if(go != null)
 		{
 			go.name = "Sparkle Tree";
-			go.transform.parent = charBehave.GetComponentInChildren<Animation>().transform;
-			if(charBehave.name.Contains("Goblin"))
+			go.transform.parent = character.GetComponentInChildren<Animation>().transform;
+			if(character.name.Contains("Goblin"))
 				go.transform.localPosition = new Vector3(0,0,6);
-			else if(charBehave.name.Contains("Worker"))
+			else if(character.name.Contains("Worker"))
 			{
 				go.transform.localPosition = new Vector3(0,0,4);
 			}

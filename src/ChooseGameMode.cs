@@ -64,12 +64,10 @@ public class ChooseGameMode : MonoBehaviour {
 		switch(ptr.evt) {
 		case POINTER_INFO.INPUT_EVENT.MOVE :
 			if(currentState != null && currentState.StateName == "On") {
-				int seqOn = currentState.GetStateIndex("On");
-				currentState.layers[seqOn].Hide(false);
+				currentState.layers[currentState.GetStateIndex("On")].Hide(false);
 			}
 			else if(currentState != null && currentState.StateName == "Off") {
-				int seqOff = currentState.GetStateIndex("Off");
-				currentState.layers[seqOff].Hide(false);
+				currentState.layers[currentState.GetStateIndex("Off")].Hide(false);
 			}
 			break;
 		case POINTER_INFO.INPUT_EVENT.PRESS:
@@ -99,12 +97,10 @@ public class ChooseGameMode : MonoBehaviour {
 			break;
 		case POINTER_INFO.INPUT_EVENT.MOVE_OFF :
 			if(currentState != null && currentState.StateName == "On") {
-				int seqOn = currentState.GetStateIndex("On");
-				currentState.layers[seqOn].Hide(true);
+				currentState.layers[currentState.GetStateIndex("On")].Hide(true);
 			}
 			else if(currentState != null && currentState.StateName == "Off") {
-				int seqOff = currentState.GetStateIndex("Off");
-				currentState.layers[seqOff].Hide(true);
+				currentState.layers[currentState.GetStateIndex("Off")].Hide(true);
 			}
 			break;
 		}

@@ -19,7 +19,7 @@ public class CreateNewUser : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		instance = this;
-		txtField.SetCommitDelegate(new EZKeyboardCommitDelegate(MyCommitDelegate));
+		txtField.SetCommitDelegate(new EZKeyboardCommitDelegate(CommitUserName));
 		btnCreate.SetValueChangedDelegate(new EZValueChangedDelegate(CreatePlayer));
 		btnCancel.SetValueChangedDelegate(new EZValueChangedDelegate(CancelCreatePlayer));
 		
@@ -188,7 +188,7 @@ public class CreateNewUser : MonoBehaviour {
 	/// Keyboard commit (Enter in the field) runs the same check as the button, but only while the
 	/// Create button is active.
 	/// </summary>
-	void MyCommitDelegate(IKeyFocusable field) {
+	void CommitUserName(IKeyFocusable field) {
 		if(btnCreate.gameObject.activeInHierarchy) {
 	    	userNameInput = field.Content;
 			// Like LateUpdate this rejects empty or whitespace-only text; on rejection, focus

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Credits screen cycling through the bgName pages on each click, then wrapping back to the first.
+/// Credits screen cycling through the pages on each click, then wrapping back to the first.
 /// </summary>
 public class Credit : MonoBehaviour {
 	public UIButton btnOK;
-	public UIButton[] bgName;
+	public UIButton[] pages;
 	protected int idx = 0;
 	protected int sequence;
 	// Use this for initialization
@@ -15,11 +15,11 @@ public class Credit : MonoBehaviour {
 		btnOK.soundOnClick = SettingStructure.btnGlobal;
 		btnOK.soundOnOver = SettingStructure.btnGlobal;
 		
-		foreach(UIButton btn in bgName) {
+		foreach(UIButton btn in pages) {
 			btn.SetValueChangedDelegate(new EZValueChangedDelegate(ClickBG));
 		}
 		
-		bgName[idx].Hide(false);
+		pages[idx].Hide(false);
 	}
 	
 	void OnSpawned() {
@@ -33,11 +33,11 @@ public class Credit : MonoBehaviour {
 	/// </summary>
 	void ClickBG(IUIObject obj) {
 		UIManager.instance.LockInput();
-		FadeSprite.Do(bgName[idx], EZAnimation.ANIM_MODE.FromTo, new Color(1, 1, 1, 1), new Color(1, 1, 1, 0), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0, null, HideSprite);
-		// With 3 pages idx goes 0,1,2,0; an empty bgName array would divide by zero here.
-		idx = (idx+1) % bgName.Length;
-		bgName[idx].Hide(false);
-		FadeSprite.Do(bgName[idx], EZAnimation.ANIM_MODE.By, new Color(1, 1, 1, 0), new Color(1, 1, 1, 1), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0, null, null);
+		FadeSprite.Do(pages[idx], EZAnimation.ANIM_MODE.FromTo, new Color(1, 1, 1, 1), new Color(1, 1, 1, 0), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0, null, HideSprite);
+		// With 3 pages idx goes 0,1,2,0; an empty pages array would divide by zero here.
+		idx = (idx+1) % pages.Length;
+		pages[idx].Hide(false);
+		FadeSprite.Do(pages[idx], EZAnimation.ANIM_MODE.By, new Color(1, 1, 1, 0), new Color(1, 1, 1, 1), new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0, null, null);
 	}
 	
 	/// <summary>

@@ -5,8 +5,8 @@ public class EffectLayer : MonoBehaviour {
 	private void Start () {
 		// Queue 6500 makes every child mesh draw after the icon layer at 6000 and particles at
 		// 3500.
-		foreach (MeshFilter shadow in transform.GetComponentsInChildren<MeshFilter>()) {
-			shadow.renderer.material.renderQueue = 6500;
+		foreach (MeshFilter child in transform.GetComponentsInChildren<MeshFilter>()) {
+			child.renderer.material.renderQueue = 6500;
 		}
 	}
 }

@@ -11,8 +11,8 @@ public class IconUpgrade : MonoBehaviour {
 		renderer.material.renderQueue = 6000;
 		thisAnim = GetComponent<PackedSprite>();
 		// The icon sits two levels below the building that owns BlockBehaviour and BuildingDummy.
-		thisBuildingStatus = (BlockBehaviour) transform.parent.parent.GetComponent<BlockBehaviour>();
-		thisBuildingDummy = (BuildingDummy) transform.parent.parent.GetComponent<BuildingDummy>();
+		thisBuildingStatus = transform.parent.parent.GetComponent<BlockBehaviour>();
+		thisBuildingDummy = transform.parent.parent.GetComponent<BuildingDummy>();
 	}
 
 	private void Update ()

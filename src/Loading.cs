@@ -13,7 +13,7 @@ public class Loading : MonoBehaviour {
 	protected AsyncOperation loadingScene;
 	
 	protected int sequence = 0;
-	protected float timeToFill = 0.02f;
+	protected float loadProgress = 0.02f;
 	/// <summary>
 	/// An empty name is passed to PlayBGM.
 	/// </summary>
@@ -61,8 +61,8 @@ public class Loading : MonoBehaviour {
 				// The bar only advances while behind the reported progress; e.g. at value 0.5 and
 				// progress 0.9 it gains 1.4 * deltaTime this frame.
 				if(barLoading.Value < loadingScene.progress) {
-					timeToFill = loadingScene.progress;
-					barLoading.Value += (barLoading.Value + timeToFill) * Time.deltaTime; 
+					loadProgress = loadingScene.progress;
+					barLoading.Value += (barLoading.Value + loadProgress) * Time.deltaTime; 
 				}
 			}
 			else {

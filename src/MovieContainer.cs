@@ -27,8 +27,8 @@ public class MovieContainer : MonoBehaviour
 		// its settings exist when Start reads them.
 		if(GameObject.FindGameObjectWithTag("GameController") == null)
 		{
-			GameObject receiver = Instantiate( Resources.Load( "SettingStructure" ) ) as GameObject;
-			receiver.name = "SettingStructure";
+			GameObject settingStructure = Instantiate( Resources.Load( "SettingStructure" ) ) as GameObject;
+			settingStructure.name = "SettingStructure";
 		}
 		
 		// Only the "Movie" and "Ending" entries silence the listener and fade out background

@@ -23,7 +23,7 @@ protected string userNameInput = string.Empty;
         userNameText = GameObject.Find("UserNameText").GetComponent<SpriteText>();
         txtField.spriteText.SetColor(new Color(145.0f / 255.0f, 52.0f / 255.0f, 0.0f / 255.0f, 1.0f));
 
-        txtField.SetCommitDelegate(MyCommitDelegate);
+        txtField.SetCommitDelegate(CommitUserName);
         btnOK.SetValueChangedDelegate(CreatePlayer);
    
         txtField.Text = "Giselle";
@@ -145,7 +145,7 @@ protected string userNameInput = string.Empty;
         SettingStructure.DismissObject(gameObject);
     }
 
-    void MyCommitDelegate(IKeyFocusable field) {
+    void CommitUserName(IKeyFocusable field) {
         if (btnOK.gameObject.activeInHierarchy) {
             userNameInput = field.Content;
          

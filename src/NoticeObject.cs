@@ -13,35 +13,35 @@ public class NoticeObject : MonoBehaviour
 
 	protected UIButton objectChosen;
 
-	public void Init(string mode, int value, string objShow)
+	public void Init(string sign, int value, string resourceName)
 	{
 		textToDisplay.Hide(false);
-		// Text is the mode prefix followed directly by the value, such as "+" and 5 giving "+5".
-		textToDisplay.Text = mode + value;
+		// Text is the sign followed directly by the value, such as "+" and 5 giving "+5".
+		textToDisplay.Text = sign + value;
 
 		// noticeObject order must be Food, Wood, Gold, Stone or Rock, then Mana; any other name
 		// shows the text alone.
-		if(objShow.Contains("Food"))
+		if(resourceName.Contains("Food"))
 		{
 			noticeObject[0].Hide(false);
 			objectChosen = noticeObject[0];
 		}
-		else if(objShow.Contains("Wood"))
+		else if(resourceName.Contains("Wood"))
 		{
 			noticeObject[1].Hide(false);
 			objectChosen = noticeObject[1];
 		}
-		else if(objShow.Contains("Gold"))
+		else if(resourceName.Contains("Gold"))
 		{
 			noticeObject[2].Hide(false);
 			objectChosen = noticeObject[2];
 		}
-		else if(objShow.Contains("Stone") || objShow.Contains("Rock"))
+		else if(resourceName.Contains("Stone") || resourceName.Contains("Rock"))
 		{
 			noticeObject[3].Hide(false);
 			objectChosen = noticeObject[3];
 		}
-		else if(objShow.Contains("Mana"))
+		else if(resourceName.Contains("Mana"))
 		{
 			noticeObject[4].Hide(false);
 			objectChosen = noticeObject[4];

@@ -79,27 +79,27 @@ protected float startTime = 0.1f;
             ResumeGame();
         }
         else if (obj.name.Contains("Restart")) {
-            Transform temp = PoolManager.Pools["PoolObject"].Spawn(spawnToRestart);
-            if (temp != null) {
-                temp.name = "RestartGame";
-                temp.transform.parent = transform.parent;
-                temp.transform.localPosition = new Vector3(0, 0, -50);
+            Transform popUp = PoolManager.Pools["PoolObject"].Spawn(spawnToRestart);
+            if (popUp != null) {
+                popUp.name = "RestartGame";
+                popUp.transform.parent = transform.parent;
+                popUp.transform.localPosition = new Vector3(0, 0, -50);
             }
         }
         else if (obj.name.Contains("Map")) {
-            Transform temp = PoolManager.Pools["PoolObject"].Spawn(spawnToWorldMap);
-            if (temp != null) {
-                temp.name = "ToWorldMap";
-                temp.transform.parent = transform.parent;
-                temp.transform.localPosition = new Vector3(0, 0, -50);
+            Transform popUp = PoolManager.Pools["PoolObject"].Spawn(spawnToWorldMap);
+            if (popUp != null) {
+                popUp.name = "ToWorldMap";
+                popUp.transform.parent = transform.parent;
+                popUp.transform.localPosition = new Vector3(0, 0, -50);
             }
         }
         else {
-            Transform temp = PoolManager.Pools["PoolObject"].Spawn(spawnToOptions);
-            if (temp != null) {
-                temp.name = "Options";
-                temp.transform.parent = transform.parent;
-                temp.transform.localPosition = new Vector3(0, 0, -50);
+            Transform popUp = PoolManager.Pools["PoolObject"].Spawn(spawnToOptions);
+            if (popUp != null) {
+                popUp.name = "Options";
+                popUp.transform.parent = transform.parent;
+                popUp.transform.localPosition = new Vector3(0, 0, -50);
             }
         }
 

@@ -8,7 +8,7 @@ public UIButton noBtn;
 
     // Use this for initialization
     void Start() {
-        yesBtn.SetValueChangedDelegate(ExitGameNow);
+        yesBtn.SetValueChangedDelegate(RestartNow);
         noBtn.SetValueChangedDelegate(DestroyNow);
 
         yesBtn.soundOnClick = SettingStructure.btnGlobal;
@@ -26,7 +26,7 @@ public UIButton noBtn;
         sequence = 0;
     }
 
-    void ExitGameNow(IUIObject obj) {
+    void RestartNow(IUIObject obj) {
         RestartGamePlay();
     }
 

@@ -61,11 +61,11 @@ public class TextManager : MonoBehaviour {
 		{
 			if(textTable.ContainsKey(key))
 			{
-				string tabKey = (string)textTable[key];
+				string row = (string)textTable[key];
 				// Unknown keys or empty rows fall through, so the key itself is passed on to
 				// column lookup.
-				if((tabKey).Length > 0)
-					key = tabKey;
+				if(row.Length > 0)
+					key = row;
 			}
 		}
 		key = Module.GetItemPos(key, index, whiteSpace);

@@ -124,9 +124,9 @@ public class TextPowerUp : MonoBehaviour
 		{
 			if(_textTable.ContainsKey(key))
 			{
-				string tabKey = (string)_textTable[key];
-				if((tabKey).Length > 0)
-					key = tabKey;
+				string row = (string)_textTable[key];
+				if(row.Length > 0)
+					key = row;
 			}
 		}
 		key = Module.GetItemPos(key, idx);

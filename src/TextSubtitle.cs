@@ -58,9 +58,9 @@ public class TextSubtitle : MonoBehaviour
 		{
 			if(_textTable.ContainsKey(key))
 			{
-				string tabKey = (string)_textTable[key];
-				if((tabKey).Length > 0)
-					key = tabKey;
+				string row = (string)_textTable[key];
+				if(row.Length > 0)
+					key = row;
 			}
 		}
 		key = Module.GetItemPos(key, idx);

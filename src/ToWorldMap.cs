@@ -14,7 +14,7 @@ public class ToWorldMap : MonoBehaviour {
     protected int sequence = 0;
 
     void Start() {
-        this.yesBtn.SetValueChangedDelegate(this.ExitGameNow);
+        this.yesBtn.SetValueChangedDelegate(this.GotoWorldMapNow);
         this.noBtn.SetValueChangedDelegate(this.DestroyNow);
 
         this.yesBtn.soundOnClick = SettingStructure.btnGlobal;
@@ -29,7 +29,7 @@ public class ToWorldMap : MonoBehaviour {
         this.sequence = 0;
     }
 
-    void ExitGameNow(IUIObject obj) {
+    void GotoWorldMapNow(IUIObject obj) {
 
         GotoWorldMap();
 

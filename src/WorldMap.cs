@@ -25,8 +25,8 @@ public class WorldMap : MonoBehaviour
     protected bool isOverLevel;
     protected int clickCount;
     protected float limitToMove = 158f;
-    protected float timeToMove = 125f;
-    protected float cloudTimeToMove = 6f;
+    protected float moveSpeed = 125f;
+    protected float cloudSpeed = 6f;
     protected bool isWideScreen = true;
     protected Vector3 vectorToMove = Vector3.left;
     protected Vector3 destToMove = Vector3.zero;
@@ -80,7 +80,7 @@ public class WorldMap : MonoBehaviour
 
         // Wide screens scroll between -158 and 158. Narrower ones scroll between -316 and 316 and
         // start at -316.
-        isWideScreen = Screen.width > 1024 ? true : false;
+        isWideScreen = Screen.width > 1024;
         destToMove = isWideScreen ? new Vector3(limitToMove * -1f, 0, 0) : new Vector3(limitToMove * 2f * -1f, 0, 0);
         vectorToMove = Vector3.left;
 
@@ -142,17 +142,17 @@ public class WorldMap : MonoBehaviour
         if (menuBtn != null)
         {
             menuBtn.name = "MenuButton";
-            menuBtn.GetComponent<UIButton>().SetValueChangedDelegate(ClickButton);
-            menuBtn.GetComponent<UIButton>().soundOnClick = SettingStructure.btnGlobal;
-            menuBtn.GetComponent<UIButton>().soundOnOver = SettingStructure.btnGlobal;
+            menuBtn.SetValueChangedDelegate(ClickButton);
+            menuBtn.soundOnClick = SettingStructure.btnGlobal;
+            menuBtn.soundOnOver = SettingStructure.btnGlobal;
         }
 
         if (playBtn != null)
         {
             playBtn.name = "PlayButton";
-            playBtn.GetComponent<UIButton>().SetValueChangedDelegate(ClickButton);
-            playBtn.GetComponent<UIButton>().soundOnClick = SettingStructure.btnGlobal;
-            playBtn.GetComponent<UIButton>().soundOnOver = SettingStructure.btnGlobal;
+            playBtn.SetValueChangedDelegate(ClickButton);
+            playBtn.soundOnClick = SettingStructure.btnGlobal;
+            playBtn.soundOnOver = SettingStructure.btnGlobal;
         }
 
         // NowLevel must be at least 1, since it indexes dotLevelStat with NowLevel - 1.
@@ -267,8 +267,7 @@ public class WorldMap : MonoBehaviour
         }
         else
         {
-            string lvIndex = obj.name.Substring(8); // Level 1 => 1
-            int lvNumber = int.Parse(lvIndex);
+            int lvNumber = int.Parse(obj.name.Substring(8)); // Level 1 => 1
 
 
             GlobalDefines.Instance.NowLevel = lvNumber;
@@ -338,7 +337,7 @@ public class WorldMap : MonoBehaviour
         {
             // With int arguments, Random.Range excludes the max, so the speed is 6 or 12 per
             // second, picked again every frame.
-            transformObj.Translate(Vector3.right * (cloudTimeToMove * UnityEngine.Random.Range(1, 3)) * Time.deltaTime);
+            transformObj.Translate(Vector3.right * (cloudSpeed * UnityEngine.Random.Range(1, 3)) * Time.deltaTime);
 
             if (transformObj.localPosition.x > 1025)
             {
@@ -357,7 +356,7 @@ public class WorldMap : MonoBehaviour
             case 100:
                 // This is recomputed every frame, so a resolution change switches the scroll
                 // limits.
-                isWideScreen = Screen.width > 1024 ? true : false;
+                isWideScreen = Screen.width > 1024;
                 destToMove = isWideScreen ? new Vector3(limitToMove * -1f, 0, 0) : new Vector3(limitToMove * 2f * -1f, 0, 0);
 
                 // The edge zones are 70 pixels wide on each side.
@@ -392,8 +391,8 @@ public class WorldMap : MonoBehaviour
 
                 // At full speed the map camera moves 125 units per second. The particle camera
                 // moves 1/12 of that, about 10.4, which gives a parallax effect.
-                worldMapCam.transform.Translate(vectorToMove * timeToMove * Time.deltaTime);
-                particleCam.transform.Translate(vectorToMove / 12f * timeToMove * Time.deltaTime);
+                worldMapCam.transform.Translate(vectorToMove * moveSpeed * Time.deltaTime);
+                particleCam.transform.Translate(vectorToMove / 12f * moveSpeed * Time.deltaTime);
 
                 if (isWideScreen)
                 {
