@@ -139,8 +139,7 @@ public static class BuildingPrefabs
 
 	static GameObject Body(string name, string tag, Vector3 footprint)
 	{
-		BlockBehaviour block = LevelingScene.Block(name, tag);
-		GameObject root = block.gameObject;
+		GameObject root = LevelingScene.Block(name, tag).gameObject;
 		BoxCollider box = root.GetComponent<BoxCollider>();
 		box.size = footprint;
 		box.center = new Vector3(0f, 0f, 15f + footprint.z / 2f);

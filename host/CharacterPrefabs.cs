@@ -133,8 +133,7 @@ public static class CharacterPrefabs
 		GameObject root = Build.Object(name);
 		root.AddComponent<Seeker>();
 		CharacterBehavior trader = root.AddComponent<CharacterBehavior>();
-		AIPathMod walker = root.AddComponent<AIPathMod>();
-		walker.canMove = false;
+		root.AddComponent<AIPathMod>().canMove = false;
 		GameObject model = Build.Object("Model", root);
 		model.AddComponent<Animation>();
 		trader.characterSkin = model.AddComponent<SkinnedMeshRenderer>();
@@ -146,8 +145,7 @@ public static class CharacterPrefabs
 		BoxCollider box = body.AddComponent<BoxCollider>();
 		box.size = new Vector3(size, 40f, size);
 		body.AddComponent<DynamicGridObstacle>();
-		MeshRenderer mask = body.AddComponent<MeshRenderer>();
-		mask.enabled = false;
+		body.AddComponent<MeshRenderer>().enabled = false;
 
 		UIButton button = Build.Button(buttonName, root);
 		button.gameObject.tag = tag;

@@ -26,8 +26,7 @@ public static class NoticePrefabs
 		Build.Prefab("Level/PathIsBlocked", PathIsBlockedPrefab);
 		foreach (int level in NotifiedLevels)
 		{
-			int notified = level;
-			Build.Prefab("Level/Notification" + notified, () => NotificationPrefab(notified));
+			Build.Prefab("Level/Notification" + level, () => NotificationPrefab(level));
 		}
 	}
 

@@ -52,11 +52,11 @@ public static class OptionPopUps
 	{
 		GameObject root = Build.Object("Credit");
 		Credit credit = root.AddComponent<Credit>();
-		credit.bgName = new UIButton[3];
-		for (int i = 0; i < credit.bgName.Length; i++)
+		credit.pages = new UIButton[3];
+		for (int i = 0; i < credit.pages.Length; i++)
 		{
-			credit.bgName[i] = Build.Button("CreditPage" + (i + 1), root, "Credits page " + (i + 1));
-			credit.bgName[i].Hide(true);
+			credit.pages[i] = Build.Button("CreditPage" + (i + 1), root, "Credits page " + (i + 1));
+			credit.pages[i].Hide(true);
 		}
 		credit.btnOK = Build.Button("ButtonOKCredit", root, "OK");
 		return root;

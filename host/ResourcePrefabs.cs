@@ -84,10 +84,9 @@ public static class ResourcePrefabs
 		Item("BlockRoad2", "Clear", 60f, 40f);
 		foreach (Bridge bridge in Bridges)
 		{
-			Bridge each = bridge;
-			Item(each.name, "Clear", each.east ? each.length : 40f, each.east ? 40f : each.length, null,
-				each.east ? new Vector3(each.length / 2f, 20f, 0f) : (Vector3?)null);
-			string complete = each.name.Replace("Block", "") + "Complete";
+			Item(bridge.name, "Clear", bridge.east ? bridge.length : 40f, bridge.east ? 40f : bridge.length, null,
+				bridge.east ? new Vector3(bridge.length / 2f, 20f, 0f) : (Vector3?)null);
+			string complete = bridge.name.Replace("Block", "") + "Complete";
 			Build.Prefab(Folder + complete, () => Complete(complete, "BridgeBase", 0f, 0f));
 		}
 		Item("BlockBoat", "Clear", 60f, 40f);
@@ -105,8 +104,7 @@ public static class ResourcePrefabs
 		Build.Prefab("LevelEditor/PathPoint", PathPointPrefab);
 		foreach (string name in new[] { "Sparkle Stone", "Sparkle Wood", "Sparkle Tree" })
 		{
-			string each = name;
-			Build.Prefab("Particle/" + each, () => Build.Add<ParticleEmitter>(each).gameObject);
+			Build.Prefab("Particle/" + name, () => Build.Add<ParticleEmitter>(name).gameObject);
 		}
 	}
 

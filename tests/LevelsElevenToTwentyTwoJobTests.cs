@@ -88,7 +88,7 @@ public class LevelsElevenToTwentyTwoJobTests
 	}
 
 	[Fact]
-	public void OnLevelTwentyFourWorkersBreakTheWallTogetherAndOnlyThenTheWizardThawsTheCastle()
+	public void OnLevelTwentyTheFourWorkersBreakTheWallTogetherAndOnlyThenTheWizardThawsTheCastle()
 	{
 		string[] screens = HostRun.Screens(Run(20, Start + "click BlockCastle\nwait 0.3\nscreen\nclick BlockStone2\nwait 5\nscreen\nwait 2\nscreen\nwait 14\nscreen\n"
 			+ "click BlockCastle\nwait 18\nscreen\n"));

@@ -12,7 +12,7 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			Object found = (Object)Engine.Prefab(path) ?? FromFile(path);
+			Object found = Engine.Prefab(path) ?? FromFile(path);
 			if (found is GameObject go && typeof(Component).IsAssignableFrom(systemTypeInstance))
 				return go.GetComponent(systemTypeInstance);
 			return systemTypeInstance.IsInstanceOfType(found) ? found : null;

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public class Transform : Component
 	{
-		Transform up;
+		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 
 		internal Transform() { }
@@ -18,25 +18,25 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get => up == null ? localPosition : up.ToWorld(localPosition);
-			set => localPosition = up == null ? value : up.ToLocal(value);
+			get => parentTransform == null ? localPosition : parentTransform.ToWorld(localPosition);
+			set => localPosition = parentTransform == null ? value : parentTransform.ToLocal(value);
 		}
 
 		public Quaternion rotation
 		{
-			get => up == null ? localRotation : up.rotation * localRotation;
-			set => localRotation = up == null ? value : Quaternion.Inverse(up.rotation) * value;
+			get => parentTransform == null ? localRotation : parentTransform.rotation * localRotation;
+			set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
 		}
 
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
-		public Transform root => up == null ? this : up.root;
+		public Transform root => parentTransform == null ? this : parentTransform.root;
 
 		// Setting the parent keeps the world position, rotation and (approximately) scale.
 		public Transform parent
 		{
-			get => up;
+			get => parentTransform;
 			set
 			{
 				Vector3 p = position, s = LossyScale();
@@ -44,15 +44,15 @@ namespace UnityEngine
 				Attach(value);
 				position = p;
 				rotation = r;
-				localScale = Scale(s, up == null ? new Vector3(1f, 1f, 1f) : up.LossyScale(), true);
+				localScale = Scale(s, parentTransform == null ? new Vector3(1f, 1f, 1f) : parentTransform.LossyScale(), true);
 				Engine.SyncTree(gameObject);
 			}
 		}
 
 		internal void Attach(Transform parent)
 		{
-			up?.children.Remove(this);
-			up = parent;
+			parentTransform?.children.Remove(this);
+			parentTransform = parent;
 			parent?.children.Add(this);
 		}
 
@@ -75,16 +75,16 @@ namespace UnityEngine
 		Vector3 ToWorld(Vector3 v)
 		{
 			Vector3 p = localPosition + localRotation * Scale(localScale, v, false);
-			return up == null ? p : up.ToWorld(p);
+			return parentTransform == null ? p : parentTransform.ToWorld(p);
 		}
 
 		Vector3 ToLocal(Vector3 v)
 		{
-			if (up != null) v = up.ToLocal(v);
+			if (parentTransform != null) v = parentTransform.ToLocal(v);
 			return Scale(Quaternion.Inverse(localRotation) * (v - localPosition), localScale, true);
 		}
 
-		Vector3 LossyScale() => up == null ? localScale : Scale(up.LossyScale(), localScale, false);
+		Vector3 LossyScale() => parentTransform == null ? localScale : Scale(parentTransform.LossyScale(), localScale, false);
 
 		static Vector3 Scale(Vector3 a, Vector3 b, bool divide) => divide
 			? new Vector3(b.x == 0f ? a.x : a.x / b.x, b.y == 0f ? a.y : a.y / b.y, b.z == 0f ? a.z : a.z / b.z)
