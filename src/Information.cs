@@ -78,7 +78,7 @@ public class Information : MonoBehaviour
 		{
 			// Hides every background except those whose name contains "BG". Init methods unhide
 			// the icons they need.
-			_obj.Hide(true ^ _obj.name.Contains("BG"));
+			_obj.Hide(!_obj.name.Contains("BG"));
 		}
 		
 		foreach(SpriteText _txt in textAll)

@@ -753,7 +753,7 @@ public class UserInterface : MonoBehaviour {
 			loadObjective = new JSONInStream(textAsset.text);
 		}
 		
-		var totalObjective = new int();
+		int totalObjective;
 		loadObjective.Start(0).Content(out totalObjective).End();
 		
 		AnimatePosition.Do(taskBarPanel.gameObject, EZAnimation.ANIM_MODE.To, 
@@ -888,12 +888,12 @@ public class UserInterface : MonoBehaviour {
 			{
 				switch (objCollect[i].ToLower())
 				{
-					case "food":	taskSlot[i].controlIsEnabled = (int.Parse(foodValue.Text) < valueToComplete[i]) ? true : false; break;
-					case "wood":	taskSlot[i].controlIsEnabled = (int.Parse(woodValue.Text) < valueToComplete[i]) ? true : false; break;
-					case "stone":	taskSlot[i].controlIsEnabled = (int.Parse(stoneValue.Text) < valueToComplete[i]) ? true : false; break;
-					case "gold":	taskSlot[i].controlIsEnabled = (int.Parse(goldValue.Text) < valueToComplete[i]) ? true : false; break;
-					case "mana":	taskSlot[i].controlIsEnabled = (int.Parse(manaValue.Text) < valueToComplete[i]) ? true : false; break;
-					case "worker":	taskSlot[i].controlIsEnabled = (resultWorker < valueToComplete[i]) ? true : false; break;
+					case "food":	taskSlot[i].controlIsEnabled = int.Parse(foodValue.Text) < valueToComplete[i]; break;
+					case "wood":	taskSlot[i].controlIsEnabled = int.Parse(woodValue.Text) < valueToComplete[i]; break;
+					case "stone":	taskSlot[i].controlIsEnabled = int.Parse(stoneValue.Text) < valueToComplete[i]; break;
+					case "gold":	taskSlot[i].controlIsEnabled = int.Parse(goldValue.Text) < valueToComplete[i]; break;
+					case "mana":	taskSlot[i].controlIsEnabled = int.Parse(manaValue.Text) < valueToComplete[i]; break;
+					case "worker":	taskSlot[i].controlIsEnabled = resultWorker < valueToComplete[i]; break;
 				}
 			}
 		}
